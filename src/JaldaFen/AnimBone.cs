@@ -1,0 +1,132 @@
+using System;
+using LNF1.IO;
+using Microsoft.Xna.Framework;
+using MG = Microsoft.Xna.Framework.Graphics;
+
+namespace JaldaFen
+{
+	// AnimBone represents the frame hierarchy of a model file.
+	public class AnimBone : IDisposable
+    {
+		public void Dispose()
+		{
+		}
+
+        //##################################################
+        /** <summary>読みだし</summary>
+        //##################################################*/
+        public void Load(DdSR sr)
+        {
+            // A frame header is one of FrameWithMesh, Bone or Frame. Only Bone frames carry a
+            // second matrix, the offset.
+            switch (sr.ReadString(1))
+            {
+                case "FrameWithMesh":
+                    this.IsWithMesh = true;
+                    break;
+                case "Bone":
+                    this.IsBone = true;
+                    break;
+                case "Frame":
+                    break;
+                default:
+                    MsgBox.Show("Frame宣言が異常です:" + sr.ReadString(0));
+                    break;
+            }
+            sr.ReadString(1);
+            this.BoneNum = sr.ReadInt(1);
+            this.MatTrans = this.LoadMatrix(sr);
+            if (this.IsBone)
+            {
+                this.MatOffset = this.LoadMatrix(sr);
+            }
+            // ReadString(-1) appears to step back one token, so that the peeked token is read
+            // again by the child load or by the closing step.
+            if (sr.ReadString(1) != "}")
+            {
+                sr.ReadString(-1);
+                this.ChildBone = new AnimBone();
+                this.ChildBone.Load(sr);
+            }
+            else
+            {
+                sr.ReadString(-1);
+            }
+            // The first token read is discarded. The second decides whether a sibling follows:
+            // anything but END or } starts one.
+            string token = sr.ReadString(1);
+            token = sr.ReadString(1);
+            if (token != "END" && token != "}")
+            {
+                sr.ReadString(-1);
+                this.SibBone = new AnimBone();
+                this.SibBone.Load(sr);
+            }
+            sr.ReadString(-1);
+        }
+
+        //##################################################
+        /** <summary>行列のやりとり</summary>
+        //##################################################*/
+        public Matrix LoadMatrix(DdSR sr)
+        {
+            Matrix result = Matrix.Identity;
+            // A matrix is one line of 16 space-separated floats in row-major order. Fewer values
+            // throw from the array index.
+            string[] array = sr.ReadString(1).Split(new char[]
+				{
+					' '
+				});
+            result.M11 = float.Parse(array[0]);
+            result.M12 = float.Parse(array[1]);
+            result.M13 = float.Parse(array[2]);
+            result.M14 = float.Parse(array[3]);
+            result.M21 = float.Parse(array[4]);
+            result.M22 = float.Parse(array[5]);
+            result.M23 = float.Parse(array[6]);
+            result.M24 = float.Parse(array[7]);
+            result.M31 = float.Parse(array[8]);
+            result.M32 = float.Parse(array[9]);
+            result.M33 = float.Parse(array[10]);
+            result.M34 = float.Parse(array[11]);
+            result.M41 = float.Parse(array[12]);
+            result.M42 = float.Parse(array[13]);
+            result.M43 = float.Parse(array[14]);
+            result.M44 = float.Parse(array[15]);
+            return result;
+        }
+
+        //##################################################
+        /** <summary>消去</summary>
+        //##################################################*/
+        public void End()
+		{
+			if (this.ChildBone != null) {
+				this.ChildBone.End();
+			}
+			if (this.SibBone != null) {
+				this.SibBone.End();
+			}
+			this.Dispose();
+		}
+
+		//##################################################
+		/** <summary>フレームで保存する用の行列</summary>
+		//##################################################*/
+		public Matrix MatOffset = Matrix.Identity;
+		
+		public bool IsBone;
+
+		public bool IsWithMesh;
+
+		public Matrix MatTrans;
+
+		public Matrix CalcedMatTrans;
+
+		public int BoneNum;
+
+		public AnimBone ChildBone;
+
+		public AnimBone SibBone;
+	}
+}

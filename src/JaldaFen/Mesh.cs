@@ -1,0 +1,352 @@
+using System;
+using LNF1.IO;
+using Vector3 = Microsoft.Xna.Framework.Vector3;
+using MG = Microsoft.Xna.Framework.Graphics;
+
+namespace JaldaFen
+{
+	public class Mesh : IDisposable
+    {
+		//##################################################
+		/** <summary>Coファイルからスキンメッシュを作る</summary>
+		//##################################################*/
+		public void LoadSkinnedMeshFromCOFile(bool issea, bool istoon, DdSR sr)
+		{
+			sr.ReadString(1);
+			if (sr.ReadString(1) != "Position")
+			{
+				MsgBox.Show("Positionが来ません:" + sr.ReadString(0));
+			}
+			this.nVert = sr.ReadInt(1);
+			// Vertex buffer size comes from the file's Position count. Later sections index into
+			// this same array.
+			this.vertexBuffer = new MG.VertexBuffer(GV.G_Main.GraphicManager.GraphicsDevice, typeof(SkinnedMesh), this.nVert, MG.BufferUsage.None);
+			SkinnedMesh[] array = new SkinnedMesh[this.nVert];
+			for (int i = 0; i < this.nVert; i++)
+			{
+				array[i].Init();
+			}
+			for (int i = 0; i < this.nVert; i++)
+			{
+				string[] array2 = sr.ReadString(1).Split(new char[]
+					{
+						' '
+					});
+				array[i].p.X = float.Parse(array2[0]);
+				array[i].p.Y = float.Parse(array2[1]);
+				// Z is negated on positions and normals to flip the file's handedness.
+				array[i].p.Z = -float.Parse(array2[2]);
+			}
+			// NOTE: nFace has three index for one face.
+			if (sr.ReadString(1) != "Indices")
+			{
+				MsgBox.Show("Indicesが来ません:" + sr.ReadString(0));
+			}
+			this.nFace = sr.ReadInt(1);
+			// Each face line holds three indices. The indices are 16-bit, so vertex numbers above
+			// 32767 wrap when cast.
+			this.numIndex = this.nFace * 3;
+			this.indexBuffer = new MG.IndexBuffer(GV.G_Main.GraphicManager.GraphicsDevice, MG.IndexElementSize.SixteenBits, this.numIndex, MG.BufferUsage.None);
+			short[] array3 = new short[this.numIndex];
+			for (int i = 0; i < this.nFace; i++)
+			{
+				string[] array2 = sr.ReadString(1).Split(new char[]
+					{
+						' '
+					});
+				array3[i * 3] = (short)int.Parse(array2[0]);
+				array3[i * 3 + 1] = (short)int.Parse(array2[1]);
+				array3[i * 3 + 2] = (short)int.Parse(array2[2]);
+			}
+			this.indexBuffer.SetData<short>(array3);
+			if (sr.ReadString(1) != "Normal")
+			{
+				MsgBox.Show("Normalが来ません:" + sr.ReadString(0));
+			}
+			int num = sr.ReadInt(1);
+			Vector3[] array4 = new Vector3[num];
+			for (int i = 0; i < num; i++)
+			{
+				string[] array2 = sr.ReadString(1).Split(new char[]
+					{
+						' '
+					});
+				// Extra normals beyond the vertex count are read and dropped, so the reader stays
+				// aligned. UV and blend counts are not checked the same way.
+				if (i < array.Length)
+				{
+					array[i].n.X = float.Parse(array2[0]);
+					array[i].n.Y = float.Parse(array2[1]);
+					array[i].n.Z = -float.Parse(array2[2]);
+				}
+			}
+			if (sr.ReadString(1) != "TextureUV")
+			{
+				MsgBox.Show("TextureUVが来ません:" + sr.ReadString(0));
+			}
+			int num2 = sr.ReadInt(1);
+			for (int i = 0; i < num2; i++)
+			{
+				string[] array2 = sr.ReadString(1).Split(new char[]
+					{
+						' '
+					});
+				array[i].tex1.X = float.Parse(array2[0]);
+				array[i].tex1.Y = float.Parse(array2[1]);
+			}
+			if (sr.ReadString(1) != "SkinIndex")
+			{
+				MsgBox.Show("SkinIndexが来ません:" + sr.ReadString(0));
+			}
+			int num3 = sr.ReadInt(1);
+			// Four sections, Index0 to Index3, each list one bone index per vertex for X, Y, Z and
+			// W in turn.
+			for (int i = 0; i < 4; i++)
+			{
+				if (sr.ReadString(1) != "Index" + i.ToString())
+				{
+					MsgBox.Show("Indexが来ません:" + sr.ReadString(0));
+				}
+				for (int j = 0; j < num3; j++)
+				{
+					if (i != 0)
+					{
+						if (i != 1)
+						{
+							if (i != 2)
+							{
+								if (i == 3)
+								{
+									array[j].index.W = sr.ReadInt(1);
+								}
+							}
+							else
+							{
+								array[j].index.Z = sr.ReadInt(1);
+							}
+						}
+						else
+						{
+							array[j].index.Y = sr.ReadInt(1);
+						}
+					}
+					else
+					{
+						array[j].index.X = sr.ReadInt(1);
+					}
+				}
+			}
+			long[] array5 = new long[num3];
+			float[] array6 = new float[num3];
+			float[] array7 = new float[num3];
+			float[] array8 = new float[num3];
+			// Only Blend0 to Blend2 are stored. Blend3 is read and skipped, which suggests the
+			// shader derives the fourth weight from the other three.
+			for (int k = 0; k < 4; k++)
+			{
+				string text = "Blend" + k.ToString();
+				if (sr.ReadString(1) != text)
+				{
+					MsgBox.Show(text + "が来ません：" + sr.ReadString(0));
+				}
+				int num4 = sr.ReadInt(1);
+				for (int i = 0; i < num4; i++)
+				{
+					string text2 = sr.ReadString(1);
+					if (k != 0)
+					{
+						if (k != 1)
+						{
+							if (k == 2)
+							{
+								array[i].blend.Z = float.Parse(text2);
+								array8[i] = array[i].blend.Z;
+							}
+						}
+						else
+						{
+							array[i].blend.Y = float.Parse(text2);
+							array7[i] = array[i].blend.Y;
+						}
+					}
+					else
+					{
+						array[i].blend.X = float.Parse(text2);
+						array6[i] = array[i].blend.X;
+					}
+				}
+			}
+			this.vertexBuffer.SetData<SkinnedMesh>(array);
+			sr.ReadString(1);
+		}
+
+		//##################################################
+		/** <summary>Coファイルからノーマルメッシュを作る</summary>
+		//##################################################*/
+		public void LoadNormalMeshFromCOFile(bool issea, bool istoon, DdSR sr)
+		{
+			sr.ReadString(1);
+			if (sr.ReadString(1) != "Position")
+			{
+				MsgBox.Show("Positionが来ません:" + sr.ReadString(0));
+			}
+			this.nVert = sr.ReadInt(1);
+			this.vertexBuffer = new MG.VertexBuffer(GV.G_Main.GraphicManager.GraphicsDevice, typeof(MG.VertexPositionNormalTexture), this.nVert, MG.BufferUsage.None);
+			MG.VertexPositionNormalTexture[] array = new MG.VertexPositionNormalTexture[this.nVert];
+			for (int i = 0; i < this.nVert; i++)
+			{
+				string[] array2 = sr.ReadString(1).Split(new char[]
+					{
+						' '
+					});
+				array[i].Position.X = float.Parse(array2[0]);
+				array[i].Position.Y = float.Parse(array2[1]);
+				array[i].Position.Z = -float.Parse(array2[2]);
+			}
+			if (sr.ReadString(1) != "Indices")
+			{
+				MsgBox.Show("Indicesが来ません:" + sr.ReadString(0));
+			}
+			this.nFace = sr.ReadInt(1);
+			this.numIndex = this.nFace * 3;
+			this.indexBuffer = new MG.IndexBuffer(GV.G_Main.GraphicManager.GraphicsDevice, MG.IndexElementSize.SixteenBits, this.numIndex, MG.BufferUsage.None);
+			short[] array3 = new short[this.numIndex];
+			for (int i = 0; i < this.nFace; i++)
+			{
+				string[] array2 = sr.ReadString(1).Split(new char[]
+					{
+						' '
+					});
+				array3[i * 3] = (short)int.Parse(array2[0]);
+				array3[i * 3 + 1] = (short)int.Parse(array2[1]);
+				array3[i * 3 + 2] = (short)int.Parse(array2[2]);
+			}
+			this.indexBuffer.SetData<short>(array3);
+			if (sr.ReadString(1) != "Normal")
+			{
+				MsgBox.Show("Normalが来ません:" + sr.ReadString(0));
+			}
+			int num = sr.ReadInt(1);
+			Vector3[] array4 = new Vector3[num];
+			for (int i = 0; i < num; i++)
+			{
+				string[] array2 = sr.ReadString(1).Split(new char[]
+					{
+						' '
+					});
+				if (i < array.Length)
+				{
+					array[i].Normal.X = float.Parse(array2[0]);
+					array[i].Normal.Y = float.Parse(array2[1]);
+					array[i].Normal.Z = -float.Parse(array2[2]);
+				}
+			}
+			if (sr.ReadString(1) != "TextureUV")
+			{
+				MsgBox.Show("TextureUVが来ません:" + sr.ReadString(0));
+			}
+			int num2 = sr.ReadInt(1);
+			for (int i = 0; i < num2; i++)
+			{
+				string[] array2 = sr.ReadString(1).Split(new char[]
+					{
+						' '
+					});
+				array[i].TextureCoordinate.X = float.Parse(array2[0]);
+				array[i].TextureCoordinate.Y = float.Parse(array2[1]);
+			}
+			this.vertexBuffer.SetData<MG.VertexPositionNormalTexture>(array);
+			sr.ReadString(1);
+		}
+
+		public void RenderShadowMesh()
+		{
+			if (this.vertexBufferForShadow != null)
+			{
+				MsgBox.Show("未実装です：RenderShadowMesh()");
+			}
+		}
+
+		//##################################################
+		/** <summary>メッシュの描画</summary>
+		//##################################################*/
+		public void RenderMesh()
+		{
+			GV.G_Main.GraphicManager.GraphicsDevice.SetVertexBuffer(this.vertexBuffer);
+			GV.G_Main.GraphicManager.GraphicsDevice.Indices = this.indexBuffer;
+			if (this.IsSkin)
+			{
+				foreach (MG.EffectPass pass in GV.P_Shader.EffectData[1].CurrentTechnique.Passes)
+				{
+					pass.Apply();
+					// Draws nFace triangles with each pass of effect 1 for skinned meshes or
+					// effect 0 for plain ones.
+					GV.G_Main.GraphicManager.GraphicsDevice.DrawIndexedPrimitives(MG.PrimitiveType.TriangleList, 0, 0, this.nVert, 0, this.nFace);
+				}
+				return;
+			}
+			foreach (MG.EffectPass pass in GV.P_Shader.EffectData[0].CurrentTechnique.Passes)
+			{
+				pass.Apply();
+				GV.G_Main.GraphicManager.GraphicsDevice.DrawIndexedPrimitives(MG.PrimitiveType.TriangleList, 0, 0, this.nVert, 0, this.nFace);
+			}
+		}
+
+		//##################################################
+		/** <summary>消去</summary>
+		//##################################################*/
+		public void End()
+		{
+			// vertexBuffer must already exist, meaning a Load method has run. indexBuffer is not
+			// disposed here.
+			this.vertexBuffer.Dispose();
+			if (this.vertexBufferForShadow != null) {
+				this.vertexBufferForShadow.Dispose();
+			}
+			this.Dispose();
+		}
+
+        //##################################################
+		/** <summary>GC</summary>
+		//##################################################*/
+		public void Dispose()
+		{
+		}
+
+		public bool IsSkin;
+
+		public string Name;
+		
+		public int nVert;
+
+		public Vector3[] Vertices;
+
+		public int nFace;
+
+		public int numBone;
+
+		public int numIndex;
+
+		public long[] Index;
+		
+		public string TexName = "";
+
+		public MG.VertexBuffer vertexBuffer;
+
+		public MG.VertexBuffer vertexBufferForShadow;
+
+		public MG.IndexBuffer indexBuffer;
+
+		public float[,] TempBlendInfo;
+
+		public long[] TempIndexInfo;
+
+		public int[] TempBoneNum;
+
+		public NormalMesh[] SeaMesh;
+
+		public short[] SeaFace;
+
+		public float WaterAnimTime;
+	}
+}
