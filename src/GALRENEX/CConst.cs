@@ -103,4 +103,14 @@ namespace GALRENEX
         ENDING,
         NONE,
     }
+
+    /// <summary>
+    /// テクスチャ番号（Program.csのリストの番号）
+    /// </summary>
+    public static class Teture
+    {
+        public const int BATTLE = 0;
+        public const int BATTLE_UI_1 = 11;
+        public const int SEIRYOKU_TURUKAME = 14;
+    }
 }

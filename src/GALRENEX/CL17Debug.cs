@@ -1,5 +1,5 @@
 using JaldaFen;
-using JaldaFen.GV;
+using static JaldaFen.GV;
 using Microsoft.Xna.Framework;
 
 namespace GALRENEX
@@ -203,7 +203,7 @@ namespace GALRENEX
                 {
                     // Points linked to the selected one are found by checking its five link slots
                     // RINSETU0 to RINSETU0+4.
-                    int Rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + lun, NumReviseData);
+                    int Rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + lun, NumReviseData);
                     if (i == Rinsetu)
                     {
                         rinsetu_on = true;
@@ -324,7 +324,7 @@ namespace GALRENEX
             int set_num_2 = -1;
             for (int i = 0; i < 5; i++)
             {
-                int rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + i, NumReviseData);
+                int rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + i, NumReviseData);
                 // If the target is already linked, nothing is written on this side, even when a
                 // slot is empty.
                 if (rinsetu == target_num)
@@ -345,7 +345,7 @@ namespace GALRENEX
 
             for (int i = 0; i < 5; i++)
             {
-                int rinsetu_2 = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + i, target_num);
+                int rinsetu_2 = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + i, target_num);
                 if (rinsetu_2 == NumReviseData)
                 {
                     set_num_2 = -1;
@@ -366,8 +366,8 @@ namespace GALRENEX
             // nothing is written, so a link is never one-way or doubled.
             if (enable_set & enable_set_2)
             {
-                CL17D.SetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + set_num, NumReviseData, target_num);
-                CL17D.SetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + set_num_2, target_num, NumReviseData);
+                CL17D.SetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + set_num, NumReviseData, target_num);
+                CL17D.SetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + set_num_2, target_num, NumReviseData);
                 CL17D.UpDateEditor();
             }
         }
@@ -382,7 +382,7 @@ namespace GALRENEX
                 {
                     for (int lun = 0; lun < 5; lun++)
                     {
-                        int rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + lun, i);
+                        int rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + lun, i);
                         // An empty first slot replaces the message text instead of appending, so
                         // messages found earlier are lost.
                         if (lun == 0 && rinsetu == -1)
@@ -396,7 +396,7 @@ namespace GALRENEX
                             {
                                 // Each link has to point back: point i must appear in one of its
                                 // neighbour's five slots.
-                                int rinsetu_2 = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + lun_2, rinsetu);
+                                int rinsetu_2 = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + lun_2, rinsetu);
                                 if (rinsetu_2 == i)
                                 {
                                     is_enable = true;
@@ -412,7 +412,7 @@ namespace GALRENEX
                             // point; each duplicate pair is reported once from each side.
                             for (int lun_2 = 0; lun_2 < 5; lun_2++)
                             {
-                                int rinsetu_3 = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + lun_2, i);
+                                int rinsetu_3 = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + lun_2, i);
                                 if (rinsetu == rinsetu_3 && lun != lun_2)
                                 {
                                     text += "隣接ポイントに該当ポイントが重複しています:i=" + i.ToString() + "\n";
@@ -436,7 +436,7 @@ namespace GALRENEX
                     int y = GAMEGLOBAL.MapPo[i].GetYOnDisplay();
                     for (int lun = 0; lun < 5; lun++)
             {
-                        int rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETU0 + lun, i);
+                        int rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + lun, i);
                         if (rinsetu != -1)
                         {
                             int rin_x = GAMEGLOBAL.MapPo[rinsetu].GetXOnDisplay();

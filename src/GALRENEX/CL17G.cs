@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Windows.Forms;
 using JaldaFen;
 using JaldaFen_SECOND;
 
@@ -35,6 +34,8 @@ namespace GALRENEX
 
 		public static void Init(PROGMODE mode,int fontstart_texnum)
 		{
+			// DdSR/DdSW and the font read Shift-JIS, which .NET has only once this is registered.
+			System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 
 			// Relative paths such as DataPathForGameData resolve against the working directory, so
 			// it is pinned to the executable's folder before anything loads.

@@ -1130,7 +1130,7 @@ namespace GALRENEX
                 this.HP_Base = unit_forset.HP_Base;
                 Level_Base = unit_forset.Level_Base;
                 Level_ForSet = unit_forset.Level_ForSet;
-                unit_forset.HP_ForSet = unit_forset.HP_ForSet;
+                HP_ForSet = unit_forset.HP_ForSet;
                 Seni = 100;
                 this.Status = UNIT_STATUS.NORMAL;
             }

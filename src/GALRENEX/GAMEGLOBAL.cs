@@ -7,42 +7,6 @@ using JaldaFen;
 
 namespace GALRENEX
 {
-	//フォーマット用
-	public enum FORMAT
-	{
-		BUTAI,
-		BUTAI2,
-		KYOTEN,
-		MAKOUSYOU,
-		SCENARIO,
-		SEIRYOKU,
-		UNIT,
-	}
-	//見ているマップ
-	public enum CUR_MODE
-	{
-		NONE,
-		TITLE,
-		SELECT_SEIRYOKU,
-		SLG,
-		LOAD,
-		OPTION,
-		ENDING,
-		END,
-	}
-	//クリア条件
-	public enum CLEAR_CONDITION
-	{
-		OSEN_CHECK,
-		TURN25,
-		KILLALL,
-		YUKUSATA,
-		SOLOMON,
-		NOBUNAGA,
-		KENSHNIN,
-		HEYA,
-		SAITO,
-	}
 	public static class CL17C
 	{
 		public static void Init()

@@ -148,7 +148,7 @@ namespace GALRENEX
 		}
 
         //モードチェンジ時は実際にはフェードイン、アウトで勿体付けされる。
-		public void MoveToNextMode(CUR_MODE nextmode,CUR_MODE prevmode, bool isfadeinout)
+		public void MoveToNextMode(CUR_MODE nextmode,CUR_MODE prevmode, bool isfadeinout = true)
 		{
 			PrevMode = prevmode;
 			NextMode = nextmode;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using System.Drawing;
-using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 
 using JaldaFen;
@@ -804,7 +802,7 @@ namespace GALRENEX
             if (MesPart.Type == -1 || MesPart.Type == 2)
             {
 
-                if (CL17G.Interface_Ref.RightMode == SelectInterface.RIGHT_MODE.INFO)
+                if (CL17G.Interface_Ref.RightMode == MainInterface.INTERFACE_MODE_RIGHT.OPTION)
                 {
                     string set_mes = "いいよ";
                     // A base under the cursor takes priority over a unit.
@@ -838,8 +836,8 @@ namespace GALRENEX
                             ", 現在の兵力:" + set_heishi.GetHP().ToString() + ", 最大兵力:" + set_heishi.GetMaxHP().ToString() +
                             ", 戦意:" + set_heishi.Seni.ToString();
 
-                        // STOP units show no state; statuses not listed show the waiting label.
-                        if (set_heishi.Status != HeishiData.HeishiStatus.STOP)
+                        // NORMAL units show no state; statuses not listed show the waiting label.
+                        if (set_heishi.Status != HeishiData.HeishiStatus.NORMAL)
                         {
                             string sub_mes = "待機中";
                             switch (set_heishi.Status)

@@ -50,7 +50,7 @@ namespace GALRENEX
 		//穴データ番号、表示位置x、表示場所y、武将データ or　武将イベントデータ、アルファ、名前も表示するか
 		//武将の切り替えはデータ番号の変更で行う。bat切り替えは種類の見せる場所の切り替えで行う
 		//基本的に一人一人で呼ぶ必要はない。
-		public void DrawSmall(int makousyou, int x, int y, int type, int alpha,bool needname)
+		public void DrawSmall(int makousyou, int x, int y, int type, int alpha = 255,bool needname = true)
 		{
 			SmallMakousyouTex[type].ChangeUseVertexNum(makousyou);
 			SmallMakousyouTex[type].Draw(x, y, alpha);

@@ -149,7 +149,7 @@ namespace GALRENEX
         public void RemoveStock(HeishiData heishi, int heishinum, string comment)
         {
             int f = GAMEGLOBAL.Frame;
-            int tr = GAMEGLOBAL.TestRireki;
+            int tr = GAMEGLOBAL.TestRireki.Count;
 
 
 
@@ -169,7 +169,7 @@ namespace GALRENEX
             }
             else
             {
-                int aaa = heishi.MoveRate;
+                float aaa = heishi.MoveRate;
             }
 
             // The history is logged even when the unit was not found; in that case the slot passed

@@ -396,7 +396,7 @@ namespace GALRENEX
                                 {
                                     upv++;
                                 }
-                                if (GAMEGLOBAL.SDataList[s].UnitList_Set[b][p].Categoly != UnitData.UNIT_TYPE.Nihei)
+                                if (GAMEGLOBAL.SDataList[s].UnitList_Set[b][p].Categoly != CATEGOLY.STANDARD)
                                 {
                                     // Every full 100 points of magic research above 20 gives one
                                     // more chance roll. Example: 250 gives rolls at 230 and 130.
@@ -1419,7 +1419,7 @@ namespace GALRENEX
             {
                 isignore = false;
 
-                if (CL17G.Interface_Ref.RightMode != CUR_RIGHTMODE.NONE)
+                if (CL17G.Interface_Ref.RightMode != MainInterface.INTERFACE_MODE_RIGHT.OPTION)
                 {
                     isignore = true;
                 }

@@ -1,5 +1,4 @@
 using System;
-using LNF1.IO;
 using Microsoft.Xna.Framework;
 
 namespace JaldaFen

@@ -203,7 +203,7 @@ namespace JaldaFen
 
         //指定された行での文字列を読み込み
         //movedegreeで現在地を移動させることが出来る（0：現在地、＋１：次の行、－１：前の行）
-        public string ReadString(int movedegree)
+        public string ReadString(int movedegree = 1)
         {
             CurLineNum += movedegree;
             if (CurLineNum < 0)
@@ -221,7 +221,7 @@ namespace JaldaFen
 
         //現在の行を読み込みながらInt型に変換する
         //movedegreeで現在地を移動させることが出来る（0：現在地、＋１：次の行、－１：前の行）
-        public int ReadInt(int movedegree)
+        public int ReadInt(int movedegree = 1)
         {
             int get_data = -1;
             if (int.TryParse(ReadString(movedegree), out get_data))
@@ -239,7 +239,7 @@ namespace JaldaFen
 
         //現在の行を読み込みながらFloat型に変換する
         //movedegreeで現在地を移動させることが出来る（0：現在地、＋１：次の行、－１：前の行）
-        public float ReadFloat(int movedegree)
+        public float ReadFloat(int movedegree = 1)
         {
             float get_data = -1;
             if (float.TryParse(ReadString(movedegree), out get_data))

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Audio;
 
 using System.IO;
 
-using GV = JaldaFen.DdGlobal;
 
 
 namespace JaldaFen

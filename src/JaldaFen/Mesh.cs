@@ -1,5 +1,4 @@
 using System;
-using LNF1.IO;
 using Vector3 = Microsoft.Xna.Framework.Vector3;
 using MG = Microsoft.Xna.Framework.Graphics;
 

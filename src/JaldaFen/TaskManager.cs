@@ -232,7 +232,6 @@ namespace JaldaFen
         }
     }
 
-    public delegate void taskMainFunc();
 
 
     /** タスクの親クラス */
@@ -648,7 +647,7 @@ namespace JaldaFen
         bool IsCurPushed_SmartPhone = false;
         ButtonStatus PrevStatus_SmartPhone;
 
-        public DdButton(int g_texnum, int posi_x, int posi_y, int tex_width, int tex_height, int button_width, int button_height,Sound sound)
+        public DdButton(int g_texnum, int posi_x, int posi_y, int tex_width, int tex_height, int button_width, int button_height,Sound sound = null)
         {
             ButtonGraph = new Tex2D(g_texnum, 9, posi_x, posi_y, tex_width, tex_height);
             Posi_X = posi_x;

@@ -240,7 +240,7 @@ namespace JaldaFen_SECOND
                 string path = "";
                 // In CONTENT mode the path carries the ".png" extension; otherwise it is passed
                 // without one.
-                if (GV.ContentUseType == GV.CONTENTPATH_TYPE.CONTENT)
+                if (GV.ContentUseType == GV.CONTENT_USE_TYPE.ALL)
                     path = DataPath + a.ToString() + ".png";
                 else
                     path = DataPath + a.ToString();

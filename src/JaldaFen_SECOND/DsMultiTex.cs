@@ -211,7 +211,7 @@ namespace JaldaFen_SECOND {
 
         
         //透明さを指定して描画
-        public void Draw(int x,int y,float alpha) {
+        public void Draw(int x,int y,float alpha = 255f) {
             ChangePosition(x,y);
             Alpha = alpha;
             for(int Ddi = 0; Ddi < Tex.Length;Ddi ++) {
