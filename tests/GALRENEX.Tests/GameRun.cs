@@ -8,34 +8,68 @@ namespace GALRENEX.Tests
 {
     /// <summary>
     /// Starts the game as Program.Main does, but frame by frame, and drives the mouse through the
-    /// X server (xdotool) as a player would.
+    /// X server (XTest, pointer.py) as a player would. MonoGame takes one game window a process, so the
+    /// window is made once and each run starts the program's own setup again inside it.
     /// </summary>
     public sealed class GameRun : IDisposable
     {
-        public DdMain Game;
+        static DdMain Game;
+        static List<string> Tl;
+        static List<int> Ts;
+        static int FontTexCount;
 
         public GameRun(DdMain.STATUS_PROGRAM status = DdMain.STATUS_PROGRAM.NORMAL)
         {
             GV.ContentUseType = GV.CONTENT_USE_TYPE.NONE;
-            List<string> tl = new List<string> { "t0_slg_part.png", "t1_name.png", "t2_makousyou.png", "t3_makousyou2.png",
-                "t4_makousyou3.png", "t5_makousyou_small.png", "t6_battle.png", "t7_slg_interface.png", "t8_select.png",
-                "t9_interface.png", "t10_opening.png", "t11_slg_part2.png", "t12_unitset.png", "t13_ending.png", "t14_seiryoku.png" };
-            List<int> ts = new List<int> { 1024, 1024, 1024, 1024, 1024, 1024, 1024, 1024, 2048, 1024, 2048, 1024, 1024, 2048, 1024 };
-            int fonttexcount = tl.Count;
-            tl.AddRange(new[] { "fn0_Font0.png", "fn1_Font1.png", "fn2_Font_Small.png", "fn3_PFont0.png", "fn4_PFont1.png", "fn5_PFont_Small.png" });
-            ts.AddRange(new[] { 1024, 1024, 256, 1024, 1024, 256 });
-            CL17G.Init(CL17G.PROGMODE.WINDOW, fonttexcount);
+            if (Game == null)
+            {
+                Tl = new List<string> { "t0_slg_part.png", "t1_name.png", "t2_makousyou.png", "t3_makousyou2.png",
+                    "t4_makousyou3.png", "t5_makousyou_small.png", "t6_battle.png", "t7_slg_interface.png", "t8_select.png",
+                    "t9_interface.png", "t10_opening.png", "t11_slg_part2.png", "t12_unitset.png", "t13_ending.png", "t14_seiryoku.png" };
+                Ts = new List<int> { 1024, 1024, 1024, 1024, 1024, 1024, 1024, 1024, 2048, 1024, 2048, 1024, 1024, 2048, 1024 };
+                FontTexCount = Tl.Count;
+                Tl.AddRange(new[] { "fn0_Font0.png", "fn1_Font1.png", "fn2_Font_Small.png", "fn3_PFont0.png", "fn4_PFont1.png", "fn5_PFont_Small.png" });
+                Ts.AddRange(new[] { 1024, 1024, 256, 1024, 1024, 256 });
+            }
+            CL17G.Init(CL17G.PROGMODE.WINDOW, FontTexCount);
             CL17D.ShowEditor(status != DdMain.STATUS_PROGRAM.NORMAL);
-            Game = new DdMain(new InitTask(), "test", CL17G.WindowWidth, CL17G.WindowHeight, tl, ts,
-                Microsoft.Xna.Framework.Color.White, status);
-            G_Data.MainData = Game;
-            Game.RunOneFrame();
+            if (Game == null)
+            {
+                Game = new DdMain(new InitTask(), "test", CL17G.WindowWidth, CL17G.WindowHeight, Tl, Ts,
+                    Microsoft.Xna.Framework.Color.White, status);
+                G_Data.MainData = Game;
+                Game.RunOneFrame();
+            }
+            else
+            {
+                Game.ProgStatus = status;
+                TaskManager.Init();
+                TaskManager.Add(new InitTask(), TaskType.SYSTEM, 1);
+            }
             Frames(2);
+        }
+
+        public DdMain Main { get { return Game; } }
+
+        static object Platform;
+        static System.Reflection.MethodInfo PumpEvents;
+
+        // Game.Tick does not read the window's events; the platform's own loop does that before
+        // each tick, so the same step is taken here.
+        static void Tick()
+        {
+            if (PumpEvents == null)
+            {
+                Platform = typeof(Microsoft.Xna.Framework.Game).GetField("Platform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game);
+                PumpEvents = Platform.GetType().GetMethod("SdlRunLoop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            }
+            PumpEvents.Invoke(Platform, null);
+            Game.Tick();
         }
 
         public void Frames(int n)
         {
-            for (int i = 0; i < n; i++) { Game.Tick(); }
+            for (int i = 0; i < n; i++) { Tick(); }
         }
 
         /// <summary>Runs frames until the condition holds, at most max frames.</summary>
@@ -44,32 +78,77 @@ namespace GALRENEX.Tests
             for (int i = 0; i < max; i++)
             {
                 if (cond()) { return true; }
-                Game.Tick();
+                Tick();
             }
             return cond();
         }
 
-        public static void Xdo(string args)
+        static Process Pointer;
+
+        static void Xdo(string command)
         {
-            Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false });
-            p.WaitForExit();
+            if (Pointer == null)
+            {
+                Pointer = Process.Start(new ProcessStartInfo("/usr/bin/python3", "pointer.py")
+                    { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            }
+            Pointer.StandardInput.WriteLine(command);
+            Pointer.StandardInput.Flush();
+            Pointer.StandardOutput.ReadLine();
         }
 
-        public void Move(int x, int y) { Xdo("mousemove " + x + " " + y); Frames(3); }
+        public void Move(int x, int y) { Xdo("move " + x + " " + y); Frames(3); }
+
+        public void Press(int button) { Xdo("down " + button); Frames(3); }
+
+        public void Release(int button) { Xdo("up " + button); Frames(3); }
 
         public void Click(int x, int y, int button = 1)
         {
             Move(x, y);
-            Xdo("mousedown " + button); Frames(3);
-            Xdo("mouseup " + button); Frames(3);
+            Press(button);
+            Release(button);
+        }
+
+        /// <summary>Reads what a screen keeps to itself (the text it draws, its step).</summary>
+        public static T Field<T>(object obj, string name)
+        {
+            return (T)obj.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(obj);
+        }
+
+        /// <summary>Title, New Game, through the story intro and setup (OK), to the faction select.</summary>
+        public void ToFactionSelect()
+        {
+            Until(() => CL17G.OP_Task_Ref.CurMode == OpeningEndingTask.Mode.TITLE);
+            Click(1177, 52);
+            Until(() => Field<int>(CL17G.OP_Task_Ref, "CurDrawMaxLine") > 17, 1200);
+            Click(600, 400);
+            Until(() => Field<int>(CL17G.Interface_Ref.GameLevelCtrl, "Status") == 1);
+            Click(877, 578);
+            Until(() => CL17G.Interface_Ref.FuncNumber == 3);
+        }
+
+        /// <summary>From the faction select: picks the faction of point po and starts on the map.</summary>
+        public void ToMap(int po = 0)
+        {
+            Click(GAMEGLOBAL.MapPo[po].X + GAMEGLOBAL.MapMove_X + 20, GAMEGLOBAL.MapPo[po].Y + GAMEGLOBAL.MapMove_Y + 10);
+            Frames(60);
+            Click(749, 27);
+            Until(() => CL17G.ModeCtr_Ref.CurMode == CUR_MODE.SLG && CL17G.Interface_Ref.IsCanClick(), 600);
+            Frames(30);
         }
 
         public void Dispose()
         {
+            Release(1);
             GAMEGLOBAL.End();
             CL17G.End();
-            Game.End();
-            Game.Dispose();
+            if (Game.IsEnd)
+            {
+                // The program asked to quit; the window is kept for the next run.
+                Game.IsEnd = false;
+                Platform.GetType().GetField("_isExiting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Platform, 0);
+            }
         }
     }
 }
