@@ -45,13 +45,12 @@ namespace GALRENEX
 
         public void StartEffect(int x,int y,int unittype)
         {
-            // The AttackEffectParam constructor already adds itself to ParamSet, so each call
-            // leaves two entries pointing to the same object in the list.
-            ParamSet.Add(new AttackEffectParam(unittype, x, y,this));
+            // The AttackEffectParam constructor adds itself to ParamSet.
+            new AttackEffectParam(unittype, x, y,this);
         }
         public void StartEffectCure(int x, int y)
         {
-            ParamSet.Add(new AttackEffectParam(true, x, y, this));
+            new AttackEffectParam(true, x, y, this);
         }
 
 
