@@ -117,13 +117,14 @@ namespace GALRENEX.Tests
         }
 
         /// <summary>Title, New Game, through the story intro and setup (OK), to the faction select.</summary>
-        public void ToFactionSelect()
+        public void ToFactionSelect(int level = 2)
         {
             Until(() => CL17G.OP_Task_Ref.CurMode == OpeningEndingTask.Mode.TITLE);
             Click(1177, 52);
             Until(() => Field<int>(CL17G.OP_Task_Ref, "CurDrawMaxLine") > 17, 1200);
             Click(600, 400);
             Until(() => Field<int>(CL17G.Interface_Ref.GameLevelCtrl, "Status") == 1);
+            Click(377 + 131 * level, 315);
             Click(877, 578);
             Until(() => CL17G.Interface_Ref.FuncNumber == 3);
         }
@@ -136,6 +137,12 @@ namespace GALRENEX.Tests
             Click(749, 27);
             Until(() => CL17G.ModeCtr_Ref.CurMode == CUR_MODE.SLG && CL17G.Interface_Ref.IsCanClick(), 600);
             Frames(30);
+        }
+
+        /// <summary>The map's Faster button, pressed until the speed is 6.</summary>
+        public void Fastest()
+        {
+            for (int i = 0; i < 4; i++) { Click(182, 702); }
         }
 
         public void Dispose()
