@@ -35,6 +35,8 @@ namespace GALRENEX.Tests
             CL17D.ShowEditor(status != DdMain.STATUS_PROGRAM.NORMAL);
             if (Game == null)
             {
+                // Each test run starts with no saves.
+                if (System.IO.Directory.Exists("data/save")) { System.IO.Directory.Delete("data/save", true); }
                 Game = new DdMain(new InitTask(), "test", CL17G.WindowWidth, CL17G.WindowHeight, Tl, Ts,
                     Microsoft.Xna.Framework.Color.White, status);
                 G_Data.MainData = Game;
