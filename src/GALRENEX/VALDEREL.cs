@@ -276,6 +276,7 @@ namespace GALRENEX
                     {
                         gameover_flag = true;
                         gamedraw_flag = true;
+                        gameclear_flag = false;
                     }
                     break;
                 case CLEAR_CONDITION.TURN50:
@@ -286,6 +287,7 @@ namespace GALRENEX
                     {
                         gameover_flag = true;
                         gamedraw_flag = true;
+                        gameclear_flag = false;
                     }
                     break;
                 case CLEAR_CONDITION.TOP:

@@ -118,8 +118,15 @@ namespace GALRENEX.Tests
             return (T)obj.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(obj);
         }
 
-        /// <summary>Title, New Game, through the story intro and setup (OK), to the faction select.</summary>
+        /// <summary>Title, New Game, story intro, setup (OK), to the faction select.</summary>
         public void ToFactionSelect(int level = 2)
+        {
+            ToSetup(level);
+            SetupOk();
+        }
+
+        /// <summary>Title, New Game, through the story intro to the game setup, where it picks the level.</summary>
+        public void ToSetup(int level = 2)
         {
             Until(() => CL17G.OP_Task_Ref.CurMode == OpeningEndingTask.Mode.TITLE);
             Click(1177, 52);
@@ -127,6 +134,11 @@ namespace GALRENEX.Tests
             Click(600, 400);
             Until(() => Field<int>(CL17G.Interface_Ref.GameLevelCtrl, "Status") == 1);
             Click(377 + 131 * level, 315);
+        }
+
+        /// <summary>OK on the game setup, on to the faction select.</summary>
+        public void SetupOk()
+        {
             Click(877, 578);
             Until(() => CL17G.Interface_Ref.FuncNumber == 3);
         }
@@ -134,6 +146,7 @@ namespace GALRENEX.Tests
         /// <summary>From the faction select: picks the faction of point po and starts on the map.</summary>
         public void ToMap(int po = 0)
         {
+            if (CL17G.Interface_Ref.FuncNumber == 2) { SetupOk(); }
             Click(GAMEGLOBAL.MapPo[po].X + GAMEGLOBAL.MapMove_X + 20, GAMEGLOBAL.MapPo[po].Y + GAMEGLOBAL.MapMove_Y + 10);
             Frames(60);
             Click(749, 27);
