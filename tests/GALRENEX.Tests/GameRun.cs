@@ -105,6 +105,17 @@ namespace GALRENEX.Tests
 
         public void Release(int button) { Xdo("up " + button); Frames(3); }
 
+        /// <summary>
+        /// Presses and releases a key. The window gets no key events through XTest here, so the
+        /// key goes into the list that the platform's event loop fills from SDL's key events.
+        /// </summary>
+        public void Key(Microsoft.Xna.Framework.Input.Keys key)
+        {
+            var keys = (List<Microsoft.Xna.Framework.Input.Keys>)Platform.GetType().GetField("_keys", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Platform);
+            keys.Add(key); Frames(3);
+            keys.Remove(key); Frames(3);
+        }
+
         public void Click(int x, int y, int button = 1)
         {
             Move(x, y);

@@ -13,5 +13,6 @@ for line in sys.stdin:
         xtest.fake_input(d, X.ButtonPress, int(c[1]))
     elif c[0] == 'up':
         xtest.fake_input(d, X.ButtonRelease, int(c[1]))
+
     d.sync()
     print('ok', flush=True)
