@@ -196,7 +196,6 @@ public class GridEditorForm : BaseEditorForm{
         SaveParam(fb.SelectedPath);
         BaseForm.SetFileNameToTitle();
       }
-      GridEditorForm gef = new GridEditorForm();
       fb.Dispose();
     }
 
