@@ -168,7 +168,7 @@ namespace GALRENEX.Tests
         /// <summary>The map's Faster button, pressed until the speed is 6.</summary>
         public void Fastest()
         {
-            for (int i = 0; i < 4; i++) { Click(182, 702); }
+            for (int i = 0; i < 7 && GAMEGLOBAL.GameSpeed < 6; i++) { Click(182, 702); }
         }
 
         public void Dispose()
