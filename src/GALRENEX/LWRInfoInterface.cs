@@ -646,8 +646,8 @@ namespace GALRENEX
                 ModeSenarioButtonList[i].SetButtonStatus(DdButton.ButtonStatus.NORMAL);
             }
 
-            // Only the scenario highlight is set here; GameSenarioMode is not written by this
-            // method.
+            // The highlighted scenario and GameSenarioMode both start at 0.
+            GAMEGLOBAL.GameSenarioMode = 0;
             ModeSenarioButtonList[0].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
 
 

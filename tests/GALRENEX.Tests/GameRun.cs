@@ -99,7 +99,13 @@ namespace GALRENEX.Tests
             Pointer.StandardOutput.ReadLine();
         }
 
-        public void Move(int x, int y) { Xdo("move " + x + " " + y); Frames(3); }
+        // The game glides the cursor to a window it opens; a player's hand waits for that.
+        public void Move(int x, int y)
+        {
+            Until(() => !GV.P_Input.GetIsCursolMove(), 120);
+            Xdo("move " + x + " " + y);
+            Frames(3);
+        }
 
         public void Press(int button) { Xdo("down " + button); Frames(3); }
 

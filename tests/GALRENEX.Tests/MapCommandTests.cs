@@ -20,6 +20,18 @@ namespace GALRENEX.Tests
             run.Click(GAMEGLOBAL.MapPo[po].GetXOnDisplay_Center(), GAMEGLOBAL.MapPo[po].GetYOnDisplay_Center(), button);
         }
 
+        // Waits for the action list to slide in, then picks page and slot as a player would.
+        static void Action(GameRun run, int page, int slot)
+        {
+            Assert.True(run.Until(() => CL17G.Interface_Ref.RightMode == MainInterface.INTERFACE_MODE_RIGHT.ITEMSELECT, 300));
+            run.Frames(5);
+            if (page == 1) { run.Click(1184, 36 + 43 * 15); }
+            run.Click(1184, 36 + 43 * slot);
+            // A disabled row leaves the list open; a right-click closes it.
+            if (CL17G.Interface_Ref.RightMode == MainInterface.INTERFACE_MODE_RIGHT.ITEMSELECT) { run.Click(600, 400, 3); }
+            run.Until(() => CL17G.Interface_Ref.RightMode == MainInterface.INTERFACE_MODE_RIGHT.OPTION, 300);
+        }
+
         // Plays a field battle through as the player, picking enemy units until the result, then
         // closes it.
         static void FightThrough(GameRun run)
@@ -119,6 +131,82 @@ namespace GALRENEX.Tests
                 Assert.True(run.Until(() => p2.CurSeiryoku == 0, 3000));
                 Assert.Equal(2, h1.SyozokuPoNum);
                 Assert.Contains("の拠点を攻略しました。", GameRun.Field<DdOrgTextDraw>(CL17G.SLG_Task_Ref.LwrInfoWindowCtrl, "TextDraw").Message);
+            }
+        }
+    
+        [Fact]
+        public void PointCommandsPayTheirCostAndOnlyEnabledRowsAct()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.ToFactionSelect();
+                run.ToMap(0);
+                SeiryokuData me = GAMEGLOBAL.SDataList[0];
+                int naisei = me.GunjiNaiseiPoint, gaikou = me.GaikouTyouryakuPoint;
+                ActionItemData dev = me.ActionList[0];
+                dev.CalcTime(100);
+                int cost = dev.CurCost;
+
+                // Development on an own point: its action starts, the cost is paid, the recharge restarts.
+                ClickPoint(run, 0);
+                Action(run, 0, 0);
+                Assert.Equal(0, GAMEGLOBAL.MapPo[0].ActionNum);
+                Assert.Equal(naisei - cost, me.GunjiNaiseiPoint);
+                Assert.Equal(dev.Cost_Base, dev.CurCost);
+
+                // 内応工作 is for other factions' points: disabled on an own point, it acts on point 2.
+                ClickPoint(run, 1);
+                Action(run, 1, 6);
+                Assert.Equal(gaikou, me.GaikouTyouryakuPoint);
+                int taikyuu = GAMEGLOBAL.MapPo[2].Taikyuu;
+                ClickPoint(run, 2);
+                Action(run, 1, 6);
+                Assert.True(GAMEGLOBAL.MapPo[2].Taikyuu < taikyuu);
+                Assert.Equal(gaikou - me.ActionList[21].Cost_Base, me.GaikouTyouryakuPoint);
+
+                // Cancelling an enemy point's action.
+                GAMEGLOBAL.MapPo[2].ActionNum = 9;
+                ClickPoint(run, 2);
+                Action(run, 1, 12);
+                Assert.Equal(-1, GAMEGLOBAL.MapPo[2].ActionNum);
+
+                // Raising a troop opens the troop screen on the new troop.
+                int troops = me.HeishiList.Count;
+                ClickPoint(run, 1);
+                Action(run, 0, 4);
+                Assert.Equal(troops + 1, me.HeishiList.Count);
+                Assert.False(CL17G.SLG_Task_Ref.UnitSetItfc.IsCanSelect());
+            }
+        }
+
+        [Fact]
+        public void TroopCommandsPlaceTrainAndReturnHome()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.ToFactionSelect();
+                run.ToMap(0);
+                HeishiData h0 = GAMEGLOBAL.SDataList[0].HeishiList[0];
+                // A second click on an own troop leaves move mode and opens its command list.
+                ClickTroop(run, h0);
+                ClickTroop(run, h0);
+                Action(run, 0, 5);
+                Assert.False(CL17G.SLG_Task_Ref.UnitSetItfc.IsCanSelect());
+                run.Until(() => GameRun.Field<object>(CL17G.SLG_Task_Ref.UnitSetItfc, "CurMode").ToString() == "UNITSET", 300);
+                run.Click(640, 400, 3);
+                Assert.True(run.Until(() => CL17G.SLG_Task_Ref.UnitSetItfc.IsCanSelect(), 300));
+
+                h0.Seni = 80;
+                ClickTroop(run, h0);
+                ClickTroop(run, h0);
+                Action(run, 0, 8);
+                Assert.Equal(HeishiData.HeishiStatus.KUNREN, h0.Status);
+
+                h0.Status = HeishiData.HeishiStatus.NORMAL;
+                ClickTroop(run, h0);
+                ClickTroop(run, h0);
+                Action(run, 0, 6);
+                Assert.Equal(HeishiData.HeishiStatus.PREPARATION, h0.Status);
             }
         }
     }
