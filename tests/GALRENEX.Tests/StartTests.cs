@@ -62,11 +62,14 @@ namespace GALRENEX.Tests
         {
             using (GameRun run = new GameRun())
             {
+                // As after a game played on the third scenario.
+                GAMEGLOBAL.GameSenarioMode = 2;
                 run.Until(() => CL17G.OP_Task_Ref.CurMode == OP.TITLE);
                 run.Click(1177, 52);
                 run.Until(() => GameRun.Field<int>(CL17G.OP_Task_Ref, "CurDrawMaxLine") > 17, 1200);
                 run.Click(600, 400);
                 run.Until(() => GameRun.Field<int>(CL17G.Interface_Ref.GameLevelCtrl, "Status") == 1);
+                Assert.Equal(0, GAMEGLOBAL.GameSenarioMode);
                 Assert.Equal(0, GAMEGLOBAL.MapPo[1].CurSeiryoku);
                 Assert.Equal(CL17C.DOKURITU_SEIRYOKU, GAMEGLOBAL.MapPo[4].CurSeiryoku);
                 run.Click(421 + 217, 187);
