@@ -23,7 +23,7 @@ namespace GALRENEX.Tests
         // Waits for the action list to slide in, then picks page and slot as a player would.
         static void Action(GameRun run, int page, int slot)
         {
-            Assert.True(run.Until(() => CL17G.Interface_Ref.RightMode == MainInterface.INTERFACE_MODE_RIGHT.ITEMSELECT, 300));
+            Assert.True(run.Until(() => CL17G.Interface_Ref.RightMode == MainInterface.INTERFACE_MODE_RIGHT.ITEMSELECT, 300), "list for page " + page + " slot " + slot + " did not open");
             run.Frames(5);
             if (page == 1) { run.Click(1184, 36 + 43 * 15); }
             run.Click(1184, 36 + 43 * slot);
@@ -207,6 +207,38 @@ namespace GALRENEX.Tests
                 ClickTroop(run, h0);
                 Action(run, 0, 6);
                 Assert.Equal(HeishiData.HeishiStatus.PREPARATION, h0.Status);
+            }
+        }
+    
+        [Fact]
+        public void StrategiesAgainstAnEnemyTroopWithinReach()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.ToFactionSelect();
+                run.ToMap(0);
+                SeiryokuData me = GAMEGLOBAL.SDataList[0];
+                me.GaikouTyouryakuPoint = 99;
+                // Troop 1 stands 65 short of point 2, whose garrison is point 1's neighbour.
+                HeishiData h1 = me.HeishiList[1];
+                h1.SetMoveData(2);
+                h1.MoveRate = 0.75f;
+                run.Click(100, 702);
+                HeishiData enemy = GAMEGLOBAL.SDataList[47].HeishiList[0];
+                DdOrgTextDraw text = GameRun.Field<DdOrgTextDraw>(CL17G.SLG_Task_Ref.LwrInfoWindowCtrl, "TextDraw");
+
+                int[] slots = { 2, 3, 5, 10, 4 };
+                string[] says = { "撹乱", "戦意を", "遠隔魔法", "援軍", "足止め" };
+                for (int i = 0; i < slots.Length; i++)
+                {
+                    int points = me.GaikouTyouryakuPoint;
+                    ClickTroop(run, enemy);
+                    Action(run, 1, slots[i]);
+                    Assert.True(me.GaikouTyouryakuPoint < points, says[i]);
+                    Assert.Contains(says[i], text.Message);
+                    if (i == 1) { Assert.True(enemy.Seni < 100); }
+                    if (i == 4) { Assert.Equal(HeishiData.HeishiStatus.ASHIDOME, enemy.Status); }
+                }
             }
         }
     }
