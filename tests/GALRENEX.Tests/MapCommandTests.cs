@@ -241,5 +241,27 @@ namespace GALRENEX.Tests
                 }
             }
         }
+    
+        [Fact]
+        public void BringAGarrisonedTroopToTheFrontFromThePointsPanel()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.ToFactionSelect();
+                run.ToMap(0);
+                HeishiData h1 = GAMEGLOBAL.SDataList[0].HeishiList[1];
+                h1.SetMoveData(0);
+                h1.MoveRate = 0.99f;
+                run.Until(() => h1.Tar_PoNum == -1, 300);
+                Assert.Equal(new List<int> { 0, 1 }, GAMEGLOBAL.MapPo[0].GetStockData());
+
+                ClickPoint(run, 0);
+                Assert.True(run.Until(() => GameRun.Field<object>(CL17G.UnitSelectCtrl, "CurStatus").ToString() == "NORMAL_DRAW", 300));
+                run.Click(915, 40);
+                Assert.Equal(new List<int> { 1, 0 }, GAMEGLOBAL.MapPo[0].GetStockData());
+                Assert.Equal(0, h1.HeishiStockNum);
+                Assert.Equal(1, GAMEGLOBAL.SDataList[0].HeishiList[0].HeishiStockNum);
+            }
+        }
     }
 }
