@@ -784,6 +784,9 @@ namespace GALRENEX
                                     int uppoint = (int)UnitDataRef.CalcUpHP_Plus(GAMEGLOBAL.PlayerSeiryoku);
                                     UnitDataRef.CurHP += uppoint;
                                     UnitDataRef.MaxHP += uppoint;
+                                    // A unit set in this session is the panel's copy, so the troop's cell gets the raise too.
+                                    Interface_ref.SetHeishiData.UnitList[X_Order, Y_Order].CurHP = UnitDataRef.CurHP;
+                                    Interface_ref.SetHeishiData.UnitList[X_Order, Y_Order].MaxHP = UnitDataRef.MaxHP;
                                     GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].Bussi -= Interface_ref.DraggedPanel_Ref.BussiCost_Support;
                                     break;
                                 }

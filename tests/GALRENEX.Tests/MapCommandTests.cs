@@ -263,5 +263,53 @@ namespace GALRENEX.Tests
                 Assert.Equal(1, GAMEGLOBAL.SDataList[0].HeishiList[0].HeishiStockNum);
             }
         }
+    
+        static void Drag(GameRun run, int x0, int y0, int x1, int y1)
+        {
+            run.Move(x0, y0);
+            run.Press(1);
+            run.Move(x1, y1);
+            run.Release(1);
+        }
+
+        [Fact]
+        public void TroopScreenSetsAnOfferAddsStrengthDismissesAndRemovesTheEmptyTroop()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.ToFactionSelect();
+                run.ToMap(0);
+                SeiryokuData me = GAMEGLOBAL.SDataList[0];
+                // Funds and supplies as after some turns (an offer costs 30, adding strength 45).
+                me.Shikin = 100;
+                me.Bussi = 100;
+                ClickPoint(run, 1);
+                Action(run, 0, 4);
+                int listnum = me.HeishiList.Count - 1;
+                HeishiData troop = me.HeishiList[listnum];
+                Assert.Equal(0, troop.GetUnitNum());
+                run.Until(() => GameRun.Field<object>(CL17G.SLG_Task_Ref.UnitSetItfc, "CurMode").ToString() == "UNITSET", 300);
+
+                // An offer dragged onto the grid's front cell joins the troop for its price.
+                int shikin = me.Shikin;
+                Drag(run, 656 + 40, 130 + 40, 484 + 40, 103 + 40);
+                UnitData unit = troop.UnitList[0, 0];
+                Assert.NotNull(unit);
+                Assert.True(me.Shikin < shikin);
+
+                // Adding strength raises its HP for supplies.
+                int maxhp = unit.MaxHP;
+                Drag(run, 1050 + 40, 256 + 40, 484 + 40, 103 + 40);
+                Assert.True(unit.MaxHP > maxhp);
+                Assert.Equal(55, (int)me.Bussi);
+
+                // Dismissing empties the cell; the troop left empty is removed when the screen closes.
+                Drag(run, 958 + 40, 130 + 40, 484 + 40, 103 + 40);
+                Assert.Null(troop.UnitList[0, 0]);
+                run.Click(640, 600, 3);
+                Assert.True(run.Until(() => CL17G.SLG_Task_Ref.UnitSetItfc.IsCanSelect(), 300));
+                Assert.Null(me.HeishiList[listnum]);
+            }
+        }
     }
 }
