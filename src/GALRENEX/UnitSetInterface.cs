@@ -405,7 +405,7 @@ namespace GALRENEX
                         {
                             continue;
                         }
-                        NormalUnitPanels[i].UnitDataRef.HP_ForSet += NormalUnitPanels[i].UnitDataRef.CalcUpHP_Plus(i);
+                        NormalUnitPanels[i].UnitDataRef.HP_ForSet += NormalUnitPanels[i].UnitDataRef.CalcUpHP_Plus(GAMEGLOBAL.PlayerSeiryoku);
                     }
                     GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].Bussi -= dragpanel.BussiCost_Support;
                     break;
@@ -451,7 +451,7 @@ namespace GALRENEX
                         DraggedUnit_Ref = null;
                         // The single-target boost is 2.5 times the per-panel amount. For example,
                         // a base amount of 4 adds 10 to HP_ForSet.
-                        u.UnitDataRef.HP_ForSet += u.UnitDataRef.CalcUpHP_Plus(i) * 2.5f;
+                        u.UnitDataRef.HP_ForSet += u.UnitDataRef.CalcUpHP_Plus(GAMEGLOBAL.PlayerSeiryoku) * 2.5f;
                         GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].Bussi -= dragpanel.BussiCost_Support;
                     }
                     else

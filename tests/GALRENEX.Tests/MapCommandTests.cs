@@ -273,7 +273,7 @@ namespace GALRENEX.Tests
         }
 
         [Fact]
-        public void TroopScreenSetsAnOfferAddsStrengthDismissesAndRemovesTheEmptyTroop()
+        public void TroopScreenArmsCallsSetsAnOfferAddsStrengthDismissesAndRemovesTheEmptyTroop()
         {
             using (GameRun run = new GameRun())
             {
@@ -282,13 +282,25 @@ namespace GALRENEX.Tests
                 SeiryokuData me = GAMEGLOBAL.SDataList[0];
                 // Funds and supplies as after some turns (an offer costs 30, adding strength 45).
                 me.Shikin = 100;
-                me.Bussi = 100;
+                me.Bussi = 300;
                 ClickPoint(run, 1);
                 Action(run, 0, 4);
                 int listnum = me.HeishiList.Count - 1;
                 HeishiData troop = me.HeishiList[listnum];
                 Assert.Equal(0, troop.GetUnitNum());
                 run.Until(() => GameRun.Field<object>(CL17G.SLG_Task_Ref.UnitSetItfc, "CurMode").ToString() == "UNITSET", 300);
+
+                // Arming strengthens one offer, an emergency call every offer not yet set; both by the
+                // player's technology, for supplies.
+                UnitSetInterface screen = CL17G.SLG_Task_Ref.UnitSetItfc;
+                UnitData offer1 = GameRun.Field<UnitSetInterface.UnitSetPanel[]>(screen, "NormalUnitPanels")[1].UnitDataRef;
+                float hp1 = offer1.HP_ForSet;
+                Drag(run, 1050 + 40, 130 + 40, 656 + 92 + 40, 130 + 40);
+                Assert.Equal(hp1 + offer1.CalcUpHP_Plus(0) * 2.5f, offer1.HP_ForSet, 3);
+                hp1 = offer1.HP_ForSet;
+                Drag(run, 958 + 40, 256 + 40, 656 + 40, 130 + 40);
+                Assert.Equal(hp1 + offer1.CalcUpHP_Plus(0), offer1.HP_ForSet, 3);
+                Assert.Equal(300 - 35 - 90, (int)me.Bussi);
 
                 // An offer dragged onto the grid's front cell joins the troop for its price.
                 int shikin = me.Shikin;
@@ -301,7 +313,7 @@ namespace GALRENEX.Tests
                 int maxhp = unit.MaxHP;
                 Drag(run, 1050 + 40, 256 + 40, 484 + 40, 103 + 40);
                 Assert.True(unit.MaxHP > maxhp);
-                Assert.Equal(55, (int)me.Bussi);
+                Assert.Equal(300 - 35 - 90 - 45, (int)me.Bussi);
 
                 // Dismissing empties the cell; the troop left empty is removed when the screen closes.
                 Drag(run, 958 + 40, 130 + 40, 484 + 40, 103 + 40);
