@@ -25,7 +25,7 @@ namespace GALRENEX.Tests
                 run.ToMap(0);
                 HeishiData weak = GAMEGLOBAL.SDataList[1].HeishiList[1];
                 HeishiData strong = GAMEGLOBAL.SDataList[3].HeishiList[0];
-                foreach (UnitData u in weak.UnitList) { if (u != null) { u.CurHP = u.MaxHP / 2; } }
+                foreach (UnitData u in weak.UnitList) { if (u != null) { u.CurHP = u.MaxHP * 3 / 4; } }
                 Meet(weak, strong);
                 Assert.True(run.Until(() => weak.Tar_PoNum == -1, 60));
                 Assert.Equal(HeishiData.HeishiStatus.PREPARATION, weak.Status);
@@ -87,7 +87,8 @@ namespace GALRENEX.Tests
                 Assert.Equal(2, ctrl.Step);
                 Assert.True(CL17G.SLG_Task_Ref.BattleStrategy.CanClick());
                 Assert.False(ctrl.CanInput());
-                Assert.True(enemy.Tar_PoNum == -1 || mine.Tar_PoNum == -1);
+                // The loser went home or, wiped out, is gone.
+                Assert.True(enemy.Tar_PoNum == -1 || mine.Tar_PoNum == -1 || GAMEGLOBAL.SDataList[1].HeishiList[1] == null || GAMEGLOBAL.SDataList[3].HeishiList[0] == null);
 
                 run.Click(640, 100);
                 Assert.True(ctrl.CanInput());

@@ -273,7 +273,7 @@ namespace GALRENEX.Tests
         }
 
         [Fact]
-        public void TroopScreenArmsCallsSetsAnOfferAddsStrengthDismissesAndRemovesTheEmptyTroop()
+        public void TroopScreenArmsCallsSetsOffersAndReservesAddsStrengthDismissesAndRemovesTheEmptyTroop()
         {
             using (GameRun run = new GameRun())
             {
@@ -283,6 +283,11 @@ namespace GALRENEX.Tests
                 // Funds and supplies as after some turns (an offer costs 30, adding strength 45).
                 me.Shikin = 100;
                 me.Bussi = 300;
+                // A unit that fell in battle waits in the reserve, healed over some turns.
+                me.HeishiList[0].UnitList[0, 0].CurHP = 0;
+                me.HeishiList[0].RemoveUnitAfterBattle();
+                Assert.NotEqual(-1, me.WaitingUnitList[0].CL17D_Num);
+                me.WaitingUnitList[0].CurHP = me.WaitingUnitList[0].MaxHP;
                 ClickPoint(run, 1);
                 Action(run, 0, 4);
                 int listnum = me.HeishiList.Count - 1;
@@ -314,6 +319,12 @@ namespace GALRENEX.Tests
                 Drag(run, 1050 + 40, 256 + 40, 484 + 40, 103 + 40);
                 Assert.True(unit.MaxHP > maxhp);
                 Assert.Equal(300 - 35 - 90 - 45, (int)me.Bussi);
+
+                // A reserve dragged onto the grid joins the troop and leaves the reserve.
+                Drag(run, 139 + 40, 431 + 40, 484 - 86 + 40, 103 + 40);
+                Assert.NotNull(troop.UnitList[1, 0]);
+                Assert.Equal(-1, me.WaitingUnitList[0].CL17D_Num);
+                troop.UnitList[1, 0] = null;
 
                 // Dismissing empties the cell; the troop left empty is removed when the screen closes.
                 Drag(run, 958 + 40, 130 + 40, 484 + 40, 103 + 40);
