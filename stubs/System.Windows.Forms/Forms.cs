@@ -52,7 +52,6 @@ namespace System.Windows.Forms
         public List<Control> Controls = new List<Control>();
         public event EventHandler Click;
         public event MouseEventHandler MouseDown, MouseUp, MouseDoubleClick;
-        public void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
         public virtual void Dispose() { Visible = false; }
     }
 
@@ -61,7 +60,6 @@ namespace System.Windows.Forms
         public FormStartPosition StartPosition;
         public FormWindowState WindowState;
         public FormBorderStyle FormBorderStyle;
-        protected bool DoubleBuffered;
         public void Show() { Visible = true; }
         public void Close() { Dispose(); }
         public DialogResult ShowDialog() { return DialogResult.Cancel; }
@@ -102,7 +100,7 @@ namespace System.Windows.Forms
     public class SaveFileDialog : CommonDialog { public string FileName, Filter, InitialDirectory, Title; public bool RestoreDirectory; }
     public class OpenFileDialog : SaveFileDialog { }
 
-    public class ToolStripItem { public string Text; public event EventHandler Click; public void PerformClick() { Click?.Invoke(this, EventArgs.Empty); } }
+    public class ToolStripItem { public string Text; public event EventHandler Click; }
     public class ToolStripItemCollection : List<ToolStripItem>
     {
         public ToolStripItem Add(string text) { ToolStripItem t = new ToolStripItem { Text = text }; Add(t); return t; }
