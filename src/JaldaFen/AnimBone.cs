@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Microsoft.Xna.Framework;
 using MG = Microsoft.Xna.Framework.Graphics;
 
@@ -52,7 +53,8 @@ namespace JaldaFen
                 sr.ReadString(-1);
             }
             // The first token read is discarded. The second decides whether a sibling follows:
-            // anything but END or } starts one.
+            // anything but END or } starts one. The load ends on the frame's own closing brace,
+            // or on the last sibling's.
             string token = sr.ReadString(1);
             token = sr.ReadString(1);
             if (token != "END" && token != "}")
@@ -61,7 +63,10 @@ namespace JaldaFen
                 this.SibBone = new AnimBone();
                 this.SibBone.Load(sr);
             }
-            sr.ReadString(-1);
+            else
+            {
+                sr.ReadString(-1);
+            }
         }
 
         //##################################################
@@ -76,22 +81,22 @@ namespace JaldaFen
 				{
 					' '
 				});
-            result.M11 = float.Parse(array[0]);
-            result.M12 = float.Parse(array[1]);
-            result.M13 = float.Parse(array[2]);
-            result.M14 = float.Parse(array[3]);
-            result.M21 = float.Parse(array[4]);
-            result.M22 = float.Parse(array[5]);
-            result.M23 = float.Parse(array[6]);
-            result.M24 = float.Parse(array[7]);
-            result.M31 = float.Parse(array[8]);
-            result.M32 = float.Parse(array[9]);
-            result.M33 = float.Parse(array[10]);
-            result.M34 = float.Parse(array[11]);
-            result.M41 = float.Parse(array[12]);
-            result.M42 = float.Parse(array[13]);
-            result.M43 = float.Parse(array[14]);
-            result.M44 = float.Parse(array[15]);
+            result.M11 = float.Parse(array[0], CultureInfo.InvariantCulture);
+            result.M12 = float.Parse(array[1], CultureInfo.InvariantCulture);
+            result.M13 = float.Parse(array[2], CultureInfo.InvariantCulture);
+            result.M14 = float.Parse(array[3], CultureInfo.InvariantCulture);
+            result.M21 = float.Parse(array[4], CultureInfo.InvariantCulture);
+            result.M22 = float.Parse(array[5], CultureInfo.InvariantCulture);
+            result.M23 = float.Parse(array[6], CultureInfo.InvariantCulture);
+            result.M24 = float.Parse(array[7], CultureInfo.InvariantCulture);
+            result.M31 = float.Parse(array[8], CultureInfo.InvariantCulture);
+            result.M32 = float.Parse(array[9], CultureInfo.InvariantCulture);
+            result.M33 = float.Parse(array[10], CultureInfo.InvariantCulture);
+            result.M34 = float.Parse(array[11], CultureInfo.InvariantCulture);
+            result.M41 = float.Parse(array[12], CultureInfo.InvariantCulture);
+            result.M42 = float.Parse(array[13], CultureInfo.InvariantCulture);
+            result.M43 = float.Parse(array[14], CultureInfo.InvariantCulture);
+            result.M44 = float.Parse(array[15], CultureInfo.InvariantCulture);
             return result;
         }
 

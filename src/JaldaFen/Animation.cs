@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Microsoft.Xna.Framework;
 
 namespace JaldaFen
@@ -32,14 +33,14 @@ namespace JaldaFen
 					});
 				// Rotation lines are stored as Z W X Y. Y is negated for bones, and the two
 				// negations cancel for non-bone frames.
-				this.Key.rotaKey[i].W = float.Parse(array[1]);
-				this.Key.rotaKey[i].X = float.Parse(array[2]);
-				this.Key.rotaKey[i].Y = -float.Parse(array[3]);
+				this.Key.rotaKey[i].W = float.Parse(array[1], CultureInfo.InvariantCulture);
+				this.Key.rotaKey[i].X = float.Parse(array[2], CultureInfo.InvariantCulture);
+				this.Key.rotaKey[i].Y = -float.Parse(array[3], CultureInfo.InvariantCulture);
 				if (!this.IsBone)
 				{
 					this.Key.rotaKey[i].Y = -this.Key.rotaKey[i].Y;
 				}
-				this.Key.rotaKey[i].Z = float.Parse(array[0]);
+				this.Key.rotaKey[i].Z = float.Parse(array[0], CultureInfo.InvariantCulture);
 			}
 			sr.ReadString(1);
 			array = sr.ReadString(1).Split(new char[]
@@ -58,9 +59,9 @@ namespace JaldaFen
 					{
 						' '
 					});
-				array2[i].X = float.Parse(array[0]);
-				array2[i].Y = float.Parse(array[1]);
-				array2[i].Z = float.Parse(array[2]);
+				array2[i].X = float.Parse(array[0], CultureInfo.InvariantCulture);
+				array2[i].Y = float.Parse(array[1], CultureInfo.InvariantCulture);
+				array2[i].Z = float.Parse(array[2], CultureInfo.InvariantCulture);
 			}
 			// Scale and translation keys are turned into matrices once, at load time.
 			this.Key.scaleKey = new Matrix[num];
@@ -85,9 +86,9 @@ namespace JaldaFen
 					{
 						' '
 					});
-				array3[i].X = float.Parse(array[0]);
-				array3[i].Y = float.Parse(array[1]);
-				array3[i].Z = float.Parse(array[2]);
+				array3[i].X = float.Parse(array[0], CultureInfo.InvariantCulture);
+				array3[i].Y = float.Parse(array[1], CultureInfo.InvariantCulture);
+				array3[i].Z = float.Parse(array[2], CultureInfo.InvariantCulture);
 				// Non-bone frames negate translation Z, matching the mesh Z flip.
 				if (!this.IsBone)
 				{

@@ -37,8 +37,8 @@ namespace JaldaFen
         }
         /// <summary>
         /// The grid gets num_column unnamed columns and num_row empty rows. Rows are added only
-        /// when there is at least one column, because a DataGridView with no columns cannot take
-        /// rows.
+        /// when there is at least one column and one row, because a DataGridView with no columns
+        /// cannot take rows and Rows.Add needs a count of at least one.
         /// </summary>
         public System.Windows.Forms.DataGridView SetDataGridView(int p_x, int p_y, int width, int height, int num_column,int num_row, EventFunc valuechange_func)
         {
@@ -51,7 +51,7 @@ namespace JaldaFen
                 bt1.Columns.Add("", "");
 
             }
-            if (num_column > 0)
+            if (num_column > 0 && num_row > 0)
             {
                 bt1.Rows.Add(num_row);
 

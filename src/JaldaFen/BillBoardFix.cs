@@ -116,6 +116,7 @@ namespace JaldaFen
         }
         public void Dispose()
         {
+            if (this.vertexBuffer != null) { this.vertexBuffer.Dispose(); }
         }
 
     }

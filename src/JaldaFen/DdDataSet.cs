@@ -583,14 +583,15 @@ namespace JaldaFen
                 }
 
                 int lnum = 0;
-                // The loop body runs once before IsEnd is checked. A row with fewer fields than
-                // columns keeps its old values in the missing cells.
-                do
+                // A file with only the header imports no rows. A row with fewer fields than
+                // columns keeps its old values in the missing cells; fields past the last column
+                // are dropped.
+                while (!sr.IsEnd())
                 {
                     dr = sr.ReadString(1).Split(',');
 
 
-                    for (int ii = 0; ii < dr.Length; ii++)
+                    for (int ii = 0; ii < dr.Length && ii < Data_L[data_l_num].Data_S.Count; ii++)
                     {
 
                         // An empty field takes the column's initial value. CSV values are stored
@@ -612,7 +613,7 @@ namespace JaldaFen
 
 
 
-                } while (!sr.IsEnd());
+                }
             }
 
             public enum FORMAT

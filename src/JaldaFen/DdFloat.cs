@@ -95,9 +95,10 @@ namespace JaldaFen
                     //ループなら最初から、再生しつくしたら止める
                     if ((NumRepaet == 0) || ((CurrentRepeatFrameNum == NumRepaet) && (NumRepaet != 0)))
                     {
-                        // Once stopped, the frame index stays equal to NumFrameCount, so the
-                        // lookup below throws.
+                        // Stops at the end of the last frame, where its blend has reached frame 0.
                         IsStop = true;
+                        CurrentFrameNum = NumFrameCount - 1;
+                        CurrentTime = FrameTime[CurrentFrameNum];
                     }
                     //何回のループの指定があるなら
                     else

@@ -166,8 +166,8 @@ namespace JaldaFen
 
             TaskManager.Loop();
 
-            // The off-screen pass runs only when something was queued for it, and it leaves
-            // RenderTD bound afterwards.
+            // The off-screen pass runs only when something was queued for it, and it binds the
+            // back buffer again afterwards.
             if (DrawCallList_2D_TexRender.Count != 0)
             {
                 GraphicManager.GraphicsDevice.SetRenderTarget(RenderTD);
@@ -185,13 +185,13 @@ namespace JaldaFen
                     DrawCallList_2D_TexRender[i].Draw();
                 }
                 SpriteBatch.End();
+                GraphicManager.GraphicsDevice.SetRenderTarget(null);
             }
 
             GraphicManager.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
             GraphicManager.GraphicsDevice.BlendState = BlendState.Opaque;
             GraphicManager.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
-            // This clear and the 3D pass go to whatever target is bound; after an off-screen pass
-            // that is still RenderTD.
+            // This clear and the 3D pass go to the back buffer.
             base.GraphicsDevice.Clear(BackGroundColor);
             for (int j = 0; j < DrawCallList_3D.Count; j++)
             {
@@ -260,10 +260,12 @@ namespace JaldaFen
         }
 
         public void ReloadTexture() {
-            // Assumes LoadContent filled SystemTexture; slots left null by an empty name are not
-            // skipped here.
+            // Assumes LoadContent filled SystemTexture; slots left null by an empty name are
+            // skipped.
             for (int i = 0; i < SystemTexture.Length; i++) {
-                SystemTexture[i].ReloadTexture();
+                if (SystemTexture[i] != null) {
+                    SystemTexture[i].ReloadTexture();
+                }
             }
         }
 
@@ -348,9 +350,8 @@ namespace JaldaFen
             Vector3 vec = CameraParam[1] - CameraParam[0];
             float length = vec.Length();
             Matrix m = Matrix.CreateRotationY(y);
-            Vector3 tempvec = Vector3.TransformNormal(vec, m);
-            // Rotation keeps length, so this scales the offset by its length again; an offset of
-            // length 2 ends up length 4.
+            Vector3 tempvec = Vector3.TransformNormal(Vector3.Normalize(vec), m);
+            // The unit direction is rotated and scaled back to the offset's length.
             tempvec.X *= length;
             tempvec.Y *= length;
             tempvec.Z *= length;

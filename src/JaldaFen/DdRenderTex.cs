@@ -23,8 +23,12 @@ namespace JaldaFen
         public DdRenderTex(int width, int height)
         {
             // The render target is stored on the shared main object, so creating a second
-            // DdRenderTex replaces the first one's target, and End on either one disposes whatever
-            // target is current.
+            // DdRenderTex releases and replaces the first one's target, and End on either one
+            // disposes whatever target is current.
+            if (GV.G_Main.RenderTD != null)
+            {
+                GV.G_Main.RenderTD.Dispose();
+            }
             GV.G_Main.RenderTD = new RenderTarget2D(GV.G_Main.GraphicManager.GraphicsDevice, width, height);
             Params = new Tex2D.DrawParam();
             Params.DrawArea.Width = width;
@@ -83,11 +87,10 @@ namespace JaldaFen
         {
             Params.Rote360 = angle;
             Params.RoteRadius = (float)((angle) * Math.PI / 180);
-            // The centre is (X+Width)/2 rather than X+Width/2, so it is the true centre only when
-            // DrawArea.X is 0; for example X 0 and Width 200 gives 100. Integer division
+            // The centre is half the size; for example Width 200 gives 100. Integer division
             // truncates.
-            Params.RoteCenter.X = (Params.DrawArea.X + Params.DrawArea.Width) / 2;
-            Params.RoteCenter.Y = (Params.DrawArea.Y + Params.DrawArea.Height) / 2;
+            Params.RoteCenter.X = Params.DrawArea.Width / 2;
+            Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
 
         //ChangeRoteAngle360の相対指定ができるバージョン
@@ -97,8 +100,8 @@ namespace JaldaFen
             // Rote360 accumulates with no wrap, so the stored angle can grow past 360 without
             // bound.
             Params.RoteRadius = (float)((Params.Rote360) * Math.PI / 180);
-            Params.RoteCenter.X = (Params.DrawArea.X + Params.DrawArea.Width) / 2;
-            Params.RoteCenter.Y = (Params.DrawArea.Y + Params.DrawArea.Height) / 2;
+            Params.RoteCenter.X = Params.DrawArea.Width / 2;
+            Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
 
         //描画合成を通常モードにするか、光加算モードにするか指定する
@@ -154,13 +157,13 @@ namespace JaldaFen
         public void Draw()
         {
             //描画範囲外なら、リスト入りしない
-            if (Params.DrawArea.X >= GV.G_Main.Window_Width)
+            if (Params.DrawStartPosi.X >= GV.G_Main.Window_Width)
             { }
-            else if (Params.DrawArea.Y >= GV.G_Main.Window_Height)
+            else if (Params.DrawStartPosi.Y >= GV.G_Main.Window_Height)
             { }
-            else if (Params.DrawArea.X + Params.DrawArea.Width <= 0)
+            else if (Params.DrawStartPosi.X + Params.DrawArea.Width * Params.DrawSize.X <= 0)
             { }
-            else if (Params.DrawArea.Y + Params.DrawArea.Height <= 0)
+            else if (Params.DrawStartPosi.Y + Params.DrawArea.Height * Params.DrawSize.Y <= 0)
             { }
             else
             {
@@ -195,8 +198,8 @@ namespace JaldaFen
                 {
                     //DestOneに切り替える
                     GV.G_Main.SpriteBatch.End();
-                    GV.G_Main.GraphicManager.GraphicsDevice.BlendState = new TexData.DestOneBlend();
-                    GV.G_Main.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, null, null, null, null);
+                    GV.G_Main.GraphicManager.GraphicsDevice.BlendState = TexData.DestOne;
+                    GV.G_Main.SpriteBatch.Begin(SpriteSortMode.Deferred, TexData.DestOne, null, null, null, null);
                     GV.G_Main.IsCurDestDraw = true;
                 }
             }

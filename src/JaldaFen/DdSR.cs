@@ -67,8 +67,8 @@ namespace JaldaFen
             //コンテンツから読み込む
             else
             {
-                // If the load fails, data stays null after the message and the Replace call below
-                // throws NullReferenceException.
+                // If the load fails, the message is shown and the load's own exception goes on to
+                // the caller.
                 try
                 {
                     data = GV.G_Main.Content.Load<string>(split_data[0]);
@@ -76,6 +76,7 @@ namespace JaldaFen
                 catch
                 {
                     MsgBox.Show("Contentからのテキストデータがありません：" + split_data[0]);
+                    throw;
                 }
             }
 
@@ -161,8 +162,8 @@ namespace JaldaFen
 
             //初期列
             string[] data = AllData[0].Split(Kugiri);
-            // The column count comes from row 0, so a shorter later row throws
-            // IndexOutOfRangeException.
+            // The column count comes from row 0; a shorter later row leaves its missing cells
+            // null.
             int columnsize = data.Length - startcolumn;
             if (delete_lastcolumn) columnsize--;
 
@@ -172,7 +173,7 @@ namespace JaldaFen
             for (int y = 0; y < lowsize; y++)
             {
                 data = AllData[y + startlow].Split(Kugiri);
-                for (int x = 0; x < columnsize; x++)
+                for (int x = 0; x < columnsize && x + startcolumn < data.Length; x++)
                 {
                     output[x, y] = data[x + startcolumn];
                 }

@@ -118,8 +118,8 @@ namespace JaldaFen
                 num++;
             }
             DeltaTime /= (double)num;
-            // Uses 0.6 rather than 1 over the average; at 0.01 s per frame this gives 60.
-            FPS = (int)(0.6 / DeltaTime);
+            // Frames per second over the average; at 1/60 s per frame this gives 60.
+            FPS = (int)(1.0 / DeltaTime);
             // Restarted here so the next reading covers exactly one call interval.
             Sw.Reset();
             Sw.Start();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Xna.Framework.Graphics;
@@ -84,7 +85,8 @@ namespace JaldaFen
         public void LoadAdFile()
         {
             FileInfo fi = new FileInfo(DataFolderPath + "/all.ad");
-            StreamReader sr = fi.OpenText();
+            // Closed on every way out, a missing texture or animation file included.
+            using StreamReader sr = fi.OpenText();
             string[] line = sr.ReadLine().Split(' ');
             AniParam.NumTex = int.Parse(line[1]);
             line = sr.ReadLine().Split(' ');
@@ -109,7 +111,7 @@ namespace JaldaFen
                 {
                     // Requires NumAnim animations to have loaded, since AnimSet is indexed
                     // directly.
-                    AnimSet[i].AnimSpeed = float.Parse(sr.ReadLine());
+                    AnimSet[i].AnimSpeed = float.Parse(sr.ReadLine(), CultureInfo.InvariantCulture);
                 }
                 sr.ReadLine();
             }
@@ -129,7 +131,7 @@ namespace JaldaFen
             {
                 TexData = new List<Texture2D>();
             }
-            Stream stream = new FileStream(texpath, FileMode.Open, FileAccess.Read);
+            using Stream stream = new FileStream(texpath, FileMode.Open, FileAccess.Read);
             Texture2D item = Texture2D.FromStream(GV.G_Main.GraphicManager.GraphicsDevice, stream);
             TexData.Add(item);
             stream.Close();

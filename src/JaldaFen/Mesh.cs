@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Vector3 = Microsoft.Xna.Framework.Vector3;
 using MG = Microsoft.Xna.Framework.Graphics;
 
@@ -31,10 +32,10 @@ namespace JaldaFen
 					{
 						' '
 					});
-				array[i].p.X = float.Parse(array2[0]);
-				array[i].p.Y = float.Parse(array2[1]);
+				array[i].p.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
+				array[i].p.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
 				// Z is negated on positions and normals to flip the file's handedness.
-				array[i].p.Z = -float.Parse(array2[2]);
+				array[i].p.Z = -float.Parse(array2[2], CultureInfo.InvariantCulture);
 			}
 			// NOTE: nFace has three index for one face.
 			if (sr.ReadString(1) != "Indices")
@@ -74,9 +75,9 @@ namespace JaldaFen
 				// aligned. UV and blend counts are not checked the same way.
 				if (i < array.Length)
 				{
-					array[i].n.X = float.Parse(array2[0]);
-					array[i].n.Y = float.Parse(array2[1]);
-					array[i].n.Z = -float.Parse(array2[2]);
+					array[i].n.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
+					array[i].n.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
+					array[i].n.Z = -float.Parse(array2[2], CultureInfo.InvariantCulture);
 				}
 			}
 			if (sr.ReadString(1) != "TextureUV")
@@ -90,8 +91,8 @@ namespace JaldaFen
 					{
 						' '
 					});
-				array[i].tex1.X = float.Parse(array2[0]);
-				array[i].tex1.Y = float.Parse(array2[1]);
+				array[i].tex1.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
+				array[i].tex1.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
 			}
 			if (sr.ReadString(1) != "SkinIndex")
 			{
@@ -158,19 +159,19 @@ namespace JaldaFen
 						{
 							if (k == 2)
 							{
-								array[i].blend.Z = float.Parse(text2);
+								array[i].blend.Z = float.Parse(text2, CultureInfo.InvariantCulture);
 								array8[i] = array[i].blend.Z;
 							}
 						}
 						else
 						{
-							array[i].blend.Y = float.Parse(text2);
+							array[i].blend.Y = float.Parse(text2, CultureInfo.InvariantCulture);
 							array7[i] = array[i].blend.Y;
 						}
 					}
 					else
 					{
-						array[i].blend.X = float.Parse(text2);
+						array[i].blend.X = float.Parse(text2, CultureInfo.InvariantCulture);
 						array6[i] = array[i].blend.X;
 					}
 				}
@@ -198,9 +199,9 @@ namespace JaldaFen
 					{
 						' '
 					});
-				array[i].Position.X = float.Parse(array2[0]);
-				array[i].Position.Y = float.Parse(array2[1]);
-				array[i].Position.Z = -float.Parse(array2[2]);
+				array[i].Position.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
+				array[i].Position.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
+				array[i].Position.Z = -float.Parse(array2[2], CultureInfo.InvariantCulture);
 			}
 			if (sr.ReadString(1) != "Indices")
 			{
@@ -235,9 +236,9 @@ namespace JaldaFen
 					});
 				if (i < array.Length)
 				{
-					array[i].Normal.X = float.Parse(array2[0]);
-					array[i].Normal.Y = float.Parse(array2[1]);
-					array[i].Normal.Z = -float.Parse(array2[2]);
+					array[i].Normal.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
+					array[i].Normal.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
+					array[i].Normal.Z = -float.Parse(array2[2], CultureInfo.InvariantCulture);
 				}
 			}
 			if (sr.ReadString(1) != "TextureUV")
@@ -251,8 +252,8 @@ namespace JaldaFen
 					{
 						' '
 					});
-				array[i].TextureCoordinate.X = float.Parse(array2[0]);
-				array[i].TextureCoordinate.Y = float.Parse(array2[1]);
+				array[i].TextureCoordinate.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
+				array[i].TextureCoordinate.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
 			}
 			this.vertexBuffer.SetData<MG.VertexPositionNormalTexture>(array);
 			sr.ReadString(1);
@@ -296,9 +297,11 @@ namespace JaldaFen
 		//##################################################*/
 		public void End()
 		{
-			// vertexBuffer must already exist, meaning a Load method has run. indexBuffer is not
-			// disposed here.
+			// vertexBuffer must already exist, meaning a Load method has run.
 			this.vertexBuffer.Dispose();
+			if (this.indexBuffer != null) {
+				this.indexBuffer.Dispose();
+			}
 			if (this.vertexBufferForShadow != null) {
 				this.vertexBufferForShadow.Dispose();
 			}

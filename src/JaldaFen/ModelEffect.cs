@@ -79,7 +79,8 @@ namespace JaldaFen
         public void LoadFile(string path)
         {
             FileInfo f = new FileInfo(path);
-            StreamReader r = f.OpenText();
+            // Closed even when a line fails to parse.
+            using StreamReader r = f.OpenText();
 
             
 

@@ -133,10 +133,10 @@ namespace JaldaFen
                             Quaternion quateb = anim.Key.rotaKey[framenum_b];
                             Quaternion quatea = anim.Key.rotaKey[framenum_a];
 
-                            // This is a linear blend that is not renormalized, so the rotation
-                            // picks up a small scale between keys. The result is only unit length
-                            // when frametime is 0 or 1.
+                            // A linear blend, renormalized so the rotation picks up no scale
+                            // between keys.
                             Quaternion quate = quateb * (1.0f - frametime) + quatea * frametime;
+                            quate.Normalize();
                             this.Data = Matrix.CreateFromQuaternion(quate);
                             break;
                         case KEYTYPE.SCALE:

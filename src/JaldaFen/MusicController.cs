@@ -121,10 +121,9 @@ namespace JaldaFen
 
         public void SetVolume(float vol)
         {
-            // The stored volume already includes MasterVolume, so each call multiplies it in
-            // again.
-            Volume = vol * MasterVolume;
-            MediaPlayer.Volume = Volume;
+            // The stored volume leaves MasterVolume out; it is applied only to the player.
+            Volume = vol;
+            MediaPlayer.Volume = Volume * MasterVolume;
         }
 
         //フェードアウト
@@ -146,6 +145,10 @@ namespace JaldaFen
 
                     if (LoadingFilePath != "")
                     {
+                        if (SongData != null)
+                        {
+                            SongData.Dispose();
+                        }
                         SongData = Song.FromUri(LoadingFilePath, new Uri("data/music/" + LoadingFilePath, UriKind.Relative));
                         MediaPlayer.Play(SongData);
 

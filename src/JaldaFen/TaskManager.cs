@@ -371,8 +371,11 @@ namespace JaldaFen
             }
 
 
-            // The gauge is returned to the caller but not added to GageList.
-            return new DdGage(g_texnum, numvert, posi_x, posi_y, gage_width, gage_height, maxnum);
+            // The gauge is kept in GageList too, so End releases it.
+            DdGage GageObj = new DdGage(g_texnum, numvert, posi_x, posi_y, gage_width, gage_height, maxnum);
+            GageList.Add(GageObj);
+
+            return GageObj;
         }
 
         public void End()
@@ -459,20 +462,25 @@ namespace JaldaFen
         {
             // ゲージの大きさ
             int gage_wid = (int)((CurrentNum / (MaxNum)) * MaxWidth);
+            // A value above the maximum fills the gauge and no more.
+            if (gage_wid > MaxWidth)
+            {
+                gage_wid = (int)MaxWidth;
+            }
 
             int cur = 0;
             int pow = 1;
             // Draws the fill as chunks of 1024/2^n pixels, trying each power from the largest down
             // and drawing a chunk when it still fits. For example, 700 is drawn as
-            // 512+128+32+16+8+4. Every width below 1024 reaches exactly zero remaining, which ends
-            // the loop.
+            // 512+128+32+16+8+4. The loop ends when nothing is left or the chunk size reaches 0,
+            // so at most 2047 pixels are drawn.
+            if (gage_wid >= 1024)
+            {
+                MsgBox.Show("ゲージサイズが大きすぎます:DdGage::Draw()");
+            }
             while (true)
             {
-                if (gage_wid >= 1024)
-                {
-                    MsgBox.Show("ゲージサイズが大きすぎます:DdGage::Draw()");
-                }
-                if (gage_wid - cur == 0)
+                if (gage_wid - cur <= 0 || 1024 / pow == 0)
                 {
                     // ゲージ長さが0の場合
                     break;
@@ -564,6 +572,7 @@ namespace JaldaFen
 
         public void End()
         {
+            GageTex.End();
             Dispose();
         }
     }
@@ -1197,8 +1206,8 @@ namespace JaldaFen
         }
 
         /// <summary>
-        /// Unlike the other overload, this one moves only the main graphic, not the interface
-        /// textures. With input disabled it draws the stored status and reports NORMAL.
+        /// Moves the main graphic and the interface textures like the other overload. With input
+        /// disabled it draws the stored status and reports NORMAL.
         /// </summary>
         public ButtonStatus GetButtonStatusAndDraw(int x, int y, float alpha, bool can_input)
         {
@@ -1206,6 +1215,14 @@ namespace JaldaFen
             Posi_Y = y;
 
             ButtonGraph.ChangePosition(x, y);
+
+            if (InterfaceTex != null)
+            {
+                for (int p = 0; p < InterfaceTex.Count; p++)
+                {
+                    InterfaceTex[p].ChangePosition(x + SurfaceTex_Posi_X_Hosei, y + SurfaceTex_Posi_Y_Hosei);
+                }
+            }
 
             Alpha = (int)alpha;
 

@@ -161,8 +161,8 @@ namespace JaldaFen
         {
             Params.Rote360 = angle;
             Params.RoteRadius = (float)((angle) * Math.PI / 180);
-            Params.RoteCenter.X = (Params.DrawArea.X + Params.DrawArea.Width) / 2;
-            Params.RoteCenter.Y = (Params.DrawArea.Y + Params.DrawArea.Height) / 2;
+            Params.RoteCenter.X = Params.DrawArea.Width / 2;
+            Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
 
         //ChangeRoteAngle360の相対指定ができるバージョン
@@ -170,8 +170,8 @@ namespace JaldaFen
         {
             Params.Rote360 += dangle;
             Params.RoteRadius = (float)((Params.Rote360) * Math.PI / 180);
-            Params.RoteCenter.X = (Params.DrawArea.X + Params.DrawArea.Width) / 2;
-            Params.RoteCenter.Y = (Params.DrawArea.Y + Params.DrawArea.Height) / 2;
+            Params.RoteCenter.X = Params.DrawArea.Width / 2;
+            Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
 
         //描画合成を通常モードにするか、光加算モードにするか指定する
@@ -312,13 +312,13 @@ namespace JaldaFen
         public void Draw()
         {
             //描画範囲外なら、リスト入りしない
-            if (Params.DrawArea.X >= GV.G_Main.Window_Width)
+            if (Params.DrawStartPosi.X >= GV.G_Main.Window_Width)
             { }
-            else if (Params.DrawArea.Y >= GV.G_Main.Window_Height)
+            else if (Params.DrawStartPosi.Y >= GV.G_Main.Window_Height)
             { }
-            else if (Params.DrawArea.X + Params.DrawArea.Width <= 0)
+            else if (Params.DrawStartPosi.X + Params.DrawArea.Width * Params.DrawSize.X <= 0)
             { }
-            else if (Params.DrawArea.Y + Params.DrawArea.Height <= 0)
+            else if (Params.DrawStartPosi.Y + Params.DrawArea.Height * Params.DrawSize.Y <= 0)
             { }
             else
             {

@@ -25,7 +25,7 @@ namespace JaldaFen
             Directory.GetDirectories(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments));
 
             /** テクスチャのロード **/
-            Stream stream = new FileStream(Path, FileMode.Open, FileAccess.Read);
+            using Stream stream = new FileStream(Path, FileMode.Open, FileAccess.Read);
             Tex = Texture2D.FromStream(GV.G_Main.GraphicManager.GraphicsDevice, stream);
             // The file stream is closed once the texture has been built from it.
             stream.Dispose();
@@ -33,11 +33,11 @@ namespace JaldaFen
 
         public void ReloadTexture()
         {
-            // The old texture is released before the same path is read again.
+            // The old texture is released only once the same path has been read again.
+            using Stream stream = new FileStream(Path, FileMode.Open, FileAccess.Read);
+            Texture2D tex = Texture2D.FromStream(GV.G_Main.GraphicManager.GraphicsDevice, stream);
             Tex.Dispose();
-
-            Stream stream = new FileStream(Path, FileMode.Open, FileAccess.Read);
-            Tex = Texture2D.FromStream(GV.G_Main.GraphicManager.GraphicsDevice, stream);
+            Tex = tex;
             stream.Dispose();
         }
 
@@ -73,8 +73,8 @@ namespace JaldaFen
                 if (pa.IsDest_One)
                 {
                     GV.G_Main.SpriteBatch.End();
-                    GV.G_Main.GraphicManager.GraphicsDevice.BlendState = new DestOneBlend();
-                    GV.G_Main.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
+                    GV.G_Main.GraphicManager.GraphicsDevice.BlendState = DestOne;
+                    GV.G_Main.SpriteBatch.Begin(SpriteSortMode.Deferred, DestOne);
                     GV.G_Main.IsCurDestDraw = true;
                 }
             }
@@ -95,11 +95,11 @@ namespace JaldaFen
             Scale.Y = daikei_hei * pa.DrawSize.Y;
 
             Rectangle drawRect = vdata.BaseTexCutArea[pa.UseVertNum];
-            // Alpha is cast to byte when stored, so only its low 8 bits reach the colour.
+            // Alpha outside 0..255 is clamped, not wrapped by the byte cast.
             pa.TexColor.A = (byte)pa.Alpha;
 
-            if (pa.TexColor.A < 0) pa.TexColor.A = 0;
-            else if (pa.TexColor.A > 255) pa.TexColor.A = 255;
+            if (pa.Alpha < 0) pa.TexColor.A = 0;
+            else if (pa.Alpha > 255) pa.TexColor.A = 255;
             GV.P_Timer.BaseDdMain.SpriteBatch.Draw(Tex, Position, drawRect, pa.TexColor, pa.RoteRadius, pa.RoteCenter, Scale, SpriteEffects.None, 1.0f);
         }
         public void Draw()
@@ -134,6 +134,11 @@ namespace JaldaFen
         public void Dispose()
         {
         }
+
+        /// <summary>
+        /// The one dest-one blend state, made once and used for every switch to dest-one drawing.
+        /// </summary>
+        public static readonly BlendState DestOne = new DestOneBlend();
 
         /// <summary>
         /// Adds source and destination at full weight for colour and alpha: result = src + dest.

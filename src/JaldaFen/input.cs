@@ -50,10 +50,10 @@ namespace JaldaFen
 
         BUTTONSTATUS MouseLeftButton;
         /// <summary>
-        /// The right button starts as ON, so a first release can be treated as a press-to-release
-        /// transition.
+        /// The right button starts as OFF like the left one, so no click is reported before one
+        /// is made.
         /// </summary>
-        BUTTONSTATUS MouseRightButton = BUTTONSTATUS.ON;
+        BUTTONSTATUS MouseRightButton = BUTTONSTATUS.OFF;
 
         float CursolMoveSpeed = 30;
 

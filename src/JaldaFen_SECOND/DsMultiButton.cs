@@ -13,7 +13,7 @@ namespace JaldaFen_SECOND {
         private int WidthForClick; //押下判定を行う場所の幅
         private int HeightForClick; //押下判定を行う場所の高さ
         private JaldaFen.DdButton.ButtonStatus PrevStatus; //前回のボタンステータス
-        private int Alpha; //透過率
+        private int Alpha = 255; //透過率
 
         private DsMultiTex BaseTex; //基になるDsMultiTex
         private JaldaFen.Sound ClickSound; //ボタンを押した時になる音

@@ -87,6 +87,14 @@ namespace JaldaFen_SECOND
                     return;
                 }
 
+                // A declaration needs a type, a name, "=" and a value.
+                if (words.Length < 4)
+                {
+                    MsgBox.Show("コードエラーです：" + lines[v]);
+                    v++;
+                    continue;
+                }
+
                 //宣言部
                 if(words[0] == "Tex2D")
                 {
@@ -115,8 +123,13 @@ namespace JaldaFen_SECOND
                         MsgBox.Show("コードエラーです：" + words[2]);
 
                     // ValueName is shared between Tex2D and int declarations, so its indices do
-                    // not line up with Values.
-                    Values.Add((int.Parse(words[3])));
+                    // not line up with Values. A value that is not a number shows the code error
+                    // and adds no value.
+                    int value = 0;
+                    if (int.TryParse(words[3], out value))
+                        Values.Add(value);
+                    else
+                        MsgBox.Show("コードエラーです：" + words[3]);
                     ValueName.Add(words[1]);
                 }
                 else
@@ -154,6 +167,7 @@ namespace JaldaFen_SECOND
 
         public void End()
         {
+            Reset();
             Dispose();
         }
 

@@ -165,14 +165,14 @@ namespace JaldaFen_SECOND
 						}
 					}
 					// Cuts 0 to 8 are stored column by column: index i + j*3 with i as the sheet
-					// column and j as the sheet row.
-					Tex[(int)TILE_POSI.P0_0].SetTexUV(i + j * 3, tu2, tv2, TileWidth, TileHeight);
+					// column and j as the sheet row, in the vertex set this call added.
+					Tex[Tex.Count - 1].SetTexUV(i + j * 3, tu2, tv2, TileWidth, TileHeight);
 				}
 			}
-			Tex[(int)TILE_POSI.P0_0].SetTexUV((int)TILE_POSI.P0_1E, tu, tv + TileHeight + lsey, TileWidth, TileHeight);
-			Tex[(int)TILE_POSI.P0_0].SetTexUV((int)TILE_POSI.P1_0E, tu + TileWidth + lsex, tv, TileWidth, TileHeight);
-			Tex[(int)TILE_POSI.P0_0].SetTexUV((int)TILE_POSI.P1_2E, tu + TileWidth + lsex, tv + TileHeight * 3 - LastTileShift_Y, TileWidth, TileHeight);
-			Tex[(int)TILE_POSI.P0_0].SetTexUV((int)TILE_POSI.P2_1E, tu + TileWidth * 3 - LastTileShift_X, tv + TileHeight + lsey, TileWidth, TileHeight);
+			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P0_1E, tu, tv + TileHeight + lsey, TileWidth, TileHeight);
+			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P1_0E, tu + TileWidth + lsex, tv, TileWidth, TileHeight);
+			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P1_2E, tu + TileWidth + lsex, tv + TileHeight * 3 - LastTileShift_Y, TileWidth, TileHeight);
+			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P2_1E, tu + TileWidth * 3 - LastTileShift_X, tv + TileHeight + lsey, TileWidth, TileHeight);
 		}
 
 		public void ChangeVertNum(int vertnum)
