@@ -76,8 +76,8 @@ public class GridEditorForm : BaseEditorForm{
     if(DataSGrid.GridView.CurrentCell != null){
       int sfnum = DataSGrid.GridView.CurrentCell.ColumnIndex;
       int sdnum = DataSGrid.GridView.CurrentCell.RowIndex;
-      DataSGrid.GridView[sfnum, snum].Selected = true;
       DataSGrid.GridView[sfnum, sdnum].Selected = false;
+      DataSGrid.GridView[sfnum, snum].Selected = true;
     }
   }
 
@@ -149,6 +149,8 @@ public class GridEditorForm : BaseEditorForm{
     //メニュー項目
 
     public void FileFunc_New(Object obj, EventArgs args){
+      // The grid lets go of the old data's indices before the data set is replaced.
+      BaseForm.SetNoIndex();
       G_Data.DataSet = new DdDataSet();
       BaseForm.FList.SetDataFromGData();
       BaseForm.DataLList.SelectItem(-1, -1);
@@ -159,6 +161,7 @@ public class GridEditorForm : BaseEditorForm{
       fb.Description = "ロード"; 
       fb.SelectedPath = BaseForm.BasePath;
       if(fb.ShowDialog() == System.Windows.Forms.DialogResult.OK){
+        BaseForm.SetNoIndex();
         G_Data.DataSet.Load(fb.SelectedPath);
         BaseForm.SetDataFromGData();
         BaseForm.SetFileNameToTitle();
@@ -169,6 +172,7 @@ public class GridEditorForm : BaseEditorForm{
     public void FileFunc_LoadPrevData(Object obj, EventArgs args){
       string path = LoadParam();
       if(path != ""){
+        BaseForm.SetNoIndex();
         G_Data.DataSet.Load(path);
         BaseForm.SetDataFromGData();
         BaseForm.SetFileNameToTitle();
@@ -401,6 +405,8 @@ public class GridEditorForm : BaseEditorForm{
       if(FormatListBox.SelectedIndex == -1){
         return;
       }
+      // The grid lets go of its indices first, so nothing is saved under a deleted or moved format.
+      BaseForm.DataSGrid.SetNoIndex();
       G_Data.DataSet.DeleteFormat(FormatListBox.SelectedIndex);
       FormatListBox.Items.RemoveAt(FormatListBox.SelectedIndex);
       // CurSelectedIndex is -1 at this point unless a press is still in progress, so the group
@@ -464,8 +470,9 @@ public class GridEditorForm : BaseEditorForm{
     }
 
     public void Func_MouseDown(Object obj, EventArgs args){
-      // The grid is emptied first, which stores any pending text-box content while the old indices
-      // are still valid.
+      // The grid's contents are stored, then the grid is emptied, which stores any pending
+      // text-box content while the old indices are still valid.
+      BaseForm.DataSGrid.SetDataToGlobal();
       BaseForm.DataSGrid.SetNoIndex();
       int fnum = BaseForm.FList.GetCurSelectedItemNum();
       CurMouseDownItem = DataLargeListBox.SelectedIndex;
@@ -519,6 +526,8 @@ public class GridEditorForm : BaseEditorForm{
 
     public void SetDataToForm(int fnum){
       DataLargeListBox.Items.Clear();
+      // A group pressed in the old list is no group of this one.
+      CurMouseDownItem = -1;
       if(fnum == -1){
         return;
       }

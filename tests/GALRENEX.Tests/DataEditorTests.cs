@@ -48,6 +48,14 @@ namespace GALRENEX.Tests
                 Assert.Equal(12, CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.ATTACK, 0));
                 ed.DataSGrid.Func_DataReviseButton(null, null);
                 Assert.Equal(20, CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.ATTACK, 0));
+
+                // Pressing another table stores the shown table's edits first.
+                Select(ed, FORMAT.SEIRYOKU, 0);
+                ed.DataSGrid.GridView[(int)DSEIRYOKU.NAME, 1].Value = "edited";
+                ed.DataLList.DataLargeListBox.SelectedIndex = 1;
+                ed.DataLList.Func_MouseDown(null, null);
+                ed.DataLList.Func_MouseUp(null, null);
+                Assert.Equal("edited", CL17D.GetString(FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAME, 1));
             }
         }
 
@@ -63,6 +71,8 @@ namespace GALRENEX.Tests
                 Assert.Equal(file, File.ReadAllText("data/cbd/basedata.cbd").Replace("\r\n", "\n"));
                 Assert.Equal("data/cbd", File.ReadAllLines("param.obj")[0]);
 
+                // New while a table is shown lets go of it.
+                Select(ed, FORMAT.UNIT, 0);
                 Menu(ed).FileFunc_New(null, null);
                 Assert.Empty(ed.FList.FormatListBox.Items);
                 Assert.Equal(0, G_Data.DataSet.GetFormatNum());
@@ -74,6 +84,15 @@ namespace GALRENEX.Tests
                 Menu(ed).FileFunc_SaveAS(null, null);
                 Menu(ed).FileFunc_Load(null, null);
                 Assert.Equal(7, G_Data.DataSet.GetFormatNum());
+
+                // Prev DT while an edited table is shown: pressing a format afterwards writes
+                // nothing of the old grid into the data.
+                Select(ed, FORMAT.UNIT, 0);
+                ed.DataSGrid.GridView[(int)DUNIT.NAME, 0].Value = "stale";
+                Menu(ed).FileFunc_LoadPrevData(null, null);
+                ed.FList.FormatListBox.SelectedIndex = 0;
+                ed.FList.Func_MouseDown(null, null);
+                Assert.Equal("剣士", G_Data.DataSet.GetData_S((int)FORMAT.UNIT, 0, (int)DUNIT.NAME, 0));
                 Menu(ed).FileFunc_End(null, null);
                 Assert.False(ed.Visible);
             }
@@ -98,6 +117,21 @@ namespace GALRENEX.Tests
                 de.ButtonFunc_Revise(null, null);
                 Assert.Equal(17, CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.ATTACK, 0));
                 Assert.Equal("15", ed.DataSGrid.GridView[(int)DUNIT.ATTACK, 1].Value);
+
+                // A table pressed under one format is no table of the next format pressed.
+                Select(ed, FORMAT.UNIT, 0);
+                ed.FList.FormatListBox.SelectedIndex = (int)FORMAT.KYOTEN;
+                ed.FList.Func_MouseDown(null, null);
+                ed.FList.Func_MouseUp(null, null);
+                Assert.Equal(-1, ed.DataLList.CurMouseDownItem);
+
+                // Deleting the shown format lets go of its table, so pressing a format stores
+                // nothing under the deleted index.
+                Select(ed, FORMAT.SENJYUTU, 0);
+                ed.FList.ButtonFunc_Delete(null, null);
+                ed.FList.FormatListBox.SelectedIndex = 0;
+                ed.FList.Func_MouseDown(null, null);
+                Assert.Equal(6, G_Data.DataSet.GetFormatNum());
 
                 // Format Edit: rename the first column of the unit format, then add a column.
                 GridEditorForm.EditFormatForm fe = new GridEditorForm.EditFormatForm((int)FORMAT.UNIT);
@@ -126,6 +160,16 @@ namespace GALRENEX.Tests
                 set.ExportCVS("seiryoku.csv", f, 0);
                 set.SetData_S(f, 0, (int)DSEIRYOKU.NAME, 0, "changed");
                 set.SetData_S_Num(f, 0, 40);
+                // A file of the header alone empties the table; a row with a field too many keeps
+                // the table's columns.
+                System.Text.Encoding sjis = System.Text.Encoding.GetEncoding("shift_jis");
+                string[] lines = File.ReadAllLines("seiryoku.csv", sjis);
+                File.WriteAllLines("header.csv", new[] { lines[0] }, sjis);
+                set.UpdateCSV("header.csv", f, 0);
+                Assert.Equal(0, set.GetData_S_Num(f, 0, 0));
+                File.WriteAllLines("wide.csv", new[] { lines[0], lines[1] + ",extra" }, sjis);
+                set.UpdateCSV("wide.csv", f, 0);
+                Assert.Equal(1, set.GetData_S_Num(f, 0, 0));
                 set.UpdateCSV("seiryoku.csv", f, 0);
                 Assert.Equal(before, Table(set, f, 0));
                 Assert.Contains("\r\n", set.GetData_S(f, 0, (int)DSEIRYOKU.SETUMEI, 0));
