@@ -318,6 +318,11 @@ namespace GALRENEX
             // The link is stored both ways: the selected point gets target_num and the target
             // point gets NumReviseData.
             int target_num = GAMEGLOBAL.MapPo[target_ponum].CL17Num;
+            // A point is never linked to itself.
+            if (target_num == NumReviseData)
+            {
+                return;
+            }
             bool enable_set = false;
             bool enable_set_2 = false;
             int set_num = -1;
@@ -375,7 +380,7 @@ namespace GALRENEX
 
         public void CheckRinsetuSet()
         {
-            string text = "OKです。";
+            string text = "";
             for (int i = 0; i < GAMEGLOBAL.MapPo.Count; i++)
             {
                 if (GAMEGLOBAL.MapPo[i].AreaNo != -1)
@@ -383,11 +388,9 @@ namespace GALRENEX
                     for (int lun = 0; lun < 5; lun++)
                     {
                         int rinsetu = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + lun, i);
-                        // An empty first slot replaces the message text instead of appending, so
-                        // messages found earlier are lost.
                         if (lun == 0 && rinsetu == -1)
                         {
-                            text = "隣接0が-1です。:i=" + i.ToString() + "\n";
+                            text += "隣接0が-1です。:i=" + i.ToString() + "\n";
                         }
                         else if (rinsetu != -1)
                         {
@@ -421,6 +424,10 @@ namespace GALRENEX
                         }
                     }
                 }
+            }
+            if (text == "")
+            {
+                text = "OKです。";
             }
             MsgBox.Show(text);
         }

@@ -370,6 +370,14 @@ namespace GALRENEX
 					}
 				}
 			}
+
+			if (UnitIkuseiList != null)
+			{
+				for (int i = 0; i < UnitIkuseiList.Count; i++)
+				{
+					UnitIkuseiList[i].End();
+				}
+			}
 			
 		}
 	}

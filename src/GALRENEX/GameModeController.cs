@@ -34,9 +34,9 @@ namespace GALRENEX
 					{
 						AlphaForFadeInOut = 255f;
 						FadeInOutMode = 1;
-						// The screen is swapped while fully white; passing true keeps NextMode and
-						// PrevMode set during the fade-in.
-						ModeChangeFunc(true);
+						// The screen is swapped while fully white and the mode is committed at
+						// once, so the pending-mode check below does not run the switch again.
+						ModeChangeFunc(false);
 						
 					}
 					CL17G.FadeInOutCtr.DrawCall(FadeInout.COLOR.WHITE, AlphaForFadeInOut);

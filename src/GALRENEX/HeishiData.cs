@@ -182,12 +182,12 @@ namespace GALRENEX {
                     }
                 }
             } else if (enemy_heishi != null) {
-                // In the branches below "this" is the troop being acted on, so Seiryoku here
-                // belongs to the side casting the tactic.
+                // In the branches below "this" is the troop being acted on, so the caster's
+                // technology is that of snum_action, not of Seiryoku.
                 bool isTyouhou = CL17G.SLG_Task_Ref.CheckTyouhouEffect(snum_action, this, null);
                 switch (actionnum) {
                 case 17: {
-                        int konranRate = GAMEGLOBAL.SDataList[Seiryoku].MajyutuGijyutu / 5;
+                        int konranRate = GAMEGLOBAL.SDataList[snum_action].MajyutuGijyutu / 5;
                         if (isTyouhou) {
                             konranRate = (int)(konranRate * 1.4f);
                         }
@@ -213,7 +213,7 @@ namespace GALRENEX {
                 case 18: {
                         // The morale drop is random from 2 to tech/3.5, capped at 16 before the
                         // 1.4x bonus, so with the bonus it can reach 22.
-                        int seniDown = DdFunc.GetRandomNum(2, (int)(GAMEGLOBAL.SDataList[Seiryoku].MajyutuGijyutu / 3.5f));
+                        int seniDown = DdFunc.GetRandomNum(2, (int)(GAMEGLOBAL.SDataList[snum_action].MajyutuGijyutu / 3.5f));
                         if (seniDown > 16) {
                             seniDown = 16;
                         }
@@ -231,7 +231,7 @@ namespace GALRENEX {
                         break;
                     }
                 case 19: {
-                        int maxTime = GAMEGLOBAL.SDataList[Seiryoku].MajyutuGijyutu / 4;
+                        int maxTime = GAMEGLOBAL.SDataList[snum_action].MajyutuGijyutu / 4;
                         // The stop time is tech/4, capped at 30, then scaled by 1.8 with the bonus
                         // and kept at least 1. The minimum is one sixth of the maximum. Example:
                         // tech 80 gives 20, 36 with the bonus, so the wait is 6..36.
@@ -275,11 +275,12 @@ namespace GALRENEX {
                 case 25: {
                         int engunDamage = CL17G.SLG_Task_Ref.CalcEngunDamage(snum_action, this);
                         int randDamage = DdFunc.GetRandomNum((int)(engunDamage * 0.5f), engunDamage);
+                        // When this troop cannot survive the hit, its own HP is the damage.
                         if (GetHP() > randDamage) {
                             damage = randDamage;
                             damage = SetDamage(damage, myheishi_listnum);
                         } else {
-                            damage = enemy_heishi.GetHP();
+                            damage = GetHP();
                             damage = SetDamage(damage, myheishi_listnum);
                         }
                         CL17G.SLG_Task_Ref.LwrInfoWindowCtrl.StartDrawing("援軍からの攻撃により敵部隊に" + damage.ToString() + "のダメージを与えました。");
@@ -813,11 +814,14 @@ namespace GALRENEX {
 
         /// <summary>
         /// The field order here must match Load exactly. When isinit is set, the troop is reset
-        /// with Init before writing, so it is saved as standing at its base with full morale.
+        /// with Init before writing, so it is saved as standing at its base with full morale; its
+        /// units are kept.
         /// </summary>
         public void Save(DdSW sw, bool isinit) {
             if (isinit) {
+                UnitData[,] units = UnitList;
                 Init(Seiryoku, Base_PoNum, -1, 0f, HeishiStatus.NORMAL);
+                UnitList = units;
             }
             sw.Write(Seiryoku);
             sw.Write(ListNum_Temp);

@@ -684,15 +684,18 @@ namespace GALRENEX
         }
 
         /// <summary>
-        /// Releases the textures and the level and condition buttons. The window should not be
-        /// drawn after this.
+        /// Releases the textures, the scenario, level and condition buttons, the OK button and the
+        /// message text. The window should not be drawn after this.
         /// </summary>
         public void End()
         {
             DsFunc.End(FrontTex);
             DsFunc.End(WindowTex);
+            DdFunc.End(ModeSenarioButtonList);
             DdFunc.End(LevelButtonList);
             DdFunc.End(ClerConditionButtonList);
+            DdFunc.End(OKButton);
+            DdFunc.End(MessageText);
 
             Dispose();
         }
@@ -931,6 +934,7 @@ namespace GALRENEX
             {
                 MessageForDraw = "";
                 TextAlpha = 255;
+                Type = -1;
 
                 TimerForClearCondition = 0;
             }

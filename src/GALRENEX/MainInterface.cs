@@ -624,7 +624,7 @@ namespace GALRENEX
             {
 
                 this.GoldSotowakuSuuji.Draw(385, 3, sdatr.Shikin, 255, 2);
-                this.GoldSotowakuSuuji.Draw(385, 24, (int)(sdatr.Bussi + 1), 255, 2);
+                this.GoldSotowakuSuuji.Draw(385, 24, (int)(sdatr.Bussi), 255, 2);
 
                 this.BlownBoldSuuji.Draw(485, 3, sdatr.CalcShikinSyuunyuu(), 255, 2);
                 this.BlownBoldSuuji.Draw(485, 24, sdatr.CalcBusshiSyuunyuu(), 255, 2);
@@ -889,6 +889,7 @@ namespace GALRENEX
                     {
 
                         this.AlphaForSeiryokuSelect -= GV.P_Timer.GetDeltaTime() * 200f;
+                        clickoff = true;
                         canchange = true;
 
                         if (this.AlphaForSeiryokuSelect <= 0)
@@ -1109,15 +1110,15 @@ namespace GALRENEX
                 int base_yy = base_y + 230 + (i / 4) * 43;
 
 
-                if (GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].ActionList.Count <= fornum)
+                if (sData.ActionList.Count <= fornum)
                 {
                     break;
                 }
 
-                ActionItemData ac = GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].ActionList[fornum];
+                ActionItemData ac = sData.ActionList[fornum];
                 if (ac.CL17D_Num != 5 && ac.CL17D_Num!=6)
                 {
-                    this.IListItemButton[0].OnlyDraw(base_xx, base_yy, fornum, (int)AlphaForSeiryokuSelect);
+                    this.IListItemButton[0].OnlyDraw(base_xx, base_yy, fornum, (int)AlphaForSeiryokuSelect, snum);
                 }
                 else
                 {
@@ -1666,10 +1667,10 @@ namespace GALRENEX
             /// This draws an action as a picture only, without a button or click handling, for the
             /// faction-selection window.
             /// </summary>
-            public void OnlyDraw(int x, int y, int datanum, int alpha)
+            public void OnlyDraw(int x, int y, int datanum, int alpha, int snum)
             {
 
-                ActionItemData ac = GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].ActionList[datanum];
+                ActionItemData ac = GAMEGLOBAL.SDataList[snum].ActionList[datanum];
 
                 // ボタン表示
                 MInterface_Ref.ItemButton_OnlyDraw.Draw(x, y, alpha);

@@ -496,10 +496,7 @@ namespace GALRENEX
                                 case 26://謀略
                                     if (GAMEGLOBAL.Yuukoudo[this.CurSeiryoku, seiryoku0] > 60)
                                     {
-                                        // This multiplies the running total rather than adding, so
-                                        // its result depends on the order in which neighbours are
-                                        // visited.
-                                        plus *= 4.0f;
+                                        plus += 4.0f;
                                     }
                                     break;
 

@@ -51,7 +51,7 @@ namespace GALRENEX
             // ChangeUseVertexNum gets an index past the three frames.
             MapObjectTex.SetTexUV(0, 256, 192, 64, 64);
             MapObjectTex.SetTexUV(1, 192, 192, 64, 64);
-            MapObjectTex.SetTexUV(2, 258, 192, 64, 64);
+            MapObjectTex.SetTexUV(2, 320, 192, 64, 64);
 
             //地図上のポイントの兵力
             Tex2D heiryoku_tex = new Tex2D(Teture.BATTLE, 10, 0, 0, 16, 32);
@@ -64,8 +64,8 @@ namespace GALRENEX
 
             //地図の兵力の数列のスラッシュ
             MapStatusSuuji_Slash = new Tex2D(Teture.BATTLE, 1, 0, 0, 1, 32);
-            // The slash frame starts at x=976, the same x as digit 9's frame.
-            MapStatusSuuji_Slash.SetTexUV(0, 976, 64, 16, 32);
+            // The slash frame follows digit 9 at x=992.
+            MapStatusSuuji_Slash.SetTexUV(0, 992, 64, 16, 32);
 
             MapPointBackShadow = new List<DsMultiTex>();
             // Shadow for Type -1 points. Frames 0 and 1 are 160 apart on the top row and frame 2

@@ -831,10 +831,15 @@ namespace GALRENEX
                         int dame = GAMEGLOBAL.MapPo[GAMEGLOBAL.PrevSelectedPoint].Taikyuu - randdame;
                         // Whenever the drop would take durability below 50, the amount is cut so
                         // that the base ends at exactly 50. Example: 60 with a roll of 15 gives a
-                        // drop of 10. The message shows the cut amount.
+                        // drop of 10. A base already below 50 drops by 0. The message shows the
+                        // cut amount.
                         if(dame < 50)
                         {
                             randdame -= (50 - dame);
+                            if (randdame < 0)
+                            {
+                                randdame = 0;
+                            }
                         }
                         GAMEGLOBAL.MapPo[GAMEGLOBAL.PrevSelectedPoint].Taikyuu -= randdame;
 

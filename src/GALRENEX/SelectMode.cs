@@ -488,6 +488,7 @@ namespace GALRENEX
             JaldaFen.DdFunc.End(TextDraw);
 
             SaveLoadCtrl.End();
+            MakousyouCtrl.End();
             base.End();
 
         }

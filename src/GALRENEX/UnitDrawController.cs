@@ -178,7 +178,7 @@ namespace GALRENEX
                 case WAKUTYPE.BLACK_CANNOT_SELECT:
                     off_set_x = 0;
                     off_set_y = 0;
-                    waku_vertex_num = 1;
+                    waku_vertex_num = 0;
 
                     UnitBlackWakuSimpleTex.ChangeUseVertexNum(waku_vertex_num);
                     UnitBlackWakuSimpleTex.Draw(x, y, (float)alpha);

@@ -730,6 +730,8 @@ namespace GALRENEX
                     this.IsDrag = false;
                     Interface_ref.IsDrag_RinjiTouhei = -1; 
                     Interface_ref.IsDrag_BusouKyouka = -1;
+                    // A support panel dropped away from every panel must not stay armed for a later click.
+                    Interface_ref.DraggedPanel_Ref = null;
                 }
 
                 //画像表示

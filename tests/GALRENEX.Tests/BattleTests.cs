@@ -1,3 +1,4 @@
+using System.Linq;
 using GALRENEX;
 using JaldaFen;
 using Xunit;
@@ -75,16 +76,22 @@ namespace GALRENEX.Tests
                 Assert.Equal(MainInterface.INTERFACE_MODE_RIGHT.OPTION, CL17G.Interface_Ref.RightMode);
                 Assert.Equal(time, GAMEGLOBAL.CurTime);
 
-                // The player picks an enemy unit on the right each round until the result shows.
+                // The player picks an enemy unit on the right each round until the result shows;
+                // each effect that starts is listed once.
+                System.Collections.IList effects = GameRun.Field<System.Collections.IList>(GameRun.Field<object>(ctrl, "AttackDrawCtrl"), "ParamSet");
+                int seen = 0;
                 for (int i = 0; i < 10 && ctrl.Step != 2; i++)
                 {
                     for (int n = 0; n < 15 && ctrl.Step == 0; n++)
                     {
                         run.Click(680 + (n / 3) * 90 + 40, 220 + (n % 3) * 90 + 40);
                     }
+                    Assert.Equal(effects.Count, new System.Collections.Generic.HashSet<object>(effects.Cast<object>()).Count);
+                    seen += effects.Count;
                     run.Until(() => ctrl.Step != 1, 600);
                 }
                 Assert.Equal(2, ctrl.Step);
+                Assert.True(seen > 0);
                 Assert.True(CL17G.SLG_Task_Ref.BattleStrategy.CanClick());
                 Assert.False(ctrl.CanInput());
                 // The loser went home or, wiped out, is gone.

@@ -27,8 +27,29 @@ namespace GALRENEX.Tests
                 Assert.Equal(new Microsoft.Xna.Framework.Point(100, 100), GameRun.Field<Microsoft.Xna.Framework.Point>(CL17G.Debug_Ref, "PrevPoint"));
                 Assert.Equal(new Microsoft.Xna.Framework.Point(130, 90), GV.P_Input.GetCurPoint());
                 Microsoft.Xna.Framework.Graphics.Texture2D before = run.Main.SystemTexture[0].Tex;
+                // A slot that an empty texture name leaves empty is skipped.
+                TexData unitset = run.Main.SystemTexture[12];
+                run.Main.SystemTexture[12] = null;
                 run.Key(Microsoft.Xna.Framework.Input.Keys.Z);
+                run.Main.SystemTexture[12] = unitset;
                 Assert.NotSame(before, run.Main.SystemTexture[0].Tex);
+            }
+        }
+
+        [Fact]
+        public void SaveDataResetWritesTheTroopsWithTheirUnits()
+        {
+            using (GameRun run = new GameRun(STATUS.DEBUG))
+            {
+                run.ToFactionSelect();
+                run.ToMap(0);
+                // The overlay's save page: A resets every slot to a fresh game (in the save folder
+                // that the save screens make).
+                CL17G.SaveLoadCtrl.LoadControlData();
+                CL17G.Debug_Ref.FuncNumber = 3;
+                run.Key(Microsoft.Xna.Framework.Input.Keys.A);
+                CL17G.SaveLoadCtrl.Load(0);
+                Assert.True(GAMEGLOBAL.SDataList[0].HeishiList[0].GetUnitNum() > 0);
             }
         }
 

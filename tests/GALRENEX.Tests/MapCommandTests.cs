@@ -65,6 +65,18 @@ namespace GALRENEX.Tests
                 run.Click(147, 702);
                 Assert.Equal(6, GAMEGLOBAL.GameSpeed);
 
+                // 謀略 (26) on a point gives a bonus for a friendly foreign neighbour above 60.
+                MapPoint p = GAMEGLOBAL.MapPo.Find(m => m.CurSeiryoku != CL17C.DOKURITU_SEIRYOKU && m.NextPoNum.Exists(n =>
+                    GAMEGLOBAL.MapPo[n].CurSeiryoku != m.CurSeiryoku && GAMEGLOBAL.MapPo[n].CurSeiryoku != CL17C.DOKURITU_SEIRYOKU));
+                int t = GAMEGLOBAL.MapPo[p.NextPoNum.Find(n => GAMEGLOBAL.MapPo[n].CurSeiryoku != p.CurSeiryoku
+                    && GAMEGLOBAL.MapPo[n].CurSeiryoku != CL17C.DOKURITU_SEIRYOKU)].CurSeiryoku;
+                int yuukoudo = GAMEGLOBAL.Yuukoudo[p.CurSeiryoku, t], action = p.ActionNum;
+                GAMEGLOBAL.Yuukoudo[p.CurSeiryoku, t] = 80;
+                p.ActionNum = 26;
+                Assert.True(p.GetGunjiNaiseiUp() > 0);
+                GAMEGLOBAL.Yuukoudo[p.CurSeiryoku, t] = yuukoudo;
+                p.ActionNum = action;
+
                 UnitData hurt = me.HeishiList[0].UnitList[0, 0];
                 hurt.CurHP = hurt.MaxHP / 2;
                 int hp = hurt.CurHP;
@@ -164,6 +176,13 @@ namespace GALRENEX.Tests
                 Assert.True(GAMEGLOBAL.MapPo[2].Taikyuu < taikyuu);
                 Assert.Equal(gaikou - me.ActionList[21].Cost_Base, me.GaikouTyouryakuPoint);
 
+                // 内応工作 on a point already below 50 takes nothing off it.
+                me.GaikouTyouryakuPoint = 99;
+                GAMEGLOBAL.MapPo[2].Taikyuu = 40;
+                ClickPoint(run, 2);
+                Action(run, 1, 6);
+                Assert.Equal(40, GAMEGLOBAL.MapPo[2].Taikyuu);
+
                 // Cancelling an enemy point's action.
                 GAMEGLOBAL.MapPo[2].ActionNum = 9;
                 ClickPoint(run, 2);
@@ -219,6 +238,10 @@ namespace GALRENEX.Tests
                 run.ToMap(0);
                 SeiryokuData me = GAMEGLOBAL.SDataList[0];
                 me.GaikouTyouryakuPoint = 99;
+                // The tactics go by the caster's magic, not the target's.
+                me.MajyutuGijyutu_Base = 200;
+                GAMEGLOBAL.SDataList[47].MajyutuGijyutu_Base = 0;
+                GAMEGLOBAL.SDataList[47].MajyutuGijyutu_Up = 0;
                 // Troop 1 stands 65 short of point 2, whose garrison is point 1's neighbour.
                 HeishiData h1 = me.HeishiList[1];
                 h1.SetMoveData(2);
@@ -237,8 +260,29 @@ namespace GALRENEX.Tests
                     Assert.True(me.GaikouTyouryakuPoint < points, says[i]);
                     Assert.Contains(says[i], text.Message);
                     if (i == 1) { Assert.True(enemy.Seni < 100); }
-                    if (i == 4) { Assert.Equal(HeishiData.HeishiStatus.ASHIDOME, enemy.Status); }
+                    if (i == 4) { Assert.Equal(HeishiData.HeishiStatus.ASHIDOME, enemy.Status); Assert.True(enemy.UnitActionMaxTime >= 5); }
                 }
+
+                // Reinforcements stronger than the troop wipe it out, whatever the weak attacker's strength.
+                enemy.Status = HeishiData.HeishiStatus.NORMAL;
+                bool helper = false;
+                foreach (int n in GAMEGLOBAL.MapPo[2].NextPoNum)
+                {
+                    int s = GAMEGLOBAL.MapPo[n].CurSeiryoku;
+                    if (s == 0 || s == CL17C.DOKURITU_SEIRYOKU) { continue; }
+                    helper = true;
+                    GAMEGLOBAL.Yuukoudo[0, s] = 100;
+                    foreach (HeishiData h in GAMEGLOBAL.SDataList[s].HeishiList)
+                    {
+                        if (h != null && h.SyozokuPoNum == n) { foreach (UnitData u in h.UnitList) { if (u != null) { u.CurHP = 500; } } }
+                    }
+                }
+                Assert.True(helper);
+                foreach (HeishiData h in me.HeishiList) { if (h != null) { foreach (UnitData u in h.UnitList) { if (u != null) { u.CurHP = 1; } } } }
+                foreach (UnitData u in enemy.UnitList) { if (u != null) { u.CurHP = 3; } }
+                ClickTroop(run, enemy);
+                Action(run, 1, 10);
+                Assert.Equal(0, enemy.GetHP());
             }
         }
     
@@ -300,6 +344,17 @@ namespace GALRENEX.Tests
                 UnitSetInterface screen = CL17G.SLG_Task_Ref.UnitSetItfc;
                 UnitData offer1 = GameRun.Field<UnitSetInterface.UnitSetPanel[]>(screen, "NormalUnitPanels")[1].UnitDataRef;
                 float hp1 = offer1.HP_ForSet;
+
+                // An emergency call let go away from every panel stays unused: a later release over
+                // an offer too dear to pick up charges nothing.
+                Drag(run, 958 + 40, 256 + 40, 600, 390);
+                me.Shikin = 0;
+                Drag(run, 600, 390, 656 + 92 + 40, 130 + 40);
+                me.Shikin = 100;
+                Assert.Equal(300, (int)me.Bussi);
+
+                Assert.Equal(hp1, offer1.HP_ForSet);
+
                 Drag(run, 1050 + 40, 130 + 40, 656 + 92 + 40, 130 + 40);
                 Assert.Equal(hp1 + offer1.CalcUpHP_Plus(0) * 2.5f, offer1.HP_ForSet, 3);
                 hp1 = offer1.HP_ForSet;
