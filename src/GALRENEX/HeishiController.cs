@@ -23,30 +23,30 @@ namespace GALRENEX {
             // Row 0 is the player's side and row 1 is every other faction. Each column holds the
             // five animation frames for one facing.
             this.HeishiTex = new DsMultiTex [ 2, 4 ];
-            this.HeishiTex [ 0, 0 ] = new DsMultiTex ( 0, 5, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
+            this.HeishiTex [ 0, 0 ] = new DsMultiTex ( 0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
             { int DIV_COUNTER = 0; while ( DIV_COUNTER < 5 ) { this.HeishiTex [ 0, 0 ].SetTexUV( DIV_COUNTER, 64 * DIV_COUNTER, 944 ); DIV_COUNTER += 1; } }
-            this.HeishiTex [ 0, 1 ] = new DsMultiTex ( 0, 5, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
+            this.HeishiTex [ 0, 1 ] = new DsMultiTex ( 0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
             { int DIV_COUNTER = 0; while ( DIV_COUNTER < 5 ) { this.HeishiTex [ 0, 1 ].SetTexUV( DIV_COUNTER, 64 * ( DIV_COUNTER + 5 ), 944 ); DIV_COUNTER += 1; } }
-            this.HeishiTex [ 0, 2 ] = new DsMultiTex ( 0, 5, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
+            this.HeishiTex [ 0, 2 ] = new DsMultiTex ( 0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
             { int DIV_COUNTER = 0; while ( DIV_COUNTER < 5 ) { this.HeishiTex [ 0, 2 ].SetTexUV( DIV_COUNTER, 64 * ( DIV_COUNTER + 10 ), 944 ); DIV_COUNTER += 1; } }
-            this.HeishiTex [ 0, 3 ] = new DsMultiTex ( 0, 5, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
+            this.HeishiTex [ 0, 3 ] = new DsMultiTex ( 0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
             // Frame 0 of this facing comes from a different spot on the sheet than frames 1 to 4,
             // which sit on row 864.
             this.HeishiTex [ 0, 3 ].SetTexUV ( 0, 960, 944 ); 
             { int DIV_COUNTER = 1; while ( DIV_COUNTER < 5 ) { this.HeishiTex [ 0, 3 ].SetTexUV( DIV_COUNTER, 64 * ( DIV_COUNTER - 1), 864 ); DIV_COUNTER += 1; } }
-            this.HeishiTex [ 1, 0 ] = new DsMultiTex ( 0, 5, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
+            this.HeishiTex [ 1, 0 ] = new DsMultiTex ( 0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
             { int DIV_COUNTER = 0; while ( DIV_COUNTER < 5 ) { this.HeishiTex [ 1, 0 ].SetTexUV( DIV_COUNTER, 256 + 64 * DIV_COUNTER, 864 ); DIV_COUNTER += 1; } }
-            this.HeishiTex [ 1, 1 ] = new DsMultiTex ( 0, 5, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
+            this.HeishiTex [ 1, 1 ] = new DsMultiTex ( 0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
             { int DIV_COUNTER = 0; while ( DIV_COUNTER < 5 ) { this.HeishiTex [ 1, 1 ].SetTexUV( DIV_COUNTER, 576 + 64 * DIV_COUNTER, 864 ); DIV_COUNTER += 1; } }
-            this.HeishiTex [ 1, 2 ] = new DsMultiTex ( 0, 5, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
+            this.HeishiTex [ 1, 2 ] = new DsMultiTex ( 0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
             { int DIV_COUNTER = 0; while ( DIV_COUNTER < 5 ) { this.HeishiTex [ 1, 2 ].SetTexUV( DIV_COUNTER, 320 + 64 * DIV_COUNTER, 768 ); DIV_COUNTER += 1; } }
-            this.HeishiTex [ 1, 3 ] = new DsMultiTex ( 0, 5, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
+            this.HeishiTex [ 1, 3 ] = new DsMultiTex ( 0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16 );
             { int DIV_COUNTER = 0; while ( DIV_COUNTER < 5 ) { this.HeishiTex [ 1, 3 ].SetTexUV( DIV_COUNTER, 64 * DIV_COUNTER, 768 ); DIV_COUNTER += 1; } }
             this.ShadowTex = new Tex2D ( 0, 1, 0, 0, 64, 32 ); 
             this.ShadowTex.SetTexUV ( 0, 544, 736, 64, 32 ); 
             // Three highlight frames, indexed 0 for cursor, 1 for selection and 2 for battle
             // flash.
-            this.LightTex = new DsMultiTex ( 11, 3, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 128, 128, 128, 32 );
+            this.LightTex = new DsMultiTex ( 11, 3, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 128, 128, 128, 32 );
             { int DIV_COUNTER = 0; while ( DIV_COUNTER < 2 ) { this.LightTex.SetTexUV( DIV_COUNTER, 384 + 128 * DIV_COUNTER, 0 ); DIV_COUNTER += 1; } }
             this.LightTex.SetTexUV ( 2, 384, 160 );
             }

@@ -60,7 +60,7 @@ namespace GALRENEX
             BackTex = new Tex2D(7, 1, 0, 0, 256, 128);
             BackTex.SetTexUV(0, 0,128, 256, 128);
 
-            YajirusiTex = new DsMultiTex(7, 1, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 32, 32, 32, 16);
+            YajirusiTex = new DsMultiTex(7, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 32, 32, 32, 16);
             YajirusiTex.SetTexUV(0, 640, 32);
 
             TextDraw = new DdOrgTextDraw(CL17G.FontData, 0, 0, new Microsoft.Xna.Framework.Color(59, 59, 59), 100);
@@ -202,10 +202,10 @@ namespace GALRENEX
         {
             Alpha = 0;
 
-            WindowTex = new DsMultiTex(13, 1, DS_MUTLITEZX_TYPE.FOUR,true, 512, 256, 256, 256);
+            WindowTex = new DsMultiTex(13, 1, DS_MULTITEX_TYPE.FOUR,true, 512, 256, 256, 256);
             WindowTex.SetTexUV(0, 0, 1024);
 
-            FrontTex = new DsMultiTex(13,2, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 512, 64, 256, 64);
+            FrontTex = new DsMultiTex(13,2, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 512, 64, 256, 64);
             FrontTex.SetTexUV(0, 768, 1024);
             FrontTex.SetTexUV(1, 768, 1152);
 

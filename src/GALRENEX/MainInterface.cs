@@ -168,10 +168,10 @@ namespace GALRENEX
             this.MainFunc[3] = new JaldaFen.taskMainFunc(Draw_SLG_SeiryokuSelect_3);
 
             // 背景テクスチャ初期化
-            this.MainInterfaceBackTex = new DsMultiTex(0, 1, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 512, 64,256, 64);
+            this.MainInterfaceBackTex = new DsMultiTex(0, 1, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 512, 64,256, 64);
             this.MainInterfaceBackTex.SetTexUV(0,192, 0);
 
-            this.MainInterfaceBackTex_ForDokurituseiryoku = new DsMultiTex(7, 1, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 512, 64,256,64);
+            this.MainInterfaceBackTex_ForDokurituseiryoku = new DsMultiTex(7, 1, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 512, 64,256,64);
             this.MainInterfaceBackTex_ForDokurituseiryoku.SetTexUV(0, 0, 448);
 
 
@@ -186,7 +186,7 @@ namespace GALRENEX
             this.TimeMainGage.SetTexUV(0,897,161,4,4);
 
 
-            SeiryokuNameTex = new DsMultiTex(1, 48, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 128, 32,64,32);
+            SeiryokuNameTex = new DsMultiTex(1, 48, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 128, 32,64,32);
             // Faction names 0 to 31 come from the first column and 32 to 46 from the second. Entry
             // 47 is separate, so faction numbers must stay below 48.
             for (int i = 0; i < 32; i++)
@@ -215,7 +215,7 @@ namespace GALRENEX
             this.UnitInfo_Button.SetTexUV(JaldaFen.DdButton.ButtonStatus.CLICK, 576, 96);
 
 
-            KyotenInfoMojiTex = new DsMultiTex(7, 6, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 64, 32, 32,32);
+            KyotenInfoMojiTex = new DsMultiTex(7, 6, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 64, 32, 32,32);
             for (int i = 0; i < 5; i++)
             {
                 KyotenInfoMojiTex.SetTexUV(i, 640, 96   + 32 * i);
@@ -223,7 +223,7 @@ namespace GALRENEX
             KyotenInfoMojiTex.SetTexUV(5, 640, 354);
 
 
-            UnitInfoMojiTex = new DsMultiTex(7, 3, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 64, 32, 32, 32);
+            UnitInfoMojiTex = new DsMultiTex(7, 3, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 64, 32, 32, 32);
 
            
             for (int i = 0; i < 2; i++)
@@ -309,7 +309,7 @@ namespace GALRENEX
                 this.ItemButton[i].SetTexUV(JaldaFen.DdButton.ButtonStatus.NOUSE_0, 448,288);
             }
 
-            this.ItemButton_OnlyDraw = new DsMultiTex(7, 1, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 128, 64,64,64);
+            this.ItemButton_OnlyDraw = new DsMultiTex(7, 1, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 128, 64,64,64);
             this.ItemButton_OnlyDraw.SetTexUV(0, 256, 0);
 
             // 消費コスト用のテクスチャと表示用クラス
@@ -337,7 +337,7 @@ namespace GALRENEX
             int actionnumber = CL17D.GetDataNum(FORMAT.ACTION, 0);
             // There is one name strip per action entry in the data. ActionNameTex is indexed by
             // CL17D_Num, so that number must stay below this count.
-            this.ActionNameTex = new DsMultiTex(7, actionnumber, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 128, 16, 128, 4);
+            this.ActionNameTex = new DsMultiTex(7, actionnumber, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 128, 16, 128, 4);
             for(int i=0;i< actionnumber; i++)
             {
                 this.ActionNameTex.SetTexUV(i,896,20 * i);
@@ -368,15 +368,15 @@ namespace GALRENEX
             SeirokuWindowTex = new DsMultiTex[3];
             SeirokuWindowTex[0] = new DsMultiTex(10, 1, 1024, 256);
             SeirokuWindowTex[0].SetTexUV(0, 0, 1600);
-            SeirokuWindowTex[1] = new DsMultiTex(10, 1, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 256, 1024,128);
+            SeirokuWindowTex[1] = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 256, 1024,128);
             SeirokuWindowTex[1].SetTexUV(0, 1024, 1600);
-            SeirokuWindowTex[2] = new DsMultiTex(10, 1, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 128, 1024, 64);
+            SeirokuWindowTex[2] = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 128, 1024, 64);
             SeirokuWindowTex[2].SetTexUV(0, 0, 1856);
 
             // スタート，取り消しボタン
             StartCanselButton = new DsMultiButton[2];
-            StartCanselButton[0] = new DsMultiButton(10, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 128, 64, 64, 64, 183, 35, null,1024, 1984,1216,1984);
-            StartCanselButton[1] = new DsMultiButton(10, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 128, 64,64,64,183,35,null, 1408, 1984, 1600, 1984);
+            StartCanselButton[0] = new DsMultiButton(10, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 128, 64, 64, 64, 183, 35, null,1024, 1984,1216,1984);
+            StartCanselButton[1] = new DsMultiButton(10, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 128, 64,64,64,183,35,null, 1408, 1984, 1600, 1984);
 
             // 初期化
             this.MoveY = MainInterface.CNST.MAIN_WAIT_Y;
@@ -386,7 +386,7 @@ namespace GALRENEX
 
 
             // 移動用ボタン
-            OptionModeButton  = new DsMultiButton(7, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT,128,64,32,64,156,35,null, 256, 128, 256, 192);
+            OptionModeButton  = new DsMultiButton(7, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT,128,64,32,64,156,35,null, 256, 128, 256, 192);
 
             // ターン数
             Tex2D blownboldsuuji = new Tex2D(0, 10, 0, 0, 16, 32);

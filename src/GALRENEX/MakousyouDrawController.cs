@@ -17,7 +17,7 @@ namespace GALRENEX
 			{
                 //テクスチャの5分割 UVが個別タイプ 頂点がセットで
 
-                SmallMakousyouTex[j] = new DsMultiTex(5, CL17C.NUMMAKOUSYOU,DS_MUTLITEZX_TYPE.FOUR,true,64,32,64,32);
+                SmallMakousyouTex[j] = new DsMultiTex(5, CL17C.NUMMAKOUSYOU,DS_MULTITEX_TYPE.FOUR,true,64,32,64,32);
                 
 				for (int i = 0; i < CL17C.NUMMAKOUSYOU; i++)
 				{
@@ -30,7 +30,7 @@ namespace GALRENEX
 				}
             }
             //テクスチャの5分割 UVが個別タイプ 頂点がセットで
-			SmallWakuTex = new DsMultiTex(7, 2,DS_MUTLITEZX_TYPE.FOUR,true,64,32,64,32);
+			SmallWakuTex = new DsMultiTex(7, 2,DS_MULTITEX_TYPE.FOUR,true,64,32,64,32);
 
 			for (int i = 0; i < 2; i++)
 			{

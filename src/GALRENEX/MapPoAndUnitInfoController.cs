@@ -20,7 +20,7 @@ namespace GALRENEX
         public MapPoAndUnitInfoController()
         {
             //ポイント情報
-            ActionTex = new DsMultiTex(1, 30, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 64, 32, 32, 32);
+            ActionTex = new DsMultiTex(1, 30, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 64, 32, 32, 32);
             // Action icons are stacked vertically in the atlas at x 384, one 32-pixel row per
             // action number 0..29, so ActionNum selects the row directly.
             for (int i = 0; i < 30; i++)
@@ -55,7 +55,7 @@ namespace GALRENEX
             LvTex = new JaldaFen.Tex2D(1, 1, 0, 0, 32, 32);
             LvTex.SetTexUV(0, 192, 512, 32, 32);
 
-            UnitActionTex = new DsMultiTex(1, 5, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 64, 32, 32, 32);
+            UnitActionTex = new DsMultiTex(1, 5, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 64, 32, 32, 32);
             // Status icons 0..2 are taken from column x 192 and 3..4 from column x 288; index 2 is
             // read one pixel higher than the 32-pixel step would give.
             for (int i = 0; i < 3; i++)
@@ -75,7 +75,7 @@ namespace GALRENEX
 
 
             //勢力
-            SeiryokuNameTex = new DsMultiTex(1, CL17D.GetDataNum(FORMAT.SEIRYOKU, 0), DS_MUTLITEZX_TYPE.FOUR, true, 64, 32, 16, 8);
+            SeiryokuNameTex = new DsMultiTex(1, CL17D.GetDataNum(FORMAT.SEIRYOKU, 0), DS_MULTITEX_TYPE.FOUR, true, 64, 32, 16, 8);
             // Faction name tiles are laid out in two columns of 42 rows, 24 pixels apart; index
             // 45, for example, comes from x 576, y 72.
             for (int i = 0; i < 42; i++)

@@ -71,7 +71,7 @@ namespace GALRENEX
             // Shadow for Type -1 points. Frames 0 and 1 are 160 apart on the top row and frame 2
             // is at x=640. Draw code uses frame 0 for hover or selected-faction points, 1 for the
             // selected point, and 2 for plain movable points.
-            MapPointBackShadow.Add(new DsMultiTex(Teture.BATTLE_UI_1, 3, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 128, 128, 32, 128));
+            MapPointBackShadow.Add(new DsMultiTex(Teture.BATTLE_UI_1, 3, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 128, 128, 32, 128));
             for (int i = 0; i < 2; i++)
             {
                 MapPointBackShadow[0].SetTexUV(i, 0 + (160 * i), 0);
@@ -80,7 +80,7 @@ namespace GALRENEX
 
             // Shadow for all other point types, with the same frame meanings. Frames 0 and 1 are
             // on row y=128, 192 apart, and frame 2 is back on row y=0.
-            MapPointBackShadow.Add(new DsMultiTex(Teture.BATTLE_UI_1, 3, DS_MUTLITEZX_TYPE.FOUR, false, 128, 64, 128, 32));
+            MapPointBackShadow.Add(new DsMultiTex(Teture.BATTLE_UI_1, 3, DS_MULTITEX_TYPE.FOUR, false, 128, 64, 128, 32));
             for (int i = 0; i < 2; i++)
             {
                 MapPointBackShadow[1].SetTexUV(i, 0 + (192 * i), 128);

@@ -90,37 +90,37 @@ namespace GALRENEX
             LogoEffect = new DsEffectGra( CL17G.DataPathForGameData + "effect/logo");
 
             // オープニング
-            OpeningBackTex = new DsMultiTex(10, 1, DS_MUTLITEZX_TYPE.FOUR, false, 1024, 256, 512, 256);
+            OpeningBackTex = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.FOUR, false, 1024, 256, 512, 256);
             OpeningBackTex.SetTexUV(0, 0, 0);
             OpeningTitleTex = new Tex2D(10, 1, 0, 0, 512, 64);
             OpeningTitleTex.SetTexUV(0, 1536, 128, 512, 64);
 
-            RightWindowTex = new DsMultiTex(10, 1, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM,256, 512, 256, 256);
+            RightWindowTex = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM,256, 512, 256, 256);
             RightWindowTex.SetTexUV(0, 1300, 0);
 
             SelectButton = new DsMultiButton[3];
             for (int i = 0; i < 3; i++)
             {
-                SelectButton[i] = new DsMultiButton(10, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 128, 32, 32, 32, 145, 32, null,
+                SelectButton[i] = new DsMultiButton(10, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 128, 32, 32, 32, 145, 32, null,
                     1536, 32 * i, 1728, 32 * i);
             }
 
-            GameStartBackTex = new DsMultiTex(10, 1, DS_MUTLITEZX_TYPE.FOUR, false, 1024, 256, 512, 256);
+            GameStartBackTex = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.FOUR, false, 1024, 256, 512, 256);
             GameStartBackTex.SetTexUV(0, 0, 721);
 
             // エンディング
-            EndingBackTex = new DsMultiTex(13, 1, DS_MUTLITEZX_TYPE.FOUR, false, 1024, 256, 512, 256);
+            EndingBackTex = new DsMultiTex(13, 1, DS_MULTITEX_TYPE.FOUR, false, 1024, 256, 512, 256);
             EndingBackTex.SetTexUV(0, 0, 0);
             // Seventeen intro lines, one per 32-pixel row of texture 10 starting at y 768, so line
             // 16 sits at y 1280.
-            GameStartMojiTex = new DsMultiTex(10, 17, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT,512, 32, 128, 32);
+            GameStartMojiTex = new DsMultiTex(10, 17, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT,512, 32, 128, 32);
             for (int i = 0; i < 17; i++)
             {
                 GameStartMojiTex.SetTexUV(i, 1408, 768 + 32 * i);
             }
 
             // Twenty-seven ending lines on texture 13 from y 0; Ending_4 shows them in five pages.
-            EndingMojiTex = new DsMultiTex(13, 27, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 512, 32, 128, 32);
+            EndingMojiTex = new DsMultiTex(13, 27, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 512, 32, 128, 32);
             for (int i = 0; i < 27; i++)
             {
                 EndingMojiTex.SetTexUV(i, 1408, 32 * i);

@@ -84,7 +84,7 @@ namespace GALRENEX
             CurMode = MODE.INFO_CHECK;
 
             //背景
-            BackTex = new DsMultiTex(8, 1, DS_MUTLITEZX_TYPE.FOUR, false, 1024, 256, 512, 256);
+            BackTex = new DsMultiTex(8, 1, DS_MULTITEX_TYPE.FOUR, false, 1024, 256, 512, 256);
             BackTex.SetTexUV(0, 0, 0);
 
             //Info以下の共用
@@ -168,7 +168,7 @@ namespace GALRENEX
             ItemListButton = new DsMultiButton[CL17C.NUM_ITEM];
             for (int i = 0; i < CL17C.NUM_ITEM; i++)
             {
-                ItemListButton[i] = new DsMultiButton(7, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT,
+                ItemListButton[i] = new DsMultiButton(7, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT,
                     128, 64, 64, 64,
                     184, 52,
                     null,
@@ -842,7 +842,7 @@ namespace GALRENEX
                 ActionMojiTex.SetTexUV(i, 1280 + 128 * (i / 2), 832 + 32 * (i % 2), 128, 32);
             }
 
-            FukidasiTex = new DsMultiTex(8, 2, DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT, 256, 128, 128, 128);
+            FukidasiTex = new DsMultiTex(8, 2, DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT, 256, 128, 128, 128);
             for (int i = 0; i < 2; i++)
             {
                 FukidasiTex.SetTexUV(i, 1600, 768 + 128 * i);

@@ -44,34 +44,34 @@ namespace GALRENEX
         {
             //武将の枠の描画
             UnitBlackWakuTex
-                = new DsMultiTex(Teture.BATTLE,1,DS_MUTLITEZX_TYPE.FOUR,true,64,32,64,64);
+                = new DsMultiTex(Teture.BATTLE,1,DS_MULTITEX_TYPE.FOUR,true,64,32,64,64);
             //描画位置決定
             UnitBlackWakuTex.SetTexUV(0, 928,768);
 
              UnitBlackWakuSimpleTex = 
-                new DsMultiTex(Teture.BATTLE, 2, DS_MUTLITEZX_TYPE.FOUR, true, 64, 32, 64, 32);
+                new DsMultiTex(Teture.BATTLE, 2, DS_MULTITEX_TYPE.FOUR, true, 64, 32, 64, 32);
             UnitBlackWakuSimpleTex.SetTexUV(0, 96, 640);
             UnitBlackWakuSimpleTex.SetTexUV(1, 288, 640);
 
             //マウスカーソル枠
             WhiteOutTex =
-              new DsMultiTex(Teture.BATTLE, 1, DS_MUTLITEZX_TYPE.FOUR, true, 64, 32, 64, 32);
+              new DsMultiTex(Teture.BATTLE, 1, DS_MULTITEX_TYPE.FOUR, true, 64, 32, 64, 32);
             WhiteOutTex.SetTexUV(0, 384, 640);
 
             //選べないときの枠
             BlackOutTex =
-              new DsMultiTex(Teture.BATTLE, 1, DS_MUTLITEZX_TYPE.FOUR, true, 64, 32, 64, 32);
+              new DsMultiTex(Teture.BATTLE, 1, DS_MULTITEX_TYPE.FOUR, true, 64, 32, 64, 32);
             BlackOutTex.SetTexUV(0, 480, 640);
 
             //空ユニット
-            NoUnitTex = new DsMultiTex(Teture.BATTLE, 1, DS_MUTLITEZX_TYPE.FOUR, true, 64, 32, 64, 32);
+            NoUnitTex = new DsMultiTex(Teture.BATTLE, 1, DS_MULTITEX_TYPE.FOUR, true, 64, 32, 64, 32);
             NoUnitTex.SetTexUV(0, 192, 640);
 
             //ユニットの数
             int unitnum = CL17D.GetDataNum(FORMAT.UNIT, 0);
             // Portraits are laid out 10 per row on a 96-pixel grid starting at y=256. Unit 23 is
             // at (288, 448). unit_type must be below the UNIT data count.
-            UnitTex = new DsMultiTex(Teture.BATTLE, unitnum, DS_MUTLITEZX_TYPE.FOUR, true, 64, 32, 64, 32);
+            UnitTex = new DsMultiTex(Teture.BATTLE, unitnum, DS_MULTITEX_TYPE.FOUR, true, 64, 32, 64, 32);
             for (int i = 0; i < unitnum; i++)
             {
                 //現段階ではまだ32*32なので、描画位置を変える。

@@ -38,21 +38,21 @@ namespace GALRENEX
             CurMode = MODE.NO;
             Alpha = 0.0f;
             this.UnitDrawCtrl_Link = udraw_ref;
-            BackTex = new DsMultiTex(6, 3, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 64, 512, 64, 128);
+            BackTex = new DsMultiTex(6, 3, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 512, 64, 128);
             BackTex.SetTexUV(0, 0, 0);
             BackTex.SetTexUV(1, 15, 0);
             BackTex.SetTexUV(2, 115, 0);
 
             //駒作成用ワク画像
             UnitSetWakuTex = new DsMultiTex[2] ;
-            UnitSetWakuTex[0] = new DsMultiTex(12, 2, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 512, 256, 512, 256);
+            UnitSetWakuTex[0] = new DsMultiTex(12, 2, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 512, 256, 512, 256);
             UnitSetWakuTex[0].SetTexUV(0, 0, 0);
             UnitSetWakuTex[0].SetTexUV(1, 512, 0);
 
-            UnitSetWakuTex[1] = new DsMultiTex(12, 1, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 128, 1024, 128);
+            UnitSetWakuTex[1] = new DsMultiTex(12, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 128, 1024, 128);
             UnitSetWakuTex[1].SetTexUV(0, 0, 672);
 
-            MakousyouSetWakuTex = new DsMultiTex(12, 1, DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 16, 1024, 16);
+            MakousyouSetWakuTex = new DsMultiTex(12, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 16, 1024, 16);
             MakousyouSetWakuTex.SetTexUV(0, 0, 500);
 
             //金数字
@@ -72,12 +72,12 @@ namespace GALRENEX
             OptionPanels[1] = new UnitSetPanel(UnitSetPanel.PANEL_TYPE.BUSOUKYOUKA, -1, 1050, 190 + ysabun - 120, this);
             OptionPanels[2] = new UnitSetPanel(UnitSetPanel.PANEL_TYPE.RINJI_SYOUSYUU, -1, 958, 316 + ysabun - 120, this);
             OptionPanels[3] = new UnitSetPanel(UnitSetPanel.PANEL_TYPE.ZOUHEI, -1, 1050, 316 + ysabun - 120, this);
-            OptionTex = new DsMultiTex(12, 4, DS_MUTLITEZX_TYPE.FOUR, true, 64, 32, 64, 32);
+            OptionTex = new DsMultiTex(12, 4, DS_MULTITEX_TYPE.FOUR, true, 64, 32, 64, 32);
             for (int i = 0; i < 4; i++)
             {
                 OptionTex.SetTexUV(i, 96 * i, 576);
             }
-            WhiteTex = new DsMultiTex(12, 3, DS_MUTLITEZX_TYPE.FOUR, true, 64, 32, 64, 32);
+            WhiteTex = new DsMultiTex(12, 3, DS_MULTITEX_TYPE.FOUR, true, 64, 32, 64, 32);
             WhiteTex.SetTexUV(0, 384, 576);
             WhiteTex.SetTexUV(1, 480, 576);
             WhiteTex.SetTexUV(2, 576, 576);

@@ -51,16 +51,16 @@ namespace JaldaFen_SECOND
             }
 
             /// <summary>
-            /// cur_frame_aa is the effect-wide frame; before StartFrame or after EndFrame (local)
+            /// effect_frame is the effect-wide frame; before StartFrame or after EndFrame (local)
             /// nothing is drawn.
             /// </summary>
-            public void Draw(int cur_frame_aa, int x, int y)
+            public void Draw(int effect_frame, int x, int y)
             {
                 int frame = -1, fnum = -1, div_ind = 0;
 
-                if(cur_frame_aa >= StartFrame)
+                if(effect_frame >= StartFrame)
                 {
-                    frame = cur_frame_aa - StartFrame;
+                    frame = effect_frame - StartFrame;
                     // With 16 cells per texture, local frame 37 gives texture 2, cell 5; a frame
                     // past the last texture's cells indexes outside Tex.
                     div_ind = frame / BaseGra.VertNumInOneTex;
@@ -73,7 +73,7 @@ namespace JaldaFen_SECOND
                 if (frame > EndFrame)
                     return;
 
-                var draw_alpha = (int)(255);
+                int draw_alpha = 255;
 
                 // Fade-in takes precedence: when Fadein_End_Frame is non-zero the fade-out branch
                 // is never evaluated, so one object cannot fade both ways.
@@ -83,7 +83,7 @@ namespace JaldaFen_SECOND
                     {
                         // The +1 keeps the first frame visible and avoids division by zero; with
                         // Fadein_End_Frame 3, frames 0..2 get 1/4, 2/4, 3/4 of full alpha.
-                        float ff = (float)(frame + 1) / (float)(Fadein_End_Frame + 1);
+                        float ff = (float)(frame + 1) / (Fadein_End_Frame + 1);
                         draw_alpha = (int)(draw_alpha * ff);
                     }
                 }
@@ -95,27 +95,27 @@ namespace JaldaFen_SECOND
                     {
                         // With EndFrame 10 and Fadeout_Start_Frame 7, frame 8 gives 3/4 and frame
                         // 10 gives 1/4; alpha never reaches zero inside the range.
-                        float ff = (float)(EndFrame - frame+1) / (float)(EndFrame - Fadeout_Start_Frame+1);
+                        float ff = (float)(EndFrame - frame+1) / (EndFrame - Fadeout_Start_Frame+1);
                         draw_alpha = (int)(draw_alpha * ff);
                     }
                 }
 
                 // Tint and cell are set on the shared texture right before drawing, because
                 // several objects may use the same Tex2D with different settings.
-                BaseGra.Tex[div_ind].SetTexColor((int)Col.R, (int)Col.G, (int)Col.B);
+                BaseGra.Tex[div_ind].SetTexColor(Col.R, Col.G, Col.B);
                 BaseGra.Tex[div_ind].ChangeUseVertexNum(fnum);
                 BaseGra.Tex[div_ind].Draw(Posi_X + x, Posi_Y + y, draw_alpha);
             }
             /// <summary>
             /// Same as the other overload, but the fades scale alpha_ext instead of 255.
             /// </summary>
-            public void Draw(int cur_frame_aa, int x, int y, float alpha_ext)
+            public void Draw(int effect_frame, int x, int y, float alpha_ext)
             {
                 int frame = -1, fnum = -1, div_ind = 0;
 
-                if (cur_frame_aa >= StartFrame)
+                if (effect_frame >= StartFrame)
                 {
-                    frame = cur_frame_aa - StartFrame;
+                    frame = effect_frame - StartFrame;
                     div_ind = frame / BaseGra.VertNumInOneTex;
                     fnum = frame % BaseGra.VertNumInOneTex;
                 }
@@ -126,13 +126,13 @@ namespace JaldaFen_SECOND
                 if (frame > EndFrame)
                     return;
 
-                int draw_alpha = (int)(alpha_ext);
+                int draw_alpha = (int)alpha_ext;
 
                 if (Fadein_End_Frame != 0)
                 {
                     if (frame < Fadein_End_Frame)
                     {
-                        float ff = (float)(frame + 1) / (float)(Fadein_End_Frame + 1);
+                        float ff = (float)(frame + 1) / (Fadein_End_Frame + 1);
                         draw_alpha = (int)(draw_alpha * ff);
                     }
                 }
@@ -140,12 +140,12 @@ namespace JaldaFen_SECOND
                 {
                     if (frame > Fadeout_Start_Frame)
                     {
-                        float ff = (float)(EndFrame - frame + 1) / (float)(EndFrame - Fadeout_Start_Frame + 1);
+                        float ff = (float)(EndFrame - frame + 1) / (EndFrame - Fadeout_Start_Frame + 1);
                         draw_alpha = (int)(draw_alpha * ff);
                     }
                 }
 
-                BaseGra.Tex[div_ind].SetTexColor((int)Col.R, (int)Col.G, (int)Col.B);
+                BaseGra.Tex[div_ind].SetTexColor(Col.R, Col.G, Col.B);
                 BaseGra.Tex[div_ind].ChangeUseVertexNum(fnum);
                 BaseGra.Tex[div_ind].Draw(Posi_X + x, Posi_Y + y, draw_alpha);
             }
@@ -306,14 +306,14 @@ namespace JaldaFen_SECOND
             {
                 DrawObject dd = DrawObj[i];
 
-                string rrr = "Draw,";
+                string line = "Draw,";
 
-                rrr += dd.StartFrame.ToString() + "," + dd.EndFrame.ToString() + "," + dd.Fadein_End_Frame.ToString() + "," + dd.Fadeout_Start_Frame.ToString()
+                line += dd.StartFrame.ToString() + "," + dd.EndFrame.ToString() + "," + dd.Fadein_End_Frame.ToString() + "," + dd.Fadeout_Start_Frame.ToString()
                                    + "," + dd.Posi_X.ToString() + "," + dd.Posi_Y.ToString() + "," + dd.Col.R.ToString() + "," + dd.Col.G.ToString() + "," + dd.Col.B.ToString();
 
-                rrr += " // Draw(開始,終了,Fadein,Fadeout,X,Y,R,G,B,不使用)";
+                line += " // Draw(開始,終了,Fadein,Fadeout,X,Y,R,G,B,不使用)";
 
-                dout.Write(rrr);
+                dout.Write(line);
             }
 
             dout.Write("End");

@@ -81,13 +81,13 @@ namespace JaldaFen_SECOND
         /// Copies the style and tint of another panel, but picks the tile set again for the new
         /// size.
         /// </summary>
-        public IfTex2D(int width, int height, IfTex2D dis_tex2d_same)
+        public IfTex2D(int width, int height, IfTex2D sameparam_data)
         {
-            Interface_Ref = dis_tex2d_same.Interface_Ref;
+            Interface_Ref = sameparam_data.Interface_Ref;
 
-            StyleNum = dis_tex2d_same.StyleNum;
-            Tex = new DsTileTex(width, height, dis_tex2d_same.Interface_Ref.GetTileData(StyleNum, width, height));
-            Col = dis_tex2d_same.Col;
+            StyleNum = sameparam_data.StyleNum;
+            Tex = new DsTileTex(width, height, sameparam_data.Interface_Ref.GetTileData(StyleNum, width, height));
+            Col = sameparam_data.Col;
         }
 
         public void Draw(int x, int y)

@@ -98,9 +98,9 @@ namespace JaldaFen_SECOND
 				return;
 			}
 			Point Before = GV.P_Input.GetBeforeCurPoint();
-			Point Xpo = GV.P_Input.GetCurPoint() - Before;
-			int x2 = x + Xpo.X;
-			int y2 = y + Xpo.Y;
+			Point move = GV.P_Input.GetCurPoint() - Before;
+			int x2 = x + move.X;
+			int y2 = y + move.Y;
 			if(IsSetMoveLimit)
 			{
 				// The offset is the negation of the view position: with min 0 and max 1000, x

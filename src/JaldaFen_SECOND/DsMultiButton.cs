@@ -35,7 +35,7 @@ namespace JaldaFen_SECOND {
         /// <param name="normal_tv">t1_heightの原点からTEXの2/MultiTexTypeを見て決めてください</param>
         /// <param name="on_tu">ボタンが押された時に表示するテクスチャのtu座標</param>
         /// <param name="on_tv">ボタンが押された時に表示するテクスチャのtv座標</param>
-        public DsMultiButton(int g_texnum, DS_MUTLITEZX_TYPE type, int t1_width, int t1_height, int t2_width, int t2_height, int button_width, int button_height,JaldaFen.Sound sound, int normal_tu, int normal_tv, int on_tu, int on_tv) {
+        public DsMultiButton(int g_texnum, DS_MULTITEX_TYPE type, int t1_width, int t1_height, int t2_width, int t2_height, int button_width, int button_height,JaldaFen.Sound sound, int normal_tu, int normal_tv, int on_tu, int on_tv) {
             // Two vertices give two UV sets: index 0 for the normal look and index 1 for hover,
             // press and click.
             BaseTex = new DsMultiTex(g_texnum, 2, type, t1_width, t1_height, t2_width, t2_height);

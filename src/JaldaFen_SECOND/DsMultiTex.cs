@@ -7,7 +7,7 @@ namespace JaldaFen_SECOND {
 
         //使用する変数
         private JaldaFen.Tex2D[] Tex;
-        private DS_MUTLITEZX_TYPE MultiTexType;
+        private DS_MULTITEX_TYPE MultiTexType;
         private Point Tex1Size;
         private Point Tex2Size;
         public float Alpha = 255f;
@@ -21,29 +21,29 @@ namespace JaldaFen_SECOND {
         /// <param name="t1_height">Tex1の縦幅</param>
         /// <param name="t2_width">Tex2の横幅</param>
         /// <param name="t2_height">Tex2の縦幅</param>
-        public DsMultiTex(int g_texnum,int numvert,DS_MUTLITEZX_TYPE type,
+        public DsMultiTex(int g_texnum,int numvert,DS_MULTITEX_TYPE type,
             int t1_width, int t1_height, int t2_width, int t2_height) {
             // This default is kept when type is FOUR or unknown, so those cases still build two
             // pieces side by side.
-            MultiTexType = DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT;
+            MultiTexType = DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT;
 
             switch (type) {
-                case DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT:
-                    MultiTexType = DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT;
+                case DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT:
+                    MultiTexType = DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT;
                     if (t1_height != t2_height) {
                         JaldaFen.MsgBox.Show("Tex1とTex2で高さが違います:DsMultiTex()");
                     }
                     break;
 
-                case DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM:
-                    MultiTexType = DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM;
+                case DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM:
+                    MultiTexType = DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM;
                     if (t1_width != t2_width) {
                         JaldaFen.MsgBox.Show("Tex1とTex2で幅が違います:DsMultiTex()");
                     }
                     break;
 
-                case DS_MUTLITEZX_TYPE.FOUR:
-                    JaldaFen.MsgBox.Show("DS_MUTLITEZX_TYPE.FOURは別のコンストラクタを使用してください。このコンストラクタは2つタイプのものです。");
+                case DS_MULTITEX_TYPE.FOUR:
+                    JaldaFen.MsgBox.Show("DS_MULTITEX_TYPE.FOURは別のコンストラクタを使用してください。このコンストラクタは2つタイプのものです。");
                     break;
 
                 default:
@@ -66,9 +66,9 @@ namespace JaldaFen_SECOND {
 
         }
 
-        public DsMultiTex(int g_texnum, int numvert, DS_MUTLITEZX_TYPE four_type,bool isfour,
+        public DsMultiTex(int g_texnum, int numvert, DS_MULTITEX_TYPE four_type,bool isfour,
             int width1, int width2,int height1,int height2) {
-            MultiTexType = DS_MUTLITEZX_TYPE.FOUR;
+            MultiTexType = DS_MULTITEX_TYPE.FOUR;
 
             Tex = new JaldaFen.Tex2D[4];
             Tex1Size.X = width1;
@@ -94,7 +94,7 @@ namespace JaldaFen_SECOND {
         /// <param name="t1_height">Tex1の縦幅</param>
         public DsMultiTex(int g_texnum, int numvert, int t1_width, int t1_height) {
 
-            MultiTexType = DS_MUTLITEZX_TYPE.ONE;
+            MultiTexType = DS_MULTITEX_TYPE.ONE;
 
             Tex = new JaldaFen.Tex2D[1];
             Tex1Size.X = t1_width;
@@ -125,21 +125,21 @@ namespace JaldaFen_SECOND {
         /// <param name="y"></param>
         public void SetTexUV(int vertnum,int x,int y) {
             switch (MultiTexType) {
-                case DS_MUTLITEZX_TYPE.ONE:
+                case DS_MULTITEX_TYPE.ONE:
                     Tex[0].SetTexUV(vertnum, x, y, Tex1Size.X, Tex1Size.Y);
                     break;
-                case DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT:
+                case DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT:
                     Tex[0].SetTexUV(vertnum, x, y,Tex1Size.X, Tex1Size.Y);
                     // The second piece samples from x shifted by the first piece's width, so the
                     // same x addresses one continuous region. E.g. Tex1Size.X 64 and x 10 gives 74
                     // for the right piece.
                     Tex[1].SetTexUV(vertnum, x + Tex1Size.X, y,Tex2Size.X,Tex2Size.Y);
                     break;
-                case DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM:
+                case DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM:
                     Tex[0].SetTexUV(vertnum, x, y, Tex1Size.X, Tex1Size.Y);
                     Tex[1].SetTexUV(vertnum, x, y + Tex1Size.Y, Tex2Size.X, Tex2Size.Y);
                     break;
-                case DS_MUTLITEZX_TYPE.FOUR:
+                case DS_MULTITEX_TYPE.FOUR:
                     Tex[0].SetTexUV(vertnum, x,y,Tex1Size.X,Tex1Size.Y);
                     // The right column takes its height from Tex1Size.Y, matching the top row.
                     Tex[1].SetTexUV(vertnum, x+Tex1Size.X,y,Tex2Size.X,Tex1Size.Y);
@@ -184,20 +184,20 @@ namespace JaldaFen_SECOND {
         /// <param name="y"></param>
         public void ChangePosition(int x,int y) {
             switch (MultiTexType) {
-                case DS_MUTLITEZX_TYPE.ONE:
+                case DS_MULTITEX_TYPE.ONE:
                     Tex[0].ChangePosition(x, y);
                     break;
-                case DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT:
+                case DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT:
                     Tex[0].ChangePosition(x, y);
                     // Screen offsets mirror the UV offsets in SetTexUV so the pieces join without
                     // gaps.
                     Tex[1].ChangePosition(x+Tex1Size.X, y);
                     break;
-                case DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM:
+                case DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM:
                     Tex[0].ChangePosition(x, y);
                     Tex[1].ChangePosition(x, y+ Tex1Size.Y);
                     break;
-                case DS_MUTLITEZX_TYPE.FOUR:
+                case DS_MULTITEX_TYPE.FOUR:
                     Tex[0].ChangePosition(x, y);
                     Tex[1].ChangePosition(x + Tex1Size.X, y);
                     Tex[2].ChangePosition(x, y + Tex1Size.Y);
@@ -214,22 +214,22 @@ namespace JaldaFen_SECOND {
         public void Draw(int x,int y,float alpha = 255f) {
             ChangePosition(x,y);
             Alpha = alpha;
-            for(int Ddi = 0; Ddi < Tex.Length;Ddi ++) {
+            for(int i = 0; i < Tex.Length;i ++) {
                 // The alpha is truncated to int for drawing, so fractional alpha is lost.
-                Tex[Ddi].Draw((int)alpha);
+                Tex[i].Draw((int)alpha);
             }
         }
         //透明さを指定して描画
         public void Draw(float alpha) {
             Alpha = alpha;
-            for(int Ddi = 0; Ddi < Tex.Length; Ddi++) {
-                Tex[Ddi].Draw((int)alpha);
+            for(int i = 0; i < Tex.Length; i++) {
+                Tex[i].Draw((int)alpha);
             }
         }
         //設定通りに描画
         public void Draw() {
-            for (int Ddi = 0; Ddi < Tex.Length; Ddi++) {
-                Tex[Ddi].Draw();
+            for (int i = 0; i < Tex.Length; i++) {
+                Tex[i].Draw();
             }
         }
 

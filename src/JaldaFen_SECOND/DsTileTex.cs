@@ -136,8 +136,8 @@ namespace JaldaFen_SECOND
 		public void SetTexUV(int tu, int tv)
 		{
 			Tex.Add(new Tex2D(UseGlobalTexNum, 9 + 4, 0, 0, TileWidth, TileHeight));
-			int lsex = 0;           //ラストのシフト量
-			int lsey = 0;           //ラストのシフト量
+			int lastshift_x = 0;           //ラストのシフト量
+			int lastshift_y = 0;           //ラストのシフト量
 			for (int i = 0; i < 3; i++)
 			{
 				for (int j = 0; j < 3; j++)
@@ -153,7 +153,7 @@ namespace JaldaFen_SECOND
 						// neighbouring cut is moved by the same amount so the seam lines up.
 						if (LastTileShift_X <= RoundSize)		//ターゲットの画像はRoUndをタッチしない時に、ラストのブロックはFillする
 						{
-							lsex = TileWidth - LastTileShift_X;	//最後の画像のサイド切り
+							lastshift_x = TileWidth - LastTileShift_X;	//最後の画像のサイド切り
 						}
 					}
 					if (j == 2)
@@ -161,7 +161,7 @@ namespace JaldaFen_SECOND
 						tv2 += TileHeight - LastTileShift_Y;	//Y方向のラストのずらし量
 						if (LastTileShift_Y <= RoundSize)		//ターゲットの画像はRoUndをタッチしない時に、ラストのブロックはFillする
 						{
-							lsey = TileHeight - LastTileShift_Y;	//最後の画像のサイド切り
+							lastshift_y = TileHeight - LastTileShift_Y;	//最後の画像のサイド切り
 						}
 					}
 					// Cuts 0 to 8 are stored column by column: index i + j*3 with i as the sheet
@@ -169,10 +169,10 @@ namespace JaldaFen_SECOND
 					Tex[Tex.Count - 1].SetTexUV(i + j * 3, tu2, tv2, TileWidth, TileHeight);
 				}
 			}
-			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P0_1E, tu, tv + TileHeight + lsey, TileWidth, TileHeight);
-			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P1_0E, tu + TileWidth + lsex, tv, TileWidth, TileHeight);
-			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P1_2E, tu + TileWidth + lsex, tv + TileHeight * 3 - LastTileShift_Y, TileWidth, TileHeight);
-			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P2_1E, tu + TileWidth * 3 - LastTileShift_X, tv + TileHeight + lsey, TileWidth, TileHeight);
+			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P0_1E, tu, tv + TileHeight + lastshift_y, TileWidth, TileHeight);
+			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P1_0E, tu + TileWidth + lastshift_x, tv, TileWidth, TileHeight);
+			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P1_2E, tu + TileWidth + lastshift_x, tv + TileHeight * 3 - LastTileShift_Y, TileWidth, TileHeight);
+			Tex[Tex.Count - 1].SetTexUV((int)TILE_POSI.P2_1E, tu + TileWidth * 3 - LastTileShift_X, tv + TileHeight + lastshift_y, TileWidth, TileHeight);
 		}
 
 		public void ChangeVertNum(int vertnum)

@@ -4,10 +4,10 @@ namespace JaldaFen_SECOND
 {
     /// <summary>
     /// 
-    /// DS_MUTLITEX_PROCESSのタイプ
+    /// DsMultiTexのタイプ
     /// 
     /// </summary>
-    public enum DS_MUTLITEZX_TYPE
+    public enum DS_MULTITEX_TYPE
     {
         /// <summary>
         /// Split-screen layouts for one, two or four views.
