@@ -254,7 +254,7 @@ public class GridEditorForm : BaseEditorForm{
           "CSVファイル(*.csv)|*.csv|すべてのファイル(*.*)|*.*";
       sfd.Title = "CSVファイル出力";
       if(sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK){
-       G_Data.DataSet.ExportCVS(sfd.FileName, BaseForm.FList.FormatListBox.SelectedIndex, BaseForm.DataLList.CurMouseDownItem);
+       G_Data.DataSet.ExportCSV(sfd.FileName, BaseForm.FList.FormatListBox.SelectedIndex, BaseForm.DataLList.CurMouseDownItem);
       }
     }
 
@@ -507,7 +507,7 @@ public class GridEditorForm : BaseEditorForm{
         return;
       }
       DataLargeListBox.Items.Add("No Name");
-      G_Data.DataSet.ADdData_L(fnum);
+      G_Data.DataSet.AddData_L(fnum);
     }
 
     public void ButtonFunc_Delete(Object obj, EventArgs args){

@@ -20,7 +20,7 @@ namespace JaldaFen
                 base.WindowState = FormWindowState.Maximized;
             }
         }
-        public delegate void EventFunc(System.Object sender, System.EventArgs ddd);
+        public delegate void EventFunc(System.Object sender, System.EventArgs e);
         public System.Windows.Forms.Button SetButton(int p_x,int p_y,int width,int height,string text,EventFunc click_func)
         {
             System.Windows.Forms.Button bt1 = new System.Windows.Forms.Button();

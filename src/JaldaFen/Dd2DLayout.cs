@@ -10,7 +10,7 @@ namespace JaldaFen
     /// </summary>
     public class Dd2DLayout
     {
-        public int GetCnter_X()
+        public int GetCenter_X()
         {
             return (GV.G_Main.Window_Width / 2);
         }

@@ -108,13 +108,13 @@ namespace JaldaFen
             sr.End();
         }
 
-        public void ExportCVS(string path, int format_num, int data_l_num)
+        public void ExportCSV(string path, int format_num, int data_l_num)
         {
             DdSW sw = new DdSW(path);
             DataFormat[format_num].ExportCSV(sw, data_l_num);
             sw.End();
         }
-        public void InportCVS(string path, int format_num)
+        public void ImportCSV(string path, int format_num)
         {
 
         }
@@ -248,7 +248,7 @@ namespace JaldaFen
             return DataFormat[format_num].Data_L.Count;
         }
 
-        public void ADdData_L(int format_num)
+        public void AddData_L(int format_num)
         {
             DataFormat[format_num].Data_L.Add(new DdData("No Name", DataFormat[format_num]));
         }
@@ -266,7 +266,7 @@ namespace JaldaFen
             int num = GetData_S_Num(format_num, tar_datal, 0);
             for (int jj = 0; jj < num; jj++)
             {
-                ADdData_S(format_num, copy_datal);
+                AddData_S(format_num, copy_datal);
             }
 
             // Values go through SetData_S, which checks types, so a stored value that does not
@@ -299,9 +299,9 @@ namespace JaldaFen
         }
 
 
-        public void ADdData_S(int format_num, int data_l_num)
+        public void AddData_S(int format_num, int data_l_num)
         {
-            DataFormat[format_num].Data_L[data_l_num].ADdData_S(DataFormat[format_num]);
+            DataFormat[format_num].Data_L[data_l_num].AddData_S(DataFormat[format_num]);
         }
         /// <summary>
         /// A dnum of -1 removes the last row. The row count is read from column 0.
@@ -368,7 +368,7 @@ namespace JaldaFen
             {
                 for (int ii = datanum - prenum; ii > 0; ii--)
                 {
-                    ADdData_S(format_num, data_l_num);
+                    AddData_S(format_num, data_l_num);
                 }
 
             }
@@ -392,12 +392,12 @@ namespace JaldaFen
         /// </summary>
         public int CheckData_S_CanGet(int format_num, int data_l_num, int data_s_num)
         {
-            int yosobij = DataFormat[format_num].Data_L[data_l_num].Data_S[0].Count - 1;
-            if (yosobij == data_s_num)
+            int lastindex = DataFormat[format_num].Data_L[data_l_num].Data_S[0].Count - 1;
+            if (lastindex == data_s_num)
             {
                 return 0;
             }
-            else if (yosobij > data_s_num)
+            else if (lastindex > data_s_num)
             {
                 return 1;
             }
@@ -567,7 +567,7 @@ namespace JaldaFen
                 {
                     for (int kk = 0; kk < cyousei; kk++)
                     {
-                        Data_L[data_l_num].ADdData_S(this);
+                        Data_L[data_l_num].AddData_S(this);
 
                     }
                 }
@@ -672,8 +672,8 @@ namespace JaldaFen
             public void SetParam(int part_num, string name, FORMAT format, SUBFORMAT sub_format, string initparam, int column_width, string comment)
             {
                 bool ishenkou = false;
-                FORMAT cforma = FormatPartType[part_num];
-                FORMAT nforma = format;
+                FORMAT oldformat = FormatPartType[part_num];
+                FORMAT newformat = format;
                 if (FormatPartType[part_num] != format)
                 {
 
@@ -691,46 +691,46 @@ namespace JaldaFen
                 Comment[part_num] = comment;
 
                 //変換処理
-                bool cance_ns = false;
+                bool isdatachange = false;
                 if (ishenkou)
                 {
-                    switch (cforma)
+                    switch (oldformat)
                     {
                         case FORMAT.STRING:
-                            if (nforma != FORMAT.TEXT)
+                            if (newformat != FORMAT.TEXT)
                             {
-                                cance_ns = true;
+                                isdatachange = true;
                             }
                             break;
                         case FORMAT.TEXT:
-                            cance_ns = true;
+                            isdatachange = true;
                             break;
                         case FORMAT.FLOAT:
-                            if (nforma == FORMAT.INT)
+                            if (newformat == FORMAT.INT)
                             {
-                                cance_ns = true;
+                                isdatachange = true;
                             }
                             break;
                         case FORMAT.INT_LIST:
-                            cance_ns = true;
+                            isdatachange = true;
                             break;
                         default:
                             break;
                     }
 
                 }
-                if (cance_ns)
+                if (isdatachange)
                 {//データの中身変化があるとき
                     for (int kk = 0; kk < Data_L.Count; kk++)
                     {
                         for (int oo = 0; oo < Data_L[kk].Data_S[part_num].Count; oo++)
                         {
-                            if (cforma == FORMAT.FLOAT && nforma == FORMAT.INT)
+                            if (oldformat == FORMAT.FLOAT && newformat == FORMAT.INT)
                             {
                                 // float.Parse throws on a value that does not parse; a cast of 2.9
                                 // gives 2 and one of -2.9 gives -2.
-                                int anyr = (int)float.Parse(Data_L[kk].Data_S[part_num][oo].Data_S);
-                                Data_L[kk].Data_S[part_num][oo].SetData(FormatPartType[part_num], anyr.ToString());
+                                int intvalue = (int)float.Parse(Data_L[kk].Data_S[part_num][oo].Data_S);
+                                Data_L[kk].Data_S[part_num][oo].SetData(FormatPartType[part_num], intvalue.ToString());
 
                             }
                             else
@@ -769,12 +769,12 @@ namespace JaldaFen
             /// </summary>
             public void Move(int target, int tonum)//指定番号から指定の場所に移動
             {
-                string df = FormatPartName[target];
-                FORMAT df3 = FormatPartType[target];
-                SUBFORMAT df5 = SubFormatPartType[target];
-                string df2 = InitPartParam[target];
-                int df7 = ColumnWidth[target];
-                string df8 = Comment[target];
+                string name = FormatPartName[target];
+                FORMAT type = FormatPartType[target];
+                SUBFORMAT subtype = SubFormatPartType[target];
+                string initparam = InitPartParam[target];
+                int width = ColumnWidth[target];
+                string comment = Comment[target];
 
                 FormatPartName.RemoveAt(target);
                 FormatPartType.RemoveAt(target);
@@ -783,12 +783,12 @@ namespace JaldaFen
                 ColumnWidth.RemoveAt(target);
                 Comment.RemoveAt(target);
 
-                FormatPartName.Insert(tonum, df);
-                FormatPartType.Insert(tonum, df3);
-                SubFormatPartType.Insert(tonum, df5);
-                InitPartParam.Insert(tonum, df2);
-                ColumnWidth.Insert(tonum, df7);
-                Comment.Insert(tonum, df8);
+                FormatPartName.Insert(tonum, name);
+                FormatPartType.Insert(tonum, type);
+                SubFormatPartType.Insert(tonum, subtype);
+                InitPartParam.Insert(tonum, initparam);
+                ColumnWidth.Insert(tonum, width);
+                Comment.Insert(tonum, comment);
 
                 for (int kk = 0; kk < Data_L.Count; kk++)
                 {
@@ -819,7 +819,7 @@ namespace JaldaFen
                 }
             }
 
-            public void ADdData_S(DdDataFormat baseformat)
+            public void AddData_S(DdDataFormat baseformat)
             {
                 for (int ii = 0; ii < baseformat.FormatPartType.Count; ii++)
                 {
@@ -881,7 +881,7 @@ namespace JaldaFen
                         // must therefore hold at least as many rows as any other column.
                         if (ii == 0)
                         {
-                            ADdData_S(baseformat);
+                            AddData_S(baseformat);
                         }
                         if (baseformat.FormatPartType[ii] != DdDataFormat.FORMAT.TEXT)
                         {

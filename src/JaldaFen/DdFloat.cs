@@ -30,7 +30,7 @@ namespace JaldaFen
         private bool IsStop;
 
         //フレーム再生の繰り返し回数（-1：無限ループ、0＞限定のループ）
-        private int NumRepaet = -1;
+        private int NumRepeat = -1;
 
         //コンストラクタ
         public DdFloat()
@@ -56,7 +56,7 @@ namespace JaldaFen
         //繰り返し回数（-1：無限ループ、0＞限定のループ）
         public void SetRepeatNum(int num)
         {
-            NumRepaet = num;
+            NumRepeat = num;
         }
 
         //描画用
@@ -93,7 +93,7 @@ namespace JaldaFen
                 if (CurrentFrameNum >= NumFrameCount)
                 {
                     //ループなら最初から、再生しつくしたら止める
-                    if ((NumRepaet == 0) || ((CurrentRepeatFrameNum == NumRepaet) && (NumRepaet != 0)))
+                    if ((NumRepeat == 0) || ((CurrentRepeatFrameNum == NumRepeat) && (NumRepeat != 0)))
                     {
                         // Stops at the end of the last frame, where its blend has reached frame 0.
                         IsStop = true;
@@ -104,7 +104,7 @@ namespace JaldaFen
                     else
                     {
                         //繰り返す上限が-1(無限ループ）ではないなら、繰り返し回数をたす
-                        if (NumRepaet != -1) CurrentRepeatFrameNum++;
+                        if (NumRepeat != -1) CurrentRepeatFrameNum++;
 
                         //最初のフレームを表示する
                         CurrentFrameNum = 0;

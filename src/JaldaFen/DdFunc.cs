@@ -85,7 +85,7 @@ namespace JaldaFen {
         /// </summary>
         /// <param name="num"></param>
         /// <returns></returns>
-        static public int CalcDidits(int num) {
+        static public int CalcDigits(int num) {
             //0は1桁
             if (num == 0) {
                 // Log10(0) is negative infinity, so zero needs its own case.
@@ -389,7 +389,7 @@ namespace JaldaFen {
         /// <param name="mat">基の行列</param>
         /// <param name="f">かける数</param>
         /// <returns></returns>
-        static public Matrix MatrixMultipltWithFloat(Matrix mat,float f) {
+        static public Matrix MatrixMultiplyWithFloat(Matrix mat,float f) {
             Matrix outmat;
             outmat.M11 = mat.M11 * f;
             outmat.M12 = mat.M12 * f;

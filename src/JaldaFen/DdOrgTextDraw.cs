@@ -18,23 +18,23 @@ namespace JaldaFen
         public string Message = "";
         int MojiHight = -1;
         //フォントと色のみ指定
-        public DdOrgTextDraw(DdOrgFont font, int x, int y, Color col, int mojinuj_oneline)
+        public DdOrgTextDraw(DdOrgFont font, int x, int y, Color col, int mojinum_oneline)
         {
             BaseFont = font;
             X = x;
             Y = y;
             Col = col;
-            MojiNum_OneLine = mojinuj_oneline;
+            MojiNum_OneLine = mojinum_oneline;
             MojiHight = -1;
         }
         //フォントと色のみ指定
-        public DdOrgTextDraw(DdOrgFont font, int x, int y, Color col, int mojinuj_oneline, int hight)
+        public DdOrgTextDraw(DdOrgFont font, int x, int y, Color col, int mojinum_oneline, int hight)
         {
             BaseFont = font;
             X = x;
             Y = y;
             Col = col;
-            MojiNum_OneLine = mojinuj_oneline;
+            MojiNum_OneLine = mojinum_oneline;
             // MojiHight is reset to -1 and then replaced at once by hight, so only hight takes
             // effect.
             MojiHight = -1;

@@ -86,7 +86,7 @@ namespace JaldaFen
         public void ChangeRoteAngle360(float angle)
         {
             Params.Rote360 = angle;
-            Params.RoteRadius = (float)((angle) * Math.PI / 180);
+            Params.RoteRadius = (float)(angle * Math.PI / 180);
             // The centre is half the size; for example Width 200 gives 100. Integer division
             // truncates.
             Params.RoteCenter.X = Params.DrawArea.Width / 2;
@@ -99,7 +99,7 @@ namespace JaldaFen
             Params.Rote360 += dangle;
             // Rote360 accumulates with no wrap, so the stored angle can grow past 360 without
             // bound.
-            Params.RoteRadius = (float)((Params.Rote360) * Math.PI / 180);
+            Params.RoteRadius = (float)(Params.Rote360 * Math.PI / 180);
             Params.RoteCenter.X = Params.DrawArea.Width / 2;
             Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }

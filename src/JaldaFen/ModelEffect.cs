@@ -41,22 +41,22 @@ namespace JaldaFen
                 // collapse the model.
                 for (int i = 0; i < 3; i++)
                 {
-                    this.Key[i].ADdKeyData(0, 1f);
-                    this.Key[i].ADdKeyData(59, 1f);
+                    this.Key[i].AddKeyData(0, 1f);
+                    this.Key[i].AddKeyData(59, 1f);
                 }
                 // Channels 3 to 8 are position and rotation, which default to 0.
                 for (int i = 3; i < 9; i++)
                 {
-                    this.Key[i].ADdKeyData(0, 0f);
-                    this.Key[i].ADdKeyData(59, 0f);
+                    this.Key[i].AddKeyData(0, 0f);
+                    this.Key[i].AddKeyData(59, 0f);
                 }
                 // Alpha defaults to 255, which reads as fully opaque on a 0 to 255 scale.
-                this.Key[CO_CONST.ALPHA].ADdKeyData(0, 255f);
-                this.Key[CO_CONST.ALPHA].ADdKeyData(59, 255f);
-                this.Key[CO_CONST.TEXNUM].ADdKeyData(0, 0f);
-                this.Key[CO_CONST.TEXNUM].ADdKeyData(59, 0f);
-                this.Key[CO_CONST.ISDEST].ADdKeyData(0, 0f);
-                this.Key[CO_CONST.ISDEST].ADdKeyData(59, 0f);
+                this.Key[CO_CONST.ALPHA].AddKeyData(0, 255f);
+                this.Key[CO_CONST.ALPHA].AddKeyData(59, 255f);
+                this.Key[CO_CONST.TEXNUM].AddKeyData(0, 0f);
+                this.Key[CO_CONST.TEXNUM].AddKeyData(59, 0f);
+                this.Key[CO_CONST.ISDEST].AddKeyData(0, 0f);
+                this.Key[CO_CONST.ISDEST].AddKeyData(59, 0f);
             }
 
             this.RotaKey = new Quaternion[60];
@@ -74,7 +74,7 @@ namespace JaldaFen
         /// <summary>
         /// The file holds twelve blocks in channel order, each a key count followed by "frame
         /// value" lines separated by single spaces. Keys are merged into the existing ones through
-        /// ADdKeyData, so the default frame 0 and 59 keys stay unless the file overrides them.
+        /// AddKeyData, so the default frame 0 and 59 keys stay unless the file overrides them.
         /// </summary>
         public void LoadFile(string path)
         {
@@ -100,7 +100,7 @@ namespace JaldaFen
   
                     // float.Parse uses the current culture, so the file has to use the same
                     // decimal separator that WriteFile produced.
-                    this.Key[i].ADdKeyData(int.Parse(charset[0]), float.Parse(charset[1]));
+                    this.Key[i].AddKeyData(int.Parse(charset[0]), float.Parse(charset[1]));
                 }
             }
 
@@ -165,7 +165,7 @@ namespace JaldaFen
                     for (int j = 0; j < number - 1; j++)
                     {
                         // Two keys on the same frame would make num 0 and divide by zero;
-                        // ADdKeyData replaces a value on a duplicate frame instead of adding a
+                        // AddKeyData replaces a value on a duplicate frame instead of adding a
                         // second key.
                         num = this.Key[i].KeyNum[j + 1] - this.Key[i].KeyNum[j];
 
@@ -253,11 +253,11 @@ namespace JaldaFen
             {
                 // Blending the two translation matrices linearly per element still gives a valid
                 // translation, since both share the same identity rows.
-                workmatT = DdFunc.MatrixMultipltWithFloat(this.TransKey[frame], 1 - time) +
-                        DdFunc.MatrixMultipltWithFloat(this.TransKey[frame + 1], time);
+                workmatT = DdFunc.MatrixMultiplyWithFloat(this.TransKey[frame], 1 - time) +
+                        DdFunc.MatrixMultiplyWithFloat(this.TransKey[frame + 1], time);
 
-                workmatS = DdFunc.MatrixMultipltWithFloat(this.ScaleKey[frame], 1 - time) +
-                    DdFunc.MatrixMultipltWithFloat(this.ScaleKey[frame + 1], time);
+                workmatS = DdFunc.MatrixMultiplyWithFloat(this.ScaleKey[frame], 1 - time) +
+                    DdFunc.MatrixMultiplyWithFloat(this.ScaleKey[frame + 1], time);
 
                 // Rotation uses Slerp because a per-element blend of rotation matrices would not
                 // stay a pure rotation.
@@ -265,11 +265,11 @@ namespace JaldaFen
             }
             else
             {
-                workmatT = DdFunc.MatrixMultipltWithFloat(this.TransKey[frame], 1 - time) +
-                        DdFunc.MatrixMultipltWithFloat(this.TransKey[0], time);
+                workmatT = DdFunc.MatrixMultiplyWithFloat(this.TransKey[frame], 1 - time) +
+                        DdFunc.MatrixMultiplyWithFloat(this.TransKey[0], time);
 
-                workmatS = DdFunc.MatrixMultipltWithFloat(this.ScaleKey[frame], 1 - time) +
-                    DdFunc.MatrixMultipltWithFloat(this.ScaleKey[0], time);
+                workmatS = DdFunc.MatrixMultiplyWithFloat(this.ScaleKey[frame], 1 - time) +
+                    DdFunc.MatrixMultiplyWithFloat(this.ScaleKey[0], time);
                 quate = Quaternion.Slerp(this.RotaKey[frame], this.RotaKey[0], time);
             }
 
@@ -304,7 +304,7 @@ namespace JaldaFen
             /// Inserts a key in order of frame number and replaces the value when the frame already
             /// has a key, so KeyNum stays sorted and free of duplicates.
             /// </summary>
-            public void ADdKeyData(int num, float data)
+            public void AddKeyData(int num, float data)
             {
                 if (this.Key.Count == 0)
                 {

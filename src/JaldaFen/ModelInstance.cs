@@ -122,7 +122,7 @@ namespace JaldaFen
 		/** <summary> インスタンスのアルファを徐々に下げる
 		* <returns>0になったらTrueを、0じゃなかったらFalseを</returns></summary>
 		//##################################################*/
-		public bool SetAlpahToZero()
+		public bool SetAlphaToZero()
 		{
 			// Fades by 500 units per second of delta time. From 255 that takes about 0.51 s. The
 			// value is clamped at 0, and true is returned only on the call that goes below 0.

@@ -461,7 +461,7 @@ namespace JaldaFen
         public void Draw()
         {
             // ゲージの大きさ
-            int gage_wid = (int)((CurrentNum / (MaxNum)) * MaxWidth);
+            int gage_wid = (int)(CurrentNum / MaxNum * MaxWidth);
             // A value above the maximum fills the gauge and no more.
             if (gage_wid > MaxWidth)
             {
@@ -554,7 +554,7 @@ namespace JaldaFen
             // The hit test uses the full MaxWidth, not the current fill, and all bounds are
             // strict. The tolerances widen the box on each side.
             float gage_ratio = CurrentNum / MaxNum;
-            int gage_wid = (int)(MaxWidth);
+            int gage_wid = (int)MaxWidth;
 
             if ((X - tolerance_x_min < cur_po.X) &&
                  (cur_po.X < X + MaxWidth + tolerance_x_max) &&

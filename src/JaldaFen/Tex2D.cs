@@ -33,7 +33,7 @@ namespace JaldaFen
         {
             get
             {
-                return (int)(DrawSize_Base.X);
+                return (int)DrawSize_Base.X;
             }
         }
 
@@ -160,7 +160,7 @@ namespace JaldaFen
         public void ChangeRoteAngle360(float angle)
         {
             Params.Rote360 = angle;
-            Params.RoteRadius = (float)((angle) * Math.PI / 180);
+            Params.RoteRadius = (float)(angle * Math.PI / 180);
             Params.RoteCenter.X = Params.DrawArea.Width / 2;
             Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
@@ -169,7 +169,7 @@ namespace JaldaFen
         public void ChangeRoteAngle360Plus(float dangle)
         {
             Params.Rote360 += dangle;
-            Params.RoteRadius = (float)((Params.Rote360) * Math.PI / 180);
+            Params.RoteRadius = (float)(Params.Rote360 * Math.PI / 180);
             Params.RoteCenter.X = Params.DrawArea.Width / 2;
             Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
@@ -205,11 +205,11 @@ namespace JaldaFen
             {
                 // The scale is relative to the base size; for example base width 64 and x 128
                 // gives 2.0. A base size of 0 gives Infinity.
-                Params.DrawSize.X = (float)x / (float)DrawSize_Base.X;
+                Params.DrawSize.X = x / DrawSize_Base.X;
             }
             if (y != -1)
             {
-                Params.DrawSize.Y = (float)y / (float)DrawSize_Base.Y;
+                Params.DrawSize.Y = y / DrawSize_Base.Y;
             }
         }
 

@@ -55,10 +55,10 @@ namespace JaldaFen
             // UV coordinates assume a 1024x1024 source texture; for example u_start 256 gives
             // 0.25, and with Cut_Width 128 the right edge is 384/1024 = 0.375. A vertnum outside
             // 0..NumUseVert-1 throws IndexOutOfRangeException.
-            S_Vert[vertnum].X = ((float)u_start) / ((float)1024);
-            S_Vert[vertnum].Y = ((float)v_start) / ((float)1024);
-            E_Vert[vertnum].X = ((float)(u_start + Cut_Width)) / ((float)1024);
-            E_Vert[vertnum].Y = ((float)(v_start + Cut_Height)) / ((float)1024);
+            S_Vert[vertnum].X = u_start / 1024f;
+            S_Vert[vertnum].Y = v_start / 1024f;
+            E_Vert[vertnum].X = (u_start + Cut_Width) / 1024f;
+            E_Vert[vertnum].Y = (v_start + Cut_Height) / 1024f;
         }
 
         //描画依頼をかける

@@ -479,7 +479,7 @@ namespace JaldaFen
         /// <summary>
         /// Only re-shows the system cursor; enabling the custom cursor here does not hide it again.
         /// </summary>
-        public void SetIsUseOrogCursol(bool isuse )
+        public void SetIsUseOrigCursol(bool isuse )
         {
             IsUseOrigCursol = isuse;
             if (IsUseOrigCursol == false)
@@ -662,11 +662,11 @@ namespace JaldaFen
         /// In detailed mode: ON is the first held frame, PUSH a continued hold, LEFT the first
         /// released frame, OFF a continued release.
         /// </summary>
-        public BUTTONSTATUS GetStatus(bool syuosai)
+        public BUTTONSTATUS GetStatus(bool syousai)
         {
             BUTTONSTATUS ret = BUTTONSTATUS.OFF;
 
-            if (syuosai == false)
+            if (syousai == false)
             {
                 if (CurrentStatus == BUTTONSTATUS.ON)
                 {

@@ -157,7 +157,7 @@ namespace GALRENEX.Tests
                 DdDataSet set = G_Data.DataSet;
                 int f = (int)FORMAT.SEIRYOKU;
                 string before = Table(set, f, 0);
-                set.ExportCVS("seiryoku.csv", f, 0);
+                set.ExportCSV("seiryoku.csv", f, 0);
                 set.SetData_S(f, 0, (int)DSEIRYOKU.NAME, 0, "changed");
                 set.SetData_S_Num(f, 0, 40);
                 // A file of the header alone empties the table; a row with a field too many keeps
