@@ -50,7 +50,7 @@ public class GridEditorForm : BaseEditorForm{
     FList.SetNoIndex();
   }
 
-  public void ClockList(Object obj, EventArgs args){
+  public void ClickList(Object obj, EventArgs args){
   }
 
   public int GetSelectedFormatNum(){
@@ -442,7 +442,7 @@ public class GridEditorForm : BaseEditorForm{
 
     private GridEditorForm BaseForm;
     public System.Windows.Forms.ListBox DataLargeListBox;
-    System.Windows.Forms.Button ADdDataLargeButton;
+    System.Windows.Forms.Button AddDataLargeButton;
     System.Windows.Forms.Button DeleteDataLargeButton;
     public int CurMouseDownItem = -1;
     public Data_L_List(GridEditorForm baseform, int x, int y){
@@ -452,7 +452,7 @@ public class GridEditorForm : BaseEditorForm{
       DataLargeListBox.MouseDown += new System.Windows.Forms.MouseEventHandler(Func_MouseDown);
       DataLargeListBox.MouseUp += new System.Windows.Forms.MouseEventHandler(Func_MouseUp);
       DataLargeListBox.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(Func_DoubleClick);
-      ADdDataLargeButton = BaseForm.SetButton(x, y + 350, 70, 20, "Add", ButtonFunc_Add);
+      AddDataLargeButton = BaseForm.SetButton(x, y + 350, 70, 20, "Add", ButtonFunc_Add);
       DeleteDataLargeButton = BaseForm.SetButton(x + 70, y + 350, 70, 20, "Delete", ButtonFunc_Delete);
     }
 
@@ -607,8 +607,8 @@ public class GridEditorForm : BaseEditorForm{
         for(int sp=0; sp<500; sp++){
           // Unlike CheckGridDataSNum, an empty string does not count here. Only rows that hold
           // non-empty text extend the range that gets defaults.
-          if(GridView[fp, sp].Value != null && (string)GridView[fp, sp].Value != "" &&  (int)sp > datanum){
-            datanum = (int)sp;
+          if(GridView[fp, sp].Value != null && (string)GridView[fp, sp].Value != "" && sp > datanum){
+            datanum = sp;
           }
         }
       }
@@ -727,12 +727,12 @@ public class GridEditorForm : BaseEditorForm{
       for(int i=0; i<formatpartnum; i++){
         for(int j=0; j<snum; j++){
           if(GridView[i, j].Value == null){
-            GridView[i, j].Value = G_Data.DataSet.GetFormatPartInitData(CurFormatNum, (int)i);//代入セルに初期化
+            GridView[i, j].Value = G_Data.DataSet.GetFormatPartInitData(CurFormatNum, i);//代入セルに初期化
           }
           string data = (string)GridView[i, j].Value;
-          G_Data.DataSet.SetData_S(CurFormatNum, CurData_L_Num, (int)i, (int)j, data);//グローバル変数更新
+          G_Data.DataSet.SetData_S(CurFormatNum, CurData_L_Num, i, j, data);//グローバル変数更新
         }
-        G_Data.DataSet.SetFormatColumnWidth(CurFormatNum, (int)i, GetColumnWidth(i));
+        G_Data.DataSet.SetFormatColumnWidth(CurFormatNum, i, GetColumnWidth(i));
       }
     }
 
@@ -771,7 +771,7 @@ public class GridEditorForm : BaseEditorForm{
     }
 
     public int GetColumnWidth(int fpart_num){
-      return GridView.Columns[(int)fpart_num].Width;
+      return GridView.Columns[fpart_num].Width;
     }
 
     public int GetSelectedColumnNum(){
@@ -788,7 +788,7 @@ public class GridEditorForm : BaseEditorForm{
       return GridView.SelectedCells[0].RowIndex;
     }
 
-    public void Clicka(Object obj, EventArgs args){
+    public void Click(Object obj, EventArgs args){
     }
 
     public void ValueChange(Object obj, EventArgs args){
@@ -963,7 +963,7 @@ public class GridEditorForm : BaseEditorForm{
   public class EditFormatForm : BaseEditorForm{
 
     System.Windows.Forms.ListBox FormatPartsList;
-    System.Windows.Forms.Button ADdButton;
+    System.Windows.Forms.Button AddButton;
     System.Windows.Forms.Button DeleteButton;
     System.Windows.Forms.Button SaveButton;
     System.Windows.Forms.TextBox NameTextBox;
@@ -984,7 +984,7 @@ public class GridEditorForm : BaseEditorForm{
       FormatPartsList = SetListBox(0, 13, 200, 279, ListBoxFunc_Click);
       FormatPartsList.MouseDown += new System.Windows.Forms.MouseEventHandler(ListBoxFunc_MouseDown);
       FormatPartsList.MouseUp += new System.Windows.Forms.MouseEventHandler(ListBoxFunc_MouseUp);
-      ADdButton = SetButton(200, 260, 60, 21, "Add", ButtonFunc_Add);
+      AddButton = SetButton(200, 260, 60, 21, "Add", ButtonFunc_Add);
       DeleteButton = SetButton(260, 260, 60, 21, "Delete", ButtonFunc_Delete);
       SaveButton = SetButton(320, 260, 60, 21, "Save", ButtonFunc_Save);
       
