@@ -734,13 +734,13 @@ namespace GALRENEX
             List<int> points = this.GetAllPointNum();
             for (int i = 0; i < points.Count; i++)
             {
-                ans += GAMEGLOBAL.MapPo[points[i]].GetGaikouTyouryuakuUp();
+                ans += GAMEGLOBAL.MapPo[points[i]].GetGaikouTyouryakuUp();
             }
 
             return (int)ans;
         }
 
-        public int CalcGunjiGijyutuiUp()
+        public int CalcGunjiGijyutuUp()
         {
             int ans = 0;
 

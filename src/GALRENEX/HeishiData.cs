@@ -97,9 +97,9 @@ namespace GALRENEX {
             Tar_PoNum = tar_ponum;
             MoveRate = moverate;
             Status = HeishiStatus.NORMAL;
-            UnitList = new UnitData[5, 3];
-            for (int x = 0; x < 5; x++) {
-                for (int y = 0; y < 3; y++) {
+            UnitList = new UnitData[CL17C.BUTAI_YOKO, CL17C.BUTAI_TATE];
+            for (int x = 0; x < CL17C.BUTAI_YOKO; x++) {
+                for (int y = 0; y < CL17C.BUTAI_TATE; y++) {
                     UnitList[x, y] = null;
                 }
             }
@@ -112,8 +112,8 @@ namespace GALRENEX {
 
         public int GetHP() {
             int total = 0;
-            for (int x = 0; x < 5; x++) {
-                for (int y = 0; y < 3; y++) {
+            for (int x = 0; x < CL17C.BUTAI_YOKO; x++) {
+                for (int y = 0; y < CL17C.BUTAI_TATE; y++) {
                     if (UnitList[x, y] != null) {
                         total += UnitList[x, y].CurHP;
                     }
@@ -124,8 +124,8 @@ namespace GALRENEX {
 
         public int GetMaxHP() {
             int total = 0;
-            for (int x = 0; x < 5; x++) {
-                for (int y = 0; y < 3; y++) {
+            for (int x = 0; x < CL17C.BUTAI_YOKO; x++) {
+                for (int y = 0; y < CL17C.BUTAI_TATE; y++) {
                     if (UnitList[x, y] != null) {
                         total += UnitList[x, y].MaxHP;
                     }
@@ -136,8 +136,8 @@ namespace GALRENEX {
 
         public int GetHP(string type) {
             int total = 0;
-            for (int x = 0; x < 5; x++) {
-                for (int y = 0; y < 3; y++) {
+            for (int x = 0; x < CL17C.BUTAI_YOKO; x++) {
+                for (int y = 0; y < CL17C.BUTAI_TATE; y++) {
                     if (UnitList[x, y] != null && CL17D.GetString(FORMAT.UNIT, 0, DUNIT.TYPE, UnitList[x, y].CL17D_Num) == type) {
                         total += UnitList[x, y].CurHP;
                     }
@@ -781,7 +781,7 @@ namespace GALRENEX {
         public bool CanSyageki() {
             // Only columns 0..1 of the grid are checked for ranged ("間接") or magic units.
             for (int x = 0; x < 2; x++) {
-                for (int y = 0; y < 3; y++) {
+                for (int y = 0; y < CL17C.BUTAI_TATE; y++) {
                     if (UnitList[x, y] != null && CL17D.GetString(FORMAT.UNIT, 0, DUNIT.TYPE, UnitList[x, y].CL17D_Num) == "間接") {
                         return true;
                     }
@@ -792,7 +792,7 @@ namespace GALRENEX {
 
         public bool CanMajyutu() {
             for (int x = 0; x < 2; x++) {
-                for (int y = 0; y < 3; y++) {
+                for (int y = 0; y < CL17C.BUTAI_TATE; y++) {
                     if (UnitList[x, y] != null && CL17D.GetString(FORMAT.UNIT, 0, DUNIT.TYPE, UnitList[x, y].CL17D_Num) == "魔術") {
                         return true;
                     }
@@ -836,8 +836,8 @@ namespace GALRENEX {
             sw.Write(UnitActionTimer);
             sw.Write(UnitActionMaxTime);
             sw.Write(VertNum);
-            for (int x = 0; x < 5; x++) {
-                for (int y = 0; y < 3; y++) {
+            for (int x = 0; x < CL17C.BUTAI_YOKO; x++) {
+                for (int y = 0; y < CL17C.BUTAI_TATE; y++) {
                     if (UnitList[x, y] == null) {
                         sw.Write("NoUnit");
                     } else {
@@ -867,8 +867,8 @@ namespace GALRENEX {
             UnitActionTimer = sr.ReadFloat(1);
             UnitActionMaxTime = sr.ReadFloat(1);
             VertNum = sr.ReadInt(1);
-            for (int x = 0; x < 5; x++) {
-                for (int y = 0; y < 3; y++) {
+            for (int x = 0; x < CL17C.BUTAI_YOKO; x++) {
+                for (int y = 0; y < CL17C.BUTAI_TATE; y++) {
                     if (sr.ReadString(1) == "Unit") {
                         // Each "Unit" marker is followed by that unit's own data. Any other marker
                         // leaves the slot empty.

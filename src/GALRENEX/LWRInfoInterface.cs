@@ -33,7 +33,7 @@ namespace GALRENEX
 
         Tex2D BackTex;
         DsMultiTex YajirusiTex;
-        string[,] InterfeceMessage;
+        string[,] InterfaceMessage;
         DdOrgTextDraw TextDraw;             //SLGで使用するテキスト描画クラス。
 
 
@@ -66,14 +66,14 @@ namespace GALRENEX
             TextDraw = new DdOrgTextDraw(CL17G.FontData, 0, 0, new Microsoft.Xna.Framework.Color(59, 59, 59), 100);
             
             //メッセージの初期化
-            InterfeceMessage = new string[2,3];
+            InterfaceMessage = new string[2,3];
             // Rows are panels and columns are the three text lines. Blank strings mean the drawing
             // never gets a null before the first SetMessageAndInterface.
             for (int tate_loop = 0; tate_loop < 2; tate_loop++)
             {
                 for (int yoko_loop = 0; yoko_loop < 3; yoko_loop++)
                 {
-                    InterfeceMessage[tate_loop,yoko_loop] = "";
+                    InterfaceMessage[tate_loop,yoko_loop] = "";
                 }
             }
 
@@ -111,7 +111,7 @@ namespace GALRENEX
 
                 for (int yoko_loop = 0; yoko_loop < 3; yoko_loop++)
                 {
-                    InterfeceMessage[num_interface, yoko_loop] = mes_set[yoko_loop];
+                    InterfaceMessage[num_interface, yoko_loop] = mes_set[yoko_loop];
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace GALRENEX
 
                 for (int i = 0; i < 3; i++)
                 {
-                    TextDraw.Draw(InterfeceMessage[0, i], 242, 646 + 25 * i);
+                    TextDraw.Draw(InterfaceMessage[0, i], 242, 646 + 25 * i);
                 }
             }
 
@@ -140,7 +140,7 @@ namespace GALRENEX
 
                 for (int i = 0; i < 3; i++)
                 {
-                    TextDraw.Draw(InterfeceMessage[1, i], 509, 646 + 25 * i);
+                    TextDraw.Draw(InterfaceMessage[1, i], 509, 646 + 25 * i);
                 }
 
                 // Only the right panel gets the arrow, drawn in the gap to its left.
@@ -192,7 +192,7 @@ namespace GALRENEX
         DsMultiTex FrontTex;
         List<DdButton> ModeSenarioButtonList;
         List<DdButton> LevelButtonList;
-        List<DdButton> ClerConditionButtonList;
+        List<DdButton> ClearConditionButtonList;
 
         DdOrgTextDraw MessageText;
 
@@ -239,15 +239,15 @@ namespace GALRENEX
                 LevelButtonList[i].SetTexUV(DdButton.ButtonStatus.SELECTED, 1024, 1088);
             }
 
-            ClerConditionButtonList = new List<DdButton>();
+            ClearConditionButtonList = new List<DdButton>();
             for (int i = 0; i < 5; i++)
             {
-                ClerConditionButtonList.Add(new DdButton(13, 0, 0, 128, 64, 124, 54, null));
-                ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.NORMAL, 768, 1088);
-                ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.ON, 896, 1088);
-                ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.DOWN, 896, 1088);
-                ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.CLICK, 896, 1088);
-                ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.SELECTED, 1024, 1088);
+                ClearConditionButtonList.Add(new DdButton(13, 0, 0, 128, 64, 124, 54, null));
+                ClearConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.NORMAL, 768, 1088);
+                ClearConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.ON, 896, 1088);
+                ClearConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.DOWN, 896, 1088);
+                ClearConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.CLICK, 896, 1088);
+                ClearConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.SELECTED, 1024, 1088);
             }
 
             OKButton = new DdButton(13, 0,0, 256, 64, 191, 43, null);
@@ -458,7 +458,7 @@ namespace GALRENEX
             // here and the second part after the buttons.
             FrontTex.Draw(331, (int)timer_top + 75 + 128, Alpha);      //ゲーム終了条件見出し
 
-            for (int loop = 0; loop < ClerConditionButtonList.Count; loop++)
+            for (int loop = 0; loop < ClearConditionButtonList.Count; loop++)
             {
 
                 //ボタン押せない状態の描画
@@ -468,21 +468,21 @@ namespace GALRENEX
                     // The enum is used as a button index, so its order must match the five buttons
                     // and the five descriptions below.
                     DrawClearCondition = (int)GAMEGLOBAL.ClearCondition;
-                    ClerConditionButtonList[loop].Alpha = Alpha;
+                    ClearConditionButtonList[loop].Alpha = Alpha;
 
                     if (DrawClearCondition == loop)
                     {
-                        ClerConditionButtonList[loop].OnlyDraw(8, 315 + loop * 131, (int)timer_top + 189 + 128);
+                        ClearConditionButtonList[loop].OnlyDraw(8, 315 + loop * 131, (int)timer_top + 189 + 128);
                     }
                     else
                     {
-                        ClerConditionButtonList[loop].OnlyDraw(0, 315 + loop * 131, (int)timer_top + 189 + 128);
+                        ClearConditionButtonList[loop].OnlyDraw(0, 315 + loop * 131, (int)timer_top + 189 + 128);
                     }
 
                 }
                 else
                 {
-                    DdButton.ButtonStatus bs = ClerConditionButtonList[loop].GetButtonStatusAndDraw(315 + loop * 131, (int)timer_top + 189 + 128, Alpha);
+                    DdButton.ButtonStatus bs = ClearConditionButtonList[loop].GetButtonStatusAndDraw(315 + loop * 131, (int)timer_top + 189 + 128, Alpha);
 
                     if (bs == DdButton.ButtonStatus.CLICK)
                     {
@@ -490,11 +490,11 @@ namespace GALRENEX
                         // The enum value becomes the list index, and a clicked index becomes the
                         // enum value. Both sides rely on the enum having exactly these five values
                         // in button order.
-                        ClerConditionButtonList[(int)GAMEGLOBAL.ClearCondition].SetButtonStatus(DdButton.ButtonStatus.NORMAL);
+                        ClearConditionButtonList[(int)GAMEGLOBAL.ClearCondition].SetButtonStatus(DdButton.ButtonStatus.NORMAL);
 
                         GAMEGLOBAL.ClearCondition = (CLEAR_CONDITION)loop;
 
-                        ClerConditionButtonList[(int)GAMEGLOBAL.ClearCondition].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
+                        ClearConditionButtonList[(int)GAMEGLOBAL.ClearCondition].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
                     }
 
                     if (bs == DdButton.ButtonStatus.SELECTED && DrawClearCondition == -1)
@@ -502,7 +502,7 @@ namespace GALRENEX
                         DrawClearCondition = loop;
                     }
 
-                    if (ClerConditionButtonList[loop].IsCursolOn())        //ボタンカーソルが入っていると選択状態
+                    if (ClearConditionButtonList[loop].IsCursolOn())        //ボタンカーソルが入っていると選択状態
                     {
                         if (!GV.IsTouchScreen)
                         {
@@ -576,7 +576,7 @@ namespace GALRENEX
 
             // Descriptions sit 133 px below the top of the window, with 128 px between rows,
             // matching the button rows.
-            MessageText.Draw(mes, 323, (int)timer_top + 133, (int)Alpha);
+            MessageText.Draw(mes, 323, (int)timer_top + 133, Alpha);
 
             //ゲームレベル
 
@@ -600,7 +600,7 @@ namespace GALRENEX
                     break;
             }
 
-            MessageText.Draw(mes, 323, (int)timer_top + 133 + 128, (int)Alpha);
+            MessageText.Draw(mes, 323, (int)timer_top + 133 + 128, Alpha);
 
             //ゲームの終わり方
 
@@ -625,7 +625,7 @@ namespace GALRENEX
                     break;
             }
 
-            MessageText.Draw(mes, 323, (int)timer_top + 260 + 128, (int)Alpha);
+            MessageText.Draw(mes, 323, (int)timer_top + 260 + 128, Alpha);
             
 
             return false;
@@ -660,12 +660,12 @@ namespace GALRENEX
             LevelButtonList[2].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
 
 
-            for (int i = 0; i < ClerConditionButtonList.Count; i++)
+            for (int i = 0; i < ClearConditionButtonList.Count; i++)
             {
-                ClerConditionButtonList[i].SetButtonStatus(DdButton.ButtonStatus.NORMAL);
+                ClearConditionButtonList[i].SetButtonStatus(DdButton.ButtonStatus.NORMAL);
             }
 
-            ClerConditionButtonList[2].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
+            ClearConditionButtonList[2].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
 
         }
 
@@ -693,7 +693,7 @@ namespace GALRENEX
             DsFunc.End(WindowTex);
             DdFunc.End(ModeSenarioButtonList);
             DdFunc.End(LevelButtonList);
-            DdFunc.End(ClerConditionButtonList);
+            DdFunc.End(ClearConditionButtonList);
             DdFunc.End(OKButton);
             DdFunc.End(MessageText);
 

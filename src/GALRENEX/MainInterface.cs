@@ -144,7 +144,7 @@ namespace GALRENEX
         DdOrgTextDraw TextForSelectSeiryokuMain;
         float AlphaForSeiryokuSelect = 255f;
         private Tex2D SeiryokuSelect_LwrBackTex;
-        private DsMultiTex[] SeirokuWindowTex;
+        private DsMultiTex[] SeiryokuWindowTex;
         private DsMultiButton[] StartCanselButton;
         FADEINOUT_MODE FadeInOutMode = FADEINOUT_MODE.NO;
         public Point PrevMoveCurPosi = Point.Zero;
@@ -193,11 +193,11 @@ namespace GALRENEX
             {
                 SeiryokuNameTex.SetTexUV(i, 0, 32 * i);
             }
-            for (int i = 32; i < 47; i++)
+            for (int i = 32; i < CL17C.DOKURITU_SEIRYOKU; i++)
             {
                 SeiryokuNameTex.SetTexUV(i, 192, 32 * (i - 32));
             }
-            SeiryokuNameTex.SetTexUV(47, 192, 672);
+            SeiryokuNameTex.SetTexUV(CL17C.DOKURITU_SEIRYOKU, 192, 672);
 
             // 拠点、ユニット情報ボタン
             this.KyotenInfo_Button = new JaldaFen.DdButton(0, 633, 0, 128, 64, 112, 50, null);
@@ -365,13 +365,13 @@ namespace GALRENEX
             SeiryokuSelect_LwrBackTex.SetTexUV(0, 0, 1536, 1024, 32);
 
             // 勢力選択画面ウィンドウ
-            SeirokuWindowTex = new DsMultiTex[3];
-            SeirokuWindowTex[0] = new DsMultiTex(10, 1, 1024, 256);
-            SeirokuWindowTex[0].SetTexUV(0, 0, 1600);
-            SeirokuWindowTex[1] = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 256, 1024,128);
-            SeirokuWindowTex[1].SetTexUV(0, 1024, 1600);
-            SeirokuWindowTex[2] = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 128, 1024, 64);
-            SeirokuWindowTex[2].SetTexUV(0, 0, 1856);
+            SeiryokuWindowTex = new DsMultiTex[3];
+            SeiryokuWindowTex[0] = new DsMultiTex(10, 1, 1024, 256);
+            SeiryokuWindowTex[0].SetTexUV(0, 0, 1600);
+            SeiryokuWindowTex[1] = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 256, 1024,128);
+            SeiryokuWindowTex[1].SetTexUV(0, 1024, 1600);
+            SeiryokuWindowTex[2] = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 1024, 128, 1024, 64);
+            SeiryokuWindowTex[2].SetTexUV(0, 0, 1856);
 
             // スタート，取り消しボタン
             StartCanselButton = new DsMultiButton[2];
@@ -618,22 +618,22 @@ namespace GALRENEX
             TimeBarWakuTex.Draw(202, 29, 255);
 
 
-            SeiryokuData sdatr = GAMEGLOBAL.SDataList[coloursys];
+            SeiryokuData sdata = GAMEGLOBAL.SDataList[coloursys];
 
             if (coloursys != CL17C.DOKURITU_SEIRYOKU)
             {
 
-                this.GoldSotowakuSuuji.Draw(385, 3, sdatr.Shikin, 255, 2);
-                this.GoldSotowakuSuuji.Draw(385, 24, (int)(sdatr.Bussi), 255, 2);
+                this.GoldSotowakuSuuji.Draw(385, 3, sdata.Shikin, 255, 2);
+                this.GoldSotowakuSuuji.Draw(385, 24, (int)sdata.Bussi, 255, 2);
 
-                this.BlownBoldSuuji.Draw(485, 3, sdatr.CalcShikinSyuunyuu(), 255, 2);
-                this.BlownBoldSuuji.Draw(485, 24, sdatr.CalcBusshiSyuunyuu(), 255, 2);
+                this.BlownBoldSuuji.Draw(485, 3, sdata.CalcShikinSyuunyuu(), 255, 2);
+                this.BlownBoldSuuji.Draw(485, 24, sdata.CalcBusshiSyuunyuu(), 255, 2);
 
 
 
-                this.ColorSuuji[0].Draw(522, 27, sdatr.GunjiNaiseiPoint, 255, 1);
-                this.ColorSuuji[1].Draw(567, 27, sdatr.GaikouTyouryakuPoint, 255, 1);
-                this.ColorSuuji[2].Draw(608, 27, sdatr.SpecialPoint, 255, 1);
+                this.ColorSuuji[0].Draw(522, 27, sdata.GunjiNaiseiPoint, 255, 1);
+                this.ColorSuuji[1].Draw(567, 27, sdata.GaikouTyouryakuPoint, 255, 1);
+                this.ColorSuuji[2].Draw(608, 27, sdata.SpecialPoint, 255, 1);
             }
 
 
@@ -993,11 +993,11 @@ namespace GALRENEX
 
             if (isneed_unitinfo)
             {
-                this.SeirokuWindowTex[0].Draw(base_x, base_y,AlphaForSeiryokuSelect);
-                this.SeirokuWindowTex[1].Draw(base_x, base_y + 206, AlphaForSeiryokuSelect);
+                this.SeiryokuWindowTex[0].Draw(base_x, base_y,AlphaForSeiryokuSelect);
+                this.SeiryokuWindowTex[1].Draw(base_x, base_y + 206, AlphaForSeiryokuSelect);
                 if (isneed_unitinfo)
                 {
-                    this.SeirokuWindowTex[2].Draw(base_x, base_y + 534, AlphaForSeiryokuSelect);
+                    this.SeiryokuWindowTex[2].Draw(base_x, base_y + 534, AlphaForSeiryokuSelect);
                 }
             }
             else
@@ -1364,7 +1364,7 @@ namespace GALRENEX
 
 
             // 背景
-            DsFunc.End(this.SeirokuWindowTex);
+            DsFunc.End(this.SeiryokuWindowTex);
 
             // スタート，取り消しボタン
             DsFunc.End(this.StartCanselButton);

@@ -148,33 +148,24 @@ namespace GALRENEX
 
         public void RemoveStock(HeishiData heishi, int heishinum, string comment)
         {
-            int f = GAMEGLOBAL.Frame;
-            int tr = GAMEGLOBAL.TestRireki.Count;
-
-
-
-            int hhh = -1;
+            int index = -1;
             for (int i = 0; i < StockUnitNum.Count; i++)
             {
                 if (StockUnitNum[i] == heishinum)
                 {
-                    hhh = i;
+                    index = i;
                     break;
                 }
             }
 
-            if (hhh != -1)
+            if (index != -1)
             {
-                StockUnitNum.RemoveAt(hhh);
-            }
-            else
-            {
-                float aaa = heishi.MoveRate;
+                StockUnitNum.RemoveAt(index);
             }
 
             // The history is logged even when the unit was not found; in that case the slot passed
             // is -1.
-            GAMEGLOBAL.SetRireki(true, CurSeiryoku, CL17Num, heishinum, hhh, StockUnitNum.Count, comment);
+            GAMEGLOBAL.SetRireki(true, CurSeiryoku, CL17Num, heishinum, index, StockUnitNum.Count, comment);
         }
 
         /// <summary>
@@ -296,17 +287,17 @@ namespace GALRENEX
         //各種行動による効果
         public float GetShikinSyuunyuu()
         {
-            float zz = 0;
+            float ans = 0;
             switch (Type)
             {
                 case 0://屋敷
-                    zz += 10;
+                    ans += 10;
                     break;
                 case 1://本拠地	
-                    zz += 6;
+                    ans += 6;
                     break;
                 default://拠点
-                    zz += 3;
+                    ans += 3;
                     break;
             }
 
@@ -314,53 +305,53 @@ namespace GALRENEX
             // multiplies it by 4. For a main base under action 1: 6 × 1.3 = 7.8, truncated to 7.
             if (this.ActionNum == 0)
             {
-                zz *= 3;
+                ans *= 3;
             }
             else if (this.ActionNum == 1)
             {
-                zz = (int)((float)zz * 1.3f);
+                ans = (int)(ans * 1.3f);
             }
             else if (this.ActionNum == 28)
             {
-                zz *= 4;
+                ans *= 4;
             }
 
             // The multiplier is at least 1, and grows with each friendly foreign neighbour.
-            zz *= GetYuukoudoEffect(true);
+            ans *= GetYuukoudoEffect(true);
 
 
-            return zz;
+            return ans;
         }
 
 
         public int GetPointHP()
         {
-            int zzz = 0;
+            int ans = 0;
             for (int i = 0; i < StockUnitNum.Count; i++)
             {
                 // Sums the HP of the garrison units. Each index has to be valid in the owner's
                 // unit list.
-                zzz += GAMEGLOBAL.SDataList[CurSeiryoku].HeishiList[StockUnitNum[i]].GetHP();
+                ans += GAMEGLOBAL.SDataList[CurSeiryoku].HeishiList[StockUnitNum[i]].GetHP();
             }
 
-            return zzz;
+            return ans;
         }
 
 
 
         public float GetBusshiSyuunyuu()
         {
-            float aaa = 0;
+            float ans = 0;
             switch (Type)
             {
                 case 0://屋敷
-                    aaa = 6;
+                    ans = 6;
                     break;
                 case 1://本拠地	
-                    aaa = 6;
+                    ans = 6;
                     break;
                 default://拠点
-                    aaa = 4;
+                    ans = 4;
                     break;
             }
 
@@ -368,70 +359,62 @@ namespace GALRENEX
             // action 0 gives +30 %.
             if (this.ActionNum == 1)
             {
-                aaa *= 3;
+                ans *= 3;
             }
             else if (this.ActionNum == 0)
             {
-                aaa = (int)((float)aaa * 1.3f);
+                ans = (int)(ans * 1.3f);
             }
             else if (this.ActionNum == 28)
             {
-                aaa *= 4;
+                ans *= 4;
             }
-            aaa *= GetYuukoudoEffect(true);
+            ans *= GetYuukoudoEffect(true);
 
 
-            return aaa;
+            return ans;
 
 
         }
 
         public float GetGunjiNaiseiUp()
         {
-            float aaa = 0;
-
-            aaa += GetYuukoudoEffect(false);
-
-            return aaa;
+            return GetYuukoudoEffect(false);
         }
 
-        public float GetGaikouTyouryuakuUp()
+        public float GetGaikouTyouryakuUp()
         {
-            float aaa = 0;
-
-            aaa += GetYuukoudoEffect(false);
-
-            return aaa;
+            return GetYuukoudoEffect(false);
         }
 
         public int GetGunjiGijyutuUp()
         {
-            int aaa = 0;
+            int ans = 0;
 
             if (ActionNum == 3)
             {
-                aaa = 1;
+                ans = 1;
             }
             if (ActionNum == 15)
             {
-                aaa = 2;
+                ans = 2;
             }
-            return aaa;
+            return ans;
         }
 
         public int GetMajyutuGijyutuUp()
         {
-            int aaa = 0;
+            int ans = 0;
 
             if (ActionNum == 2)
             {
-                aaa = 1;
+                ans = 1;
             }
             if (ActionNum == 15)
             {
-                aaa = 2;
+                ans = 2;
             }
-            return aaa;
+            return ans;
         }
 
         /// <summary>

@@ -332,7 +332,7 @@ namespace GALRENEX
                 // recalculated.
                 if (s != CL17C.DOKURITU_SEIRYOKU)
                 {
-                    GAMEGLOBAL.SDataList[s].GunjiGijyutu_Up = GAMEGLOBAL.SDataList[s].CalcGunjiGijyutuiUp();
+                    GAMEGLOBAL.SDataList[s].GunjiGijyutu_Up = GAMEGLOBAL.SDataList[s].CalcGunjiGijyutuUp();
                     GAMEGLOBAL.SDataList[s].MajyutuGijyutu_Up = GAMEGLOBAL.SDataList[s].CalcMajyutuGijyutuUp();
                 }
             }
@@ -1403,7 +1403,7 @@ namespace GALRENEX
 
             CurCtrl.UpDate();
 
-            Point mpoi = GV.P_Input.GetCurPoint();
+            Point mousepoint = GV.P_Input.GetCurPoint();
 
             // Nothing is picked while the cursor is moving, so hover and clicks only register when
             // it is still.
@@ -1431,19 +1431,19 @@ namespace GALRENEX
                 // Points outside the window and over the fixed screen panels are ignored on the
                 // map. The coordinates match the window layout, so they must be updated if the
                 // panels move.
-                if ((mpoi.X < 0) || (mpoi.X > CL17G.WindowWidth) || (mpoi.Y < 0) || (mpoi.Y > CL17G.WindowHeight))
+                if ((mousepoint.X < 0) || (mousepoint.X > CL17G.WindowWidth) || (mousepoint.Y < 0) || (mousepoint.Y > CL17G.WindowHeight))
                 {
                     isignore = true;
                 }
-                else if ((mpoi.X < 895) && (mpoi.Y < 45))
+                else if ((mousepoint.X < 895) && (mousepoint.Y < 45))
                 {
                     isignore = true;
                 }
-                else if ((mpoi.X > 1109) && (mpoi.X < 1267) && (mpoi.Y < 36))
+                else if ((mousepoint.X > 1109) && (mousepoint.X < 1267) && (mousepoint.Y < 36))
                 {
                     isignore = true;
                 }
-                else if ((mpoi.X < 210) && (mpoi.Y > 685))
+                else if ((mousepoint.X < 210) && (mousepoint.Y > 685))
                 {
                     isignore = true;
                 }
@@ -1465,11 +1465,11 @@ namespace GALRENEX
 
                 // Bases of type -1 use a smaller hit circle around a different offset. When
                 // circles overlap, the last base in the list wins.
-                if ((DdFunc.GetDistance(mpoi.X, mpoi.Y, pxd + 23, pyd + 12) < 34) && (type == -1))
+                if ((DdFunc.GetDistance(mousepoint.X, mousepoint.Y, pxd + 23, pyd + 12) < 34) && (type == -1))
                 {
                     cur_pNum = p;
                 }
-                else if ((DdFunc.GetDistance(mpoi.X, mpoi.Y, pxd + 44, pyd + 8) < 46) && (type != -1))
+                else if ((DdFunc.GetDistance(mousepoint.X, mousepoint.Y, pxd + 44, pyd + 8) < 46) && (type != -1))
                 {
                     cur_pNum = p;
                 }
@@ -1516,7 +1516,7 @@ namespace GALRENEX
                     if ((hd.Status != HeishiData.HeishiStatus.PREPARATION) &&
                         (hd.Status != HeishiData.HeishiStatus.ASHIDOME))
                     {
-                        if (DdFunc.GetDistance(heix + 20, heiy + 37, mpoi.X, mpoi.Y) < 28)
+                        if (DdFunc.GetDistance(heix + 20, heiy + 37, mousepoint.X, mousepoint.Y) < 28)
                         {
                             cur_hNum = h;
                             cur_hSNum = s;

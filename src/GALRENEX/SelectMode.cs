@@ -542,8 +542,7 @@ namespace GALRENEX
             // the info line disappears once the pointer leaves.
             CursolDataNum = -1;
             int clicknum = -1;
-            // The save panel shows slots 0-13. LoadMode instead covers CL17C.NUM_SAVEDATA slots.
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < CL17C.NUM_SAVEDATA; i++)
             {
                 // The button is still drawn when input is blocked. Only the click is ignored.
                 if (DrawSaveDataParts(i, 490, 70, false) && caninput && !istitle_mode)
@@ -694,7 +693,7 @@ namespace GALRENEX
             }
 
             // Slots are numbered from 1 on screen.
-            DataSuuji.Draw(x_hosei + 54, y_hosei + 2, datanum + 1, (int)255, 0);
+            DataSuuji.Draw(x_hosei + 54, y_hosei + 2, datanum + 1, 255, 0);
             if (SaveData.IsInit)
             {
                 DataText.Draw("セーブ日：New Data", x_hosei + 15, y_hosei + 26);

@@ -313,7 +313,7 @@ namespace GALRENEX
             // again.
             for(int i = 0; i < OptionPanels.Length ; i++)
             {
-                OptionPanels[i].IsAreadySet = false;
+                OptionPanels[i].IsAlreadySet = false;
             }
             for (int i = 0; i < NormalUnitPanels.Length; i++)
             {
@@ -324,7 +324,7 @@ namespace GALRENEX
                 SetTargetUnitNum[i].X = list[num].X;
                 SetTargetUnitNum[i].Y = list[num].Y;
                 NormalUnitPanels[i].UnitDataRef = ref_list[list[num].X][list[num].Y];
-                NormalUnitPanels[i].IsAreadySet = false;
+                NormalUnitPanels[i].IsAlreadySet = false;
                 list.RemoveAt(num);
             }
             list.Clear();
@@ -364,7 +364,7 @@ namespace GALRENEX
             for (int i = 0; i < NormalUnitPanels.Length; i++)
             {
                 UnitSetPanel u = NormalUnitPanels[i];
-                if (u.IsAreadySet)
+                if (u.IsAlreadySet)
                 {
                     continue;
                 }
@@ -394,14 +394,14 @@ namespace GALRENEX
                     // Marking the support panel as set hides it for the rest of this opening.
                     // Clearing the drag refs stops the grid from also treating this release as a
                     // drop.
-                    DraggedPanel_Ref.IsAreadySet = true;
+                    DraggedPanel_Ref.IsAlreadySet = true;
                     DraggedPanel_Ref = null;
                     DraggedUnit_Ref = null;
                     // A drop on any one normal panel raises the placement HP of every normal panel
                     // still unplaced, each by its own index-based amount.
                     for (int i = 0; i < NormalUnitPanels.Length; i++)
                     {
-                        if (NormalUnitPanels[i].IsAreadySet)
+                        if (NormalUnitPanels[i].IsAlreadySet)
                         {
                             continue;
                         }
@@ -436,7 +436,7 @@ namespace GALRENEX
             for (int i = 0; i < NormalUnitPanels.Length; i++)
             {
                 UnitSetPanel u = NormalUnitPanels[i];
-                if (u.IsAreadySet)
+                if (u.IsAlreadySet)
                 {
                     continue;
                 }
@@ -446,7 +446,7 @@ namespace GALRENEX
                     {
                         //作成処理
                         CL17G.SoundCtrl.Play(SoundController.SOUNDTYPE.BATTLE_UNITSET);
-                        DraggedPanel_Ref.IsAreadySet = true;
+                        DraggedPanel_Ref.IsAlreadySet = true;
                         DraggedPanel_Ref = null;
                         DraggedUnit_Ref = null;
                         // The single-target boost is 2.5 times the per-panel amount. For example,
@@ -521,7 +521,7 @@ namespace GALRENEX
             bool IsOption;
             bool IsHeishiUnit;
             public UnitData UnitDataRef;
-            public bool IsAreadySet;
+            public bool IsAlreadySet;
             public bool IsDrag;
             public int X;
             public int Y;
@@ -636,7 +636,7 @@ namespace GALRENEX
             {
                 bool istargeting = false;
                 //すでに埋まっているかどうか
-                if (IsAreadySet)
+                if (IsAlreadySet)
                 {
                     return;
                 }
@@ -842,7 +842,7 @@ namespace GALRENEX
                         }
 
                         //他の配置更新終了
-                        Interface_ref.DraggedPanel_Ref.IsAreadySet = true;
+                        Interface_ref.DraggedPanel_Ref.IsAlreadySet = true;
                         return true;
                     }
                 }
@@ -876,7 +876,7 @@ namespace GALRENEX
             {
                 bool istargeting = false;
                 //すでに埋まっているかどうか
-                if(IsAreadySet)
+                if(IsAlreadySet)
                 {
                     return;
                 }
@@ -1040,15 +1040,15 @@ namespace GALRENEX
                     return false;
                 }
 
-                bool w_test = false;
+                bool needempty = false;
                 //駒を置く場合は空き枠の場合にだけOKにする
                 switch (dragpanel.Type)
                 {
                     case PANEL_TYPE.NORMAL:
-                        w_test = true;
+                        needempty = true;
                         break;
                     case PANEL_TYPE.MAKOUSYOU:
-                        w_test = true;
+                        needempty = true;
                         break;
                     case PANEL_TYPE.KAISAN:
                         if (UnitDataRef == null)
@@ -1071,10 +1071,10 @@ namespace GALRENEX
                     case PANEL_TYPE.BUSOUKYOUKA:
                         return false;
                     case PANEL_TYPE.WAITING_UNIT:
-                        w_test = true;
+                        needempty = true;
                         break;
                 }
-                if (w_test)
+                if (needempty)
                 {
                     if (this.UnitDataRef != null)
                     {

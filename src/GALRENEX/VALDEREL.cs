@@ -807,12 +807,12 @@ namespace GALRENEX
 
             for(int i = 0; i < HDataList.Count; i++)
             {
-                int KotomeX = BasePixelX + (60 * i);
-                // The hit box is the 58 px slot right of KotomeX + 10 and anything above the
+                int slot_x = BasePixelX + (60 * i);
+                // The hit box is the 58 px slot right of slot_x + 10 and anything above the
                 // panel's lower edge. Slots are 60 px apart.
-                if(mousepoint.X > KotomeX + 10 && KotomeX + 68 > mousepoint.X && mousepoint.Y < 84 + (int)WindowMove)
+                if(mousepoint.X > slot_x + 10 && slot_x + 68 > mousepoint.X && mousepoint.Y < 84 + (int)WindowMove)
                 {
-                    BackLightTex.Draw(KotomeX - 7, (int)WindowMove - 18);
+                    BackLightTex.Draw(slot_x - 7, (int)WindowMove - 18);
                     if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
                     {
                         IsUnitChange = 1;
@@ -833,11 +833,11 @@ namespace GALRENEX
                 {
                     Opacity = 100;
                 }
-                CL17G.SLG_Task_Ref.HeishiCtrl.OnlyDraw(KotomeX + 10,(int)WindowMove + 2, Opacity,30);
-                SuujiTexForUnit.Draw(KotomeX + 38, (int)WindowMove + 70, HDataList[i].HP,255,1);
+                CL17G.SLG_Task_Ref.HeishiCtrl.OnlyDraw(slot_x + 10,(int)WindowMove + 2, Opacity,30);
+                SuujiTexForUnit.Draw(slot_x + 38, (int)WindowMove + 70, HDataList[i].HP,255,1);
                 if (HDataList[i].Status != HeishiData.HeishiStatus.NORMAL)
                 {
-                    CL17G.SLG_Task_Ref.MapPoUnitInfoCtrl.DrawOnlyUnitStatus(KotomeX - 4, (int)WindowMove + 68, HDataList[i].Status);
+                    CL17G.SLG_Task_Ref.MapPoUnitInfoCtrl.DrawOnlyUnitStatus(slot_x - 4, (int)WindowMove + 68, HDataList[i].Status);
                 }
             }
         }
