@@ -214,22 +214,22 @@ namespace JaldaFen_SECOND {
         public void Draw(int x,int y,float alpha = 255f) {
             ChangePosition(x,y);
             Alpha = alpha;
-            for(int i = 0; i < Tex.Length;i ++) {
+            for(int Ddi = 0; Ddi < Tex.Length;Ddi ++) {
                 // The alpha is truncated to int for drawing, so fractional alpha is lost.
-                Tex[i].Draw((int)alpha);
+                Tex[Ddi].Draw((int)alpha);
             }
         }
         //透明さを指定して描画
         public void Draw(float alpha) {
             Alpha = alpha;
-            for(int i = 0; i < Tex.Length; i++) {
-                Tex[i].Draw((int)alpha);
+            for(int Ddi = 0; Ddi < Tex.Length; Ddi++) {
+                Tex[Ddi].Draw((int)alpha);
             }
         }
         //設定通りに描画
         public void Draw() {
-            for (int i = 0; i < Tex.Length; i++) {
-                Tex[i].Draw();
+            for (int Ddi = 0; Ddi < Tex.Length; Ddi++) {
+                Tex[Ddi].Draw();
             }
         }
 
