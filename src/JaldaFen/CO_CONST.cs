@@ -5,10 +5,7 @@ namespace JaldaFen
     public class CO_CONST
     {
 
-        /// <summary>
-        /// Despite the name, this is the identity matrix, not all zeros.
-        /// </summary>
-        public static Matrix ZEROMAT = Matrix.Identity;
+        public static Matrix IDENTITYMAT = Matrix.Identity;
 
 
         #region 距離

@@ -539,7 +539,7 @@ namespace JaldaFen
         }
 
         /** 描かれているゲージ上にカーソルがあるかを確認し、対応する値を返す **/
-        public int GetGageBurXPosi(Microsoft.Xna.Framework.Point cur_po)
+        public int GetGageBarXPosi(Microsoft.Xna.Framework.Point cur_po)
         {
             // Maps the cursor's x offset from the gauge's left edge onto the value range. For
             // example, with MaxWidth 200 and MaxNum 100, a cursor 50 pixels right of X gives 25.
