@@ -60,13 +60,13 @@ namespace GALRENEX
             // read one pixel higher than the 32-pixel step would give.
             for (int i = 0; i < 3; i++)
             {
-                int YYY = 0;
+                int hosei_y = 0;
                 if (i == 2)
                 {
-                    YYY = -1;
+                    hosei_y = -1;
                 }
                 // For i = 2 the row is 544 + 64 - 1 = 607.
-                UnitActionTex.SetTexUV(i, 192, 544 + 32 * i + YYY);
+                UnitActionTex.SetTexUV(i, 192, 544 + 32 * i + hosei_y);
             }
             for (int i = 3; i < 5; i++)
             {

@@ -682,16 +682,16 @@ namespace GALRENEX
             for (int i = 0; i < poset_1.Count; i++)
             {
                 //既に登録済みの物があるかサーチ
-                bool tss = false;
+                bool isfound = false;
                 for (int ii = 0; ii < poset_3.Count; ii++)
                 {
                     if (poset_1[i] == poset_3[ii])
                     {
-                        tss = true;
+                        isfound = true;
                         break;
                     }
                 }
-                if (tss == false)
+                if (isfound == false)
                 {
                     poset_3.Add(poset_1[i]);
                 }

@@ -253,11 +253,11 @@ namespace GALRENEX
         {
             // The hit box is about 84x84 from (x+2, y+1) and includes its edges. It matches the
             // portrait drawn at +1 from the frame.
-            int x_4 = x + 1;
-            int y_4 = y + 1;
+            int portrait_x = x + 1;
+            int portrait_y = y + 1;
 
-            if ((curpo.X >= x_4 +1 && x_4 + 84>= curpo.X) &&
-                (curpo.Y >= y_4 && y_4 +84 >= curpo.Y))
+            if ((curpo.X >= portrait_x +1 && portrait_x + 84>= curpo.X) &&
+                (curpo.Y >= portrait_y && portrait_y +84 >= curpo.Y))
             {
                 return true;
             }

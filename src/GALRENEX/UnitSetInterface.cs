@@ -175,11 +175,11 @@ namespace GALRENEX
             int oy = 60;
             //ワク
             UnitSetWakuTex[0].ChangeUseVertexNum(0);
-            UnitSetWakuTex[0].Draw(ox + 048, oy, Alpha);
+            UnitSetWakuTex[0].Draw(ox + 48, oy, Alpha);
             UnitSetWakuTex[0].ChangeUseVertexNum(1);
             UnitSetWakuTex[0].Draw(ox + 560, oy, Alpha);
-            UnitSetWakuTex[1].Draw(ox + 048, oy + 322, Alpha);
-            MakousyouSetWakuTex.Draw(ox + 048, oy + 360, Alpha);
+            UnitSetWakuTex[1].Draw(ox + 48, oy + 322, Alpha);
+            MakousyouSetWakuTex.Draw(ox + 48, oy + 360, Alpha);
 
             Microsoft.Xna.Framework.Point curpo = GV.P_Input.GetCurPoint();
 
