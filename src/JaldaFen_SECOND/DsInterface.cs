@@ -31,10 +31,8 @@ namespace JaldaFen_SECOND
         /// </summary>
         public void SetInterface(int g_texnum, int l_x, int l_y, int s_x, int s_y, int round)
         {
-            DsTileTex tt = new DsTileTex(g_texnum, 192, 192, l_x, l_y, 64, 64, round);
-            BaseTileList[0].Add(tt);
-            DsTileTex ss = new DsTileTex(g_texnum, 96, 96, s_x, s_y, 32, 32, round);
-            BaseTileList[1].Add(ss);
+            BaseTileList[0].Add(new DsTileTex(g_texnum, 192, 192, l_x, l_y, 64, 64, round));
+            BaseTileList[1].Add(new DsTileTex(g_texnum, 96, 96, s_x, s_y, 32, 32, round));
         }
         
         /// <summary>
