@@ -77,26 +77,26 @@ namespace JaldaFen
             Matrix result = Matrix.Identity;
             // A matrix is one line of 16 space-separated floats in row-major order. Fewer values
             // throw from the array index.
-            string[] array = sr.ReadString(1).Split(new char[]
+            string[] words = sr.ReadString(1).Split(new char[]
 				{
 					' '
 				});
-            result.M11 = float.Parse(array[0], CultureInfo.InvariantCulture);
-            result.M12 = float.Parse(array[1], CultureInfo.InvariantCulture);
-            result.M13 = float.Parse(array[2], CultureInfo.InvariantCulture);
-            result.M14 = float.Parse(array[3], CultureInfo.InvariantCulture);
-            result.M21 = float.Parse(array[4], CultureInfo.InvariantCulture);
-            result.M22 = float.Parse(array[5], CultureInfo.InvariantCulture);
-            result.M23 = float.Parse(array[6], CultureInfo.InvariantCulture);
-            result.M24 = float.Parse(array[7], CultureInfo.InvariantCulture);
-            result.M31 = float.Parse(array[8], CultureInfo.InvariantCulture);
-            result.M32 = float.Parse(array[9], CultureInfo.InvariantCulture);
-            result.M33 = float.Parse(array[10], CultureInfo.InvariantCulture);
-            result.M34 = float.Parse(array[11], CultureInfo.InvariantCulture);
-            result.M41 = float.Parse(array[12], CultureInfo.InvariantCulture);
-            result.M42 = float.Parse(array[13], CultureInfo.InvariantCulture);
-            result.M43 = float.Parse(array[14], CultureInfo.InvariantCulture);
-            result.M44 = float.Parse(array[15], CultureInfo.InvariantCulture);
+            result.M11 = float.Parse(words[0], CultureInfo.InvariantCulture);
+            result.M12 = float.Parse(words[1], CultureInfo.InvariantCulture);
+            result.M13 = float.Parse(words[2], CultureInfo.InvariantCulture);
+            result.M14 = float.Parse(words[3], CultureInfo.InvariantCulture);
+            result.M21 = float.Parse(words[4], CultureInfo.InvariantCulture);
+            result.M22 = float.Parse(words[5], CultureInfo.InvariantCulture);
+            result.M23 = float.Parse(words[6], CultureInfo.InvariantCulture);
+            result.M24 = float.Parse(words[7], CultureInfo.InvariantCulture);
+            result.M31 = float.Parse(words[8], CultureInfo.InvariantCulture);
+            result.M32 = float.Parse(words[9], CultureInfo.InvariantCulture);
+            result.M33 = float.Parse(words[10], CultureInfo.InvariantCulture);
+            result.M34 = float.Parse(words[11], CultureInfo.InvariantCulture);
+            result.M41 = float.Parse(words[12], CultureInfo.InvariantCulture);
+            result.M42 = float.Parse(words[13], CultureInfo.InvariantCulture);
+            result.M43 = float.Parse(words[14], CultureInfo.InvariantCulture);
+            result.M44 = float.Parse(words[15], CultureInfo.InvariantCulture);
             return result;
         }
 

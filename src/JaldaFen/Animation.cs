@@ -15,90 +15,90 @@ namespace JaldaFen
 			this.Key = new KeyData();
 			new KeyData();
 			sr.ReadString(1);
-			string[] array = sr.ReadString(1).Split(new char[]
+			string[] words = sr.ReadString(1).Split(new char[]
 				{
 					' '
 				});
-			if (array[0] != "RotaKey")
+			if (words[0] != "RotaKey")
 			{
 				MsgBox.Show("LoadFrameDataForAnimation:RotaKeyの宣言が見つかりません");
 			}
-			int num = sr.ReadInt(1);
-			this.Key.rotaKey = new Quaternion[num];
-			for (int i = 0; i < num; i++)
+			int keynum = sr.ReadInt(1);
+			this.Key.rotaKey = new Quaternion[keynum];
+			for (int i = 0; i < keynum; i++)
 			{
-				array = sr.ReadString(1).Split(new char[]
+				words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
 				// Rotation lines are stored as Z W X Y. Y is negated for bones, and the two
 				// negations cancel for non-bone frames.
-				this.Key.rotaKey[i].W = float.Parse(array[1], CultureInfo.InvariantCulture);
-				this.Key.rotaKey[i].X = float.Parse(array[2], CultureInfo.InvariantCulture);
-				this.Key.rotaKey[i].Y = -float.Parse(array[3], CultureInfo.InvariantCulture);
+				this.Key.rotaKey[i].W = float.Parse(words[1], CultureInfo.InvariantCulture);
+				this.Key.rotaKey[i].X = float.Parse(words[2], CultureInfo.InvariantCulture);
+				this.Key.rotaKey[i].Y = -float.Parse(words[3], CultureInfo.InvariantCulture);
 				if (!this.IsBone)
 				{
 					this.Key.rotaKey[i].Y = -this.Key.rotaKey[i].Y;
 				}
-				this.Key.rotaKey[i].Z = float.Parse(array[0], CultureInfo.InvariantCulture);
+				this.Key.rotaKey[i].Z = float.Parse(words[0], CultureInfo.InvariantCulture);
 			}
 			sr.ReadString(1);
-			array = sr.ReadString(1).Split(new char[]
+			words = sr.ReadString(1).Split(new char[]
 				{
 					' '
 				});
-			if (array[0] != "ScaleKey")
+			if (words[0] != "ScaleKey")
 			{
 				MsgBox.Show("LoadFrameDataForAnimation:ScaleKeyの宣言が見つかりません");
 			}
-			num = sr.ReadInt(1);
-			Vector3[] array2 = new Vector3[num];
-			for (int i = 0; i < num; i++)
+			keynum = sr.ReadInt(1);
+			Vector3[] scales = new Vector3[keynum];
+			for (int i = 0; i < keynum; i++)
 			{
-				array = sr.ReadString(1).Split(new char[]
+				words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				array2[i].X = float.Parse(array[0], CultureInfo.InvariantCulture);
-				array2[i].Y = float.Parse(array[1], CultureInfo.InvariantCulture);
-				array2[i].Z = float.Parse(array[2], CultureInfo.InvariantCulture);
+				scales[i].X = float.Parse(words[0], CultureInfo.InvariantCulture);
+				scales[i].Y = float.Parse(words[1], CultureInfo.InvariantCulture);
+				scales[i].Z = float.Parse(words[2], CultureInfo.InvariantCulture);
 			}
 			// Scale and translation keys are turned into matrices once, at load time.
-			this.Key.scaleKey = new Matrix[num];
-			for (int i = 0; i < num; i++)
+			this.Key.scaleKey = new Matrix[keynum];
+			for (int i = 0; i < keynum; i++)
 			{
-				this.Key.scaleKey[i] = Matrix.CreateScale(array2[i]);
+				this.Key.scaleKey[i] = Matrix.CreateScale(scales[i]);
 			}
 			sr.ReadString(1);
-			array = sr.ReadString(1).Split(new char[]
+			words = sr.ReadString(1).Split(new char[]
 				{
 					' '
 				});
-			if (array[0] != "TransKey")
+			if (words[0] != "TransKey")
 			{
 				MsgBox.Show("LoadFrameDataForAnimation:TransKeyの宣言が見つかりません");
 			}
-			num = sr.ReadInt(1);
-			Vector3[] array3 = new Vector3[num];
-			for (int i = 0; i < num; i++)
+			keynum = sr.ReadInt(1);
+			Vector3[] positions = new Vector3[keynum];
+			for (int i = 0; i < keynum; i++)
 			{
-				array = sr.ReadString(1).Split(new char[]
+				words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				array3[i].X = float.Parse(array[0], CultureInfo.InvariantCulture);
-				array3[i].Y = float.Parse(array[1], CultureInfo.InvariantCulture);
-				array3[i].Z = float.Parse(array[2], CultureInfo.InvariantCulture);
+				positions[i].X = float.Parse(words[0], CultureInfo.InvariantCulture);
+				positions[i].Y = float.Parse(words[1], CultureInfo.InvariantCulture);
+				positions[i].Z = float.Parse(words[2], CultureInfo.InvariantCulture);
 				// Non-bone frames negate translation Z, matching the mesh Z flip.
 				if (!this.IsBone)
 				{
-					array3[i].Z = -array3[i].Z;
+					positions[i].Z = -positions[i].Z;
 				}
 			}
-			this.Key.posiKey = new Matrix[num];
-			for (int i = 0; i < num; i++)
+			this.Key.posiKey = new Matrix[keynum];
+			for (int i = 0; i < keynum; i++)
 			{
-				this.Key.posiKey[i] = Matrix.CreateTranslation(array3[i]);
+				this.Key.posiKey[i] = Matrix.CreateTranslation(positions[i]);
 			}
 			// Consumes two tokens to close the animation block.
 			sr.ReadString(2);

@@ -911,10 +911,10 @@ namespace JaldaFen
             /// </summary>
             public void MoveData_S(int target_data_s, int to_data_s)
             {
-                System.Collections.Generic.List<string> list1 = new System.Collections.Generic.List<string>();
+                System.Collections.Generic.List<string> values = new System.Collections.Generic.List<string>();
                 for (int ii = 0; ii < Data_S.Count; ii++)
                 {
-                    list1.Add(Data_S[ii][target_data_s].Data_S);
+                    values.Add(Data_S[ii][target_data_s].Data_S);
                 }
 
                 for (int ii = 0; ii < Data_S.Count; ii++)
@@ -929,7 +929,7 @@ namespace JaldaFen
                 }
                 for (int ii = 0; ii < Data_S.Count; ii++)
                 {
-                    Data_S[ii][to_data_s].Data_S = list1[ii];
+                    Data_S[ii][to_data_s].Data_S = values[ii];
                 }
 
                

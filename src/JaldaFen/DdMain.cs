@@ -398,10 +398,8 @@ namespace JaldaFen
                 // Index 0 is the normal mesh shader and index 1 the skinned mesh shader; code
                 // using EffectData relies on this order.
                 GV.P_Shader.EffectData = new List<Effect>();
-                Effect item = base.Content.Load<Effect>("shade/NormalMesh");
-                GV.P_Shader.EffectData.Add(item);
-                Effect item2 = base.Content.Load<Effect>("shade/SkinMesh");
-                GV.P_Shader.EffectData.Add(item2);
+                GV.P_Shader.EffectData.Add(base.Content.Load<Effect>("shade/NormalMesh"));
+                GV.P_Shader.EffectData.Add(base.Content.Load<Effect>("shade/SkinMesh"));
             }
             catch
             {

@@ -132,8 +132,7 @@ namespace JaldaFen
                 TexData = new List<Texture2D>();
             }
             using Stream stream = new FileStream(texpath, FileMode.Open, FileAccess.Read);
-            Texture2D item = Texture2D.FromStream(GV.G_Main.GraphicManager.GraphicsDevice, stream);
-            TexData.Add(item);
+            TexData.Add(Texture2D.FromStream(GV.G_Main.GraphicManager.GraphicsDevice, stream));
             stream.Close();
             stream.Dispose();
         }
@@ -149,8 +148,7 @@ namespace JaldaFen
             dat.ReadString(1);
             // After the skipped header, the next token gives how many animation entries follow.
             int num_animset = int.Parse(dat.ReadString(1));
-            AnimationSet item = new AnimationSet();
-            AnimSet.Add(item);
+            AnimSet.Add(new AnimationSet());
             // Each call appends one set, so the set for file k sits at index k.
             int animcount = AnimSet.Count - 1;
             AnimSet[animcount].AnimData = new Animation[num_animset];

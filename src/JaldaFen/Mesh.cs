@@ -21,21 +21,21 @@ namespace JaldaFen
 			// Vertex buffer size comes from the file's Position count. Later sections index into
 			// this same array.
 			this.vertexBuffer = new MG.VertexBuffer(GV.G_Main.GraphicManager.GraphicsDevice, typeof(SkinnedMesh), this.nVert, MG.BufferUsage.None);
-			SkinnedMesh[] array = new SkinnedMesh[this.nVert];
+			SkinnedMesh[] vertices = new SkinnedMesh[this.nVert];
 			for (int i = 0; i < this.nVert; i++)
 			{
-				array[i].Init();
+				vertices[i].Init();
 			}
 			for (int i = 0; i < this.nVert; i++)
 			{
-				string[] array2 = sr.ReadString(1).Split(new char[]
+				string[] words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				array[i].p.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
-				array[i].p.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
+				vertices[i].p.X = float.Parse(words[0], CultureInfo.InvariantCulture);
+				vertices[i].p.Y = float.Parse(words[1], CultureInfo.InvariantCulture);
 				// Z is negated on positions and normals to flip the file's handedness.
-				array[i].p.Z = -float.Parse(array2[2], CultureInfo.InvariantCulture);
+				vertices[i].p.Z = -float.Parse(words[2], CultureInfo.InvariantCulture);
 			}
 			// NOTE: nFace has three index for one face.
 			if (sr.ReadString(1) != "Indices")
@@ -47,58 +47,57 @@ namespace JaldaFen
 			// 32767 wrap when cast.
 			this.numIndex = this.nFace * 3;
 			this.indexBuffer = new MG.IndexBuffer(GV.G_Main.GraphicManager.GraphicsDevice, MG.IndexElementSize.SixteenBits, this.numIndex, MG.BufferUsage.None);
-			short[] array3 = new short[this.numIndex];
+			short[] indices = new short[this.numIndex];
 			for (int i = 0; i < this.nFace; i++)
 			{
-				string[] array2 = sr.ReadString(1).Split(new char[]
+				string[] words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				array3[i * 3] = (short)int.Parse(array2[0]);
-				array3[i * 3 + 1] = (short)int.Parse(array2[1]);
-				array3[i * 3 + 2] = (short)int.Parse(array2[2]);
+				indices[i * 3] = (short)int.Parse(words[0]);
+				indices[i * 3 + 1] = (short)int.Parse(words[1]);
+				indices[i * 3 + 2] = (short)int.Parse(words[2]);
 			}
-			this.indexBuffer.SetData<short>(array3);
+			this.indexBuffer.SetData<short>(indices);
 			if (sr.ReadString(1) != "Normal")
 			{
 				MsgBox.Show("Normalが来ません:" + sr.ReadString(0));
 			}
-			int num = sr.ReadInt(1);
-			Vector3[] array4 = new Vector3[num];
-			for (int i = 0; i < num; i++)
+			int normalnum = sr.ReadInt(1);
+			for (int i = 0; i < normalnum; i++)
 			{
-				string[] array2 = sr.ReadString(1).Split(new char[]
+				string[] words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
 				// Extra normals beyond the vertex count are read and dropped, so the reader stays
 				// aligned. UV and blend counts are not checked the same way.
-				if (i < array.Length)
+				if (i < vertices.Length)
 				{
-					array[i].n.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
-					array[i].n.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
-					array[i].n.Z = -float.Parse(array2[2], CultureInfo.InvariantCulture);
+					vertices[i].n.X = float.Parse(words[0], CultureInfo.InvariantCulture);
+					vertices[i].n.Y = float.Parse(words[1], CultureInfo.InvariantCulture);
+					vertices[i].n.Z = -float.Parse(words[2], CultureInfo.InvariantCulture);
 				}
 			}
 			if (sr.ReadString(1) != "TextureUV")
 			{
 				MsgBox.Show("TextureUVが来ません:" + sr.ReadString(0));
 			}
-			int num2 = sr.ReadInt(1);
-			for (int i = 0; i < num2; i++)
+			int uvnum = sr.ReadInt(1);
+			for (int i = 0; i < uvnum; i++)
 			{
-				string[] array2 = sr.ReadString(1).Split(new char[]
+				string[] words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				array[i].tex1.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
-				array[i].tex1.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
+				vertices[i].tex1.X = float.Parse(words[0], CultureInfo.InvariantCulture);
+				vertices[i].tex1.Y = float.Parse(words[1], CultureInfo.InvariantCulture);
 			}
 			if (sr.ReadString(1) != "SkinIndex")
 			{
 				MsgBox.Show("SkinIndexが来ません:" + sr.ReadString(0));
 			}
-			int num3 = sr.ReadInt(1);
+			int skinnum = sr.ReadInt(1);
 			// Four sections, Index0 to Index3, each list one bone index per vertex for X, Y, Z and
 			// W in turn.
 			for (int i = 0; i < 4; i++)
@@ -107,7 +106,7 @@ namespace JaldaFen
 				{
 					MsgBox.Show("Indexが来ません:" + sr.ReadString(0));
 				}
-				for (int j = 0; j < num3; j++)
+				for (int j = 0; j < skinnum; j++)
 				{
 					if (i != 0)
 					{
@@ -117,66 +116,59 @@ namespace JaldaFen
 							{
 								if (i == 3)
 								{
-									array[j].index.W = sr.ReadInt(1);
+									vertices[j].index.W = sr.ReadInt(1);
 								}
 							}
 							else
 							{
-								array[j].index.Z = sr.ReadInt(1);
+								vertices[j].index.Z = sr.ReadInt(1);
 							}
 						}
 						else
 						{
-							array[j].index.Y = sr.ReadInt(1);
+							vertices[j].index.Y = sr.ReadInt(1);
 						}
 					}
 					else
 					{
-						array[j].index.X = sr.ReadInt(1);
+						vertices[j].index.X = sr.ReadInt(1);
 					}
 				}
 			}
-			long[] array5 = new long[num3];
-			float[] array6 = new float[num3];
-			float[] array7 = new float[num3];
-			float[] array8 = new float[num3];
 			// Only Blend0 to Blend2 are stored. Blend3 is read and skipped, which suggests the
 			// shader derives the fourth weight from the other three.
 			for (int k = 0; k < 4; k++)
 			{
-				string text = "Blend" + k.ToString();
-				if (sr.ReadString(1) != text)
+				string tag = "Blend" + k.ToString();
+				if (sr.ReadString(1) != tag)
 				{
-					MsgBox.Show(text + "が来ません：" + sr.ReadString(0));
+					MsgBox.Show(tag + "が来ません：" + sr.ReadString(0));
 				}
-				int num4 = sr.ReadInt(1);
-				for (int i = 0; i < num4; i++)
+				int blendnum = sr.ReadInt(1);
+				for (int i = 0; i < blendnum; i++)
 				{
-					string text2 = sr.ReadString(1);
+					string value = sr.ReadString(1);
 					if (k != 0)
 					{
 						if (k != 1)
 						{
 							if (k == 2)
 							{
-								array[i].blend.Z = float.Parse(text2, CultureInfo.InvariantCulture);
-								array8[i] = array[i].blend.Z;
+								vertices[i].blend.Z = float.Parse(value, CultureInfo.InvariantCulture);
 							}
 						}
 						else
 						{
-							array[i].blend.Y = float.Parse(text2, CultureInfo.InvariantCulture);
-							array7[i] = array[i].blend.Y;
+							vertices[i].blend.Y = float.Parse(value, CultureInfo.InvariantCulture);
 						}
 					}
 					else
 					{
-						array[i].blend.X = float.Parse(text2, CultureInfo.InvariantCulture);
-						array6[i] = array[i].blend.X;
+						vertices[i].blend.X = float.Parse(value, CultureInfo.InvariantCulture);
 					}
 				}
 			}
-			this.vertexBuffer.SetData<SkinnedMesh>(array);
+			this.vertexBuffer.SetData<SkinnedMesh>(vertices);
 			sr.ReadString(1);
 		}
 
@@ -192,16 +184,16 @@ namespace JaldaFen
 			}
 			this.nVert = sr.ReadInt(1);
 			this.vertexBuffer = new MG.VertexBuffer(GV.G_Main.GraphicManager.GraphicsDevice, typeof(MG.VertexPositionNormalTexture), this.nVert, MG.BufferUsage.None);
-			MG.VertexPositionNormalTexture[] array = new MG.VertexPositionNormalTexture[this.nVert];
+			MG.VertexPositionNormalTexture[] vertices = new MG.VertexPositionNormalTexture[this.nVert];
 			for (int i = 0; i < this.nVert; i++)
 			{
-				string[] array2 = sr.ReadString(1).Split(new char[]
+				string[] words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				array[i].Position.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
-				array[i].Position.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
-				array[i].Position.Z = -float.Parse(array2[2], CultureInfo.InvariantCulture);
+				vertices[i].Position.X = float.Parse(words[0], CultureInfo.InvariantCulture);
+				vertices[i].Position.Y = float.Parse(words[1], CultureInfo.InvariantCulture);
+				vertices[i].Position.Z = -float.Parse(words[2], CultureInfo.InvariantCulture);
 			}
 			if (sr.ReadString(1) != "Indices")
 			{
@@ -210,52 +202,51 @@ namespace JaldaFen
 			this.nFace = sr.ReadInt(1);
 			this.numIndex = this.nFace * 3;
 			this.indexBuffer = new MG.IndexBuffer(GV.G_Main.GraphicManager.GraphicsDevice, MG.IndexElementSize.SixteenBits, this.numIndex, MG.BufferUsage.None);
-			short[] array3 = new short[this.numIndex];
+			short[] indices = new short[this.numIndex];
 			for (int i = 0; i < this.nFace; i++)
 			{
-				string[] array2 = sr.ReadString(1).Split(new char[]
+				string[] words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				array3[i * 3] = (short)int.Parse(array2[0]);
-				array3[i * 3 + 1] = (short)int.Parse(array2[1]);
-				array3[i * 3 + 2] = (short)int.Parse(array2[2]);
+				indices[i * 3] = (short)int.Parse(words[0]);
+				indices[i * 3 + 1] = (short)int.Parse(words[1]);
+				indices[i * 3 + 2] = (short)int.Parse(words[2]);
 			}
-			this.indexBuffer.SetData<short>(array3);
+			this.indexBuffer.SetData<short>(indices);
 			if (sr.ReadString(1) != "Normal")
 			{
 				MsgBox.Show("Normalが来ません:" + sr.ReadString(0));
 			}
-			int num = sr.ReadInt(1);
-			Vector3[] array4 = new Vector3[num];
-			for (int i = 0; i < num; i++)
+			int normalnum = sr.ReadInt(1);
+			for (int i = 0; i < normalnum; i++)
 			{
-				string[] array2 = sr.ReadString(1).Split(new char[]
+				string[] words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				if (i < array.Length)
+				if (i < vertices.Length)
 				{
-					array[i].Normal.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
-					array[i].Normal.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
-					array[i].Normal.Z = -float.Parse(array2[2], CultureInfo.InvariantCulture);
+					vertices[i].Normal.X = float.Parse(words[0], CultureInfo.InvariantCulture);
+					vertices[i].Normal.Y = float.Parse(words[1], CultureInfo.InvariantCulture);
+					vertices[i].Normal.Z = -float.Parse(words[2], CultureInfo.InvariantCulture);
 				}
 			}
 			if (sr.ReadString(1) != "TextureUV")
 			{
 				MsgBox.Show("TextureUVが来ません:" + sr.ReadString(0));
 			}
-			int num2 = sr.ReadInt(1);
-			for (int i = 0; i < num2; i++)
+			int uvnum = sr.ReadInt(1);
+			for (int i = 0; i < uvnum; i++)
 			{
-				string[] array2 = sr.ReadString(1).Split(new char[]
+				string[] words = sr.ReadString(1).Split(new char[]
 					{
 						' '
 					});
-				array[i].TextureCoordinate.X = float.Parse(array2[0], CultureInfo.InvariantCulture);
-				array[i].TextureCoordinate.Y = float.Parse(array2[1], CultureInfo.InvariantCulture);
+				vertices[i].TextureCoordinate.X = float.Parse(words[0], CultureInfo.InvariantCulture);
+				vertices[i].TextureCoordinate.Y = float.Parse(words[1], CultureInfo.InvariantCulture);
 			}
-			this.vertexBuffer.SetData<MG.VertexPositionNormalTexture>(array);
+			this.vertexBuffer.SetData<MG.VertexPositionNormalTexture>(vertices);
 			sr.ReadString(1);
 		}
 
