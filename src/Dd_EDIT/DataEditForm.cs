@@ -56,7 +56,6 @@ namespace Dd_EDIT
             // button was pressed.
             int num = G_Data.DataSet.GetData_S_Num(TargetFnum, TargetLnum, TargetFPartnum);
             int tempint;
-            float tempfloat;
             string tempstring;
 
             string str = SyoriNaiyou_ComboBox.SelectedItem as string;

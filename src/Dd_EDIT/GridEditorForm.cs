@@ -215,7 +215,6 @@ public class GridEditorForm : BaseEditorForm{
       int fnum = BaseForm.FList.FormatListBox.SelectedIndex;
       int lnum = BaseForm.DataLList.DataLargeListBox.SelectedIndex;
       int col_num = BaseForm.DataSGrid.GetSelectedColumnNum();
-      int row_num = BaseForm.DataSGrid.GetSelectedRowNum();
       if(fnum == -1 || lnum == -1 || col_num == -1){
         return;
       }
