@@ -55,8 +55,8 @@ namespace JaldaFen
             // The first token read is discarded. The second decides whether a sibling follows:
             // anything but END or } starts one. The load ends on the frame's own closing brace,
             // or on the last sibling's.
+            sr.ReadString(1);
             string token = sr.ReadString(1);
-            token = sr.ReadString(1);
             if (token != "END" && token != "}")
             {
                 sr.ReadString(-1);

@@ -89,7 +89,7 @@ namespace JaldaFen
             DataPath = path;
             DdSR sr = new DdSR(path + "/basedata.cbd", false, false);
             // The version line is read and ignored.
-            string a = sr.ReadString(1);
+            sr.ReadString(1);
             //ファイル形式の種類
             string[] a1 = sr.ReadString(1).Split(' ');
             int num = int.Parse(a1[1]);
