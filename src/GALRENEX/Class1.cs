@@ -768,7 +768,7 @@ namespace GALRENEX
 
         public void DeleteHeishi(int num, bool ischeck_moveotherpoint)
         {
-            bool one = true;
+            bool isdelete = true;
 
             //現在の所属ポイントを返す処理 ======================================
             MapPoint po = GAMEGLOBAL.MapPo[HeishiList[num].SyozokuPoNum];
@@ -809,7 +809,7 @@ namespace GALRENEX
                 (num, false, "兵士を強制的に移動させる処理");
                         HeishiList[num].HeishiStockNum = stocknum;
                     }
-                    one = false;
+                    isdelete = false;
                 }
 
 
@@ -817,7 +817,7 @@ namespace GALRENEX
             //==================================================================
 
 
-            if (one)
+            if (isdelete)
             {
                 // The stock entry is removed before the slot is set to null, because RemoveStock
                 // is given the HeishiData object itself.
@@ -837,7 +837,6 @@ namespace GALRENEX
 
         public void CheckDebug2()
         {
-            int po_num = this.CL17D_Num;
             for (int i = 0; i < GAMEGLOBAL.MapPo.Count; i++)
             {
                 List<int> stock = GAMEGLOBAL.MapPo[i].GetStockData();

@@ -198,15 +198,6 @@ namespace GALRENEX
                     break;
                 }
 
-                //クリック可能
-                int sel_point_num = -1;
-                int sel_unit_num = -1;
-
-                //type=0,-1共に半径40です
-                int nply = GAMEGLOBAL.MapPo[nowpo].Type;
-                int now_x = GAMEGLOBAL.MapPo[nowpo].GetXOnDisplay();
-                int now_y = GAMEGLOBAL.MapPo[nowpo].GetYOnDisplay();
-
                 //カーソル枠の表示　カーソルに当たっているポイントを選択
                 if (CL17G.SLG_Task_Ref.CurCtrl.CursolPointNum == nowpo)
                 {
@@ -282,7 +273,7 @@ namespace GALRENEX
             for (int nowpo = 0; nowpo < point_num; nowpo++)
             {
                 //type=0,-1共に半径40です
-                int nply = GAMEGLOBAL.MapPo[nowpo].Type;
+                int potype = GAMEGLOBAL.MapPo[nowpo].Type;
                 int now_x = GAMEGLOBAL.MapPo[nowpo].GetXOnDisplay();
                 int now_y = GAMEGLOBAL.MapPo[nowpo].GetYOnDisplay();
 
@@ -305,7 +296,7 @@ namespace GALRENEX
                     {
                         // Type -1 uses the smaller shadow, offset (-49, -43). Other types are
                         // offset (-49, -61).
-                        if (nply == -1)
+                        if (potype == -1)
                         {
                             MapPointBackShadow[0].ChangeUseVertexNum(1);
                             MapPointBackShadow[0].Draw(GAMEGLOBAL.MapPo[nowpo].GetXOnDisplay() - 49, GAMEGLOBAL.MapPo[nowpo].GetYOnDisplay() - 43);
@@ -320,7 +311,7 @@ namespace GALRENEX
                     {
                         if (is_selected)
                         {
-                            if (nply == -1)
+                            if (potype == -1)
                             {
                                 MapPointBackShadow[0].ChangeUseVertexNum(0);
                                 MapPointBackShadow[0].Draw(GAMEGLOBAL.MapPo[nowpo].GetXOnDisplay() - 49, GAMEGLOBAL.MapPo[nowpo].GetYOnDisplay() - 43);
@@ -355,7 +346,7 @@ namespace GALRENEX
                             // -1, 44 around (x+44, y+8) otherwise.
                             int backwaku_vertex_num = 2;
 
-                            if (nply == -1)
+                            if (potype == -1)
                             {
                                 if (DdFunc.GetDistance(m_po.X, m_po.Y, now_x + 23, now_y + 12) < 24)
                                 {
@@ -378,7 +369,7 @@ namespace GALRENEX
                     else if (GAMEGLOBAL.CurSelectedPoint == nowpo ||
                         GAMEGLOBAL.PrevSelectedPoint == nowpo)
                     {
-                        if (nply == -1)
+                        if (potype == -1)
                         {
                             MapPointBackShadow[0].ChangeUseVertexNum(1);
                             MapPointBackShadow[0].Draw(GAMEGLOBAL.MapPo[nowpo].GetXOnDisplay() - 49, GAMEGLOBAL.MapPo[nowpo].GetYOnDisplay() - 43);
@@ -395,7 +386,7 @@ namespace GALRENEX
                         // previous selection.
                         if (GAMEGLOBAL.CurCursoledPoint == nowpo)
                         {
-                            if (nply == -1)
+                            if (potype == -1)
                             {
                                 MapPointBackShadow[0].ChangeUseVertexNum(0);
                                 MapPointBackShadow[0].Draw(GAMEGLOBAL.MapPo[nowpo].GetXOnDisplay() - 49, GAMEGLOBAL.MapPo[nowpo].GetYOnDisplay() - 43);
@@ -430,11 +421,11 @@ namespace GALRENEX
         /// <param name="mappo_num">描画するマップポイント</param>
         public void DrawPoint(int mappo_num, CUR_MODE mode)
         {
-            int nply = GAMEGLOBAL.MapPo[mappo_num].Type;
+            int potype = GAMEGLOBAL.MapPo[mappo_num].Type;
             int now_x = GAMEGLOBAL.MapPo[mappo_num].GetXOnDisplay();
             int now_y = GAMEGLOBAL.MapPo[mappo_num].GetYOnDisplay();
            
-            if (nply == -1)
+            if (potype == -1)
             {
                 //時世・城塞・城下・関所
                 if (mode == CUR_MODE.SELECT_SEIRYOKU)
@@ -518,7 +509,7 @@ namespace GALRENEX
                     }
                 }
 
-                MapObjectTex.ChangeUseVertexNum(nply);
+                MapObjectTex.ChangeUseVertexNum(potype);
                 MapObjectTex.Draw(GAMEGLOBAL.MapPo[mappo_num].GetXOnDisplay() + 11, GAMEGLOBAL.MapPo[mappo_num].GetYOnDisplay() - 35);
 
                 SeiryokuMarkBackTex.Draw(now_x + 21, now_y - 6);
