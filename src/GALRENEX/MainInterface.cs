@@ -408,26 +408,26 @@ namespace GALRENEX
 
             // 物資
             ColorSuuji = new DsSuuji[3];
-            Tex2D blownboldsuuji_ = new Tex2D(0, 10, 0, 0, 16, 32);
+            Tex2D colorsuuji0 = new Tex2D(0, 10, 0, 0, 16, 32);
             for (int i = 0; i < 10; i++)
             {
-                blownboldsuuji_.SetTexUV(i, 512 + 16 * i, 64, 16, 32);
+                colorsuuji0.SetTexUV(i, 512 + 16 * i, 64, 16, 32);
             }
-            ColorSuuji[0] = new DsSuuji(blownboldsuuji_, 14);
+            ColorSuuji[0] = new DsSuuji(colorsuuji0, 14);
 
-            Tex2D blownboldsuuji_2 = new Tex2D(0, 10, 0, 0, 16, 32);
+            Tex2D colorsuuji1 = new Tex2D(0, 10, 0, 0, 16, 32);
             for (int i = 0; i < 10; i++)
             {
-                blownboldsuuji_2.SetTexUV(i, 672 + 16 * i, 64, 16, 32);
+                colorsuuji1.SetTexUV(i, 672 + 16 * i, 64, 16, 32);
             }
-            ColorSuuji[1] = new DsSuuji(blownboldsuuji_2, 14);
+            ColorSuuji[1] = new DsSuuji(colorsuuji1, 14);
 
-            Tex2D blownboldsuuji_3 = new Tex2D(0, 10, 0, 0, 16, 32);
+            Tex2D colorsuuji2 = new Tex2D(0, 10, 0, 0, 16, 32);
             for (int i = 0; i < 10; i++)
             {
-                blownboldsuuji_3.SetTexUV(i, 832 + 16 * i, 64, 16, 32);
+                colorsuuji2.SetTexUV(i, 832 + 16 * i, 64, 16, 32);
             }
-            ColorSuuji[2] = new DsSuuji(blownboldsuuji_3, 14);
+            ColorSuuji[2] = new DsSuuji(colorsuuji2, 14);
 
 
 
