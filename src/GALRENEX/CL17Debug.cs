@@ -112,7 +112,7 @@ namespace GALRENEX
         public void DrawAndSelectMapPointNumber(Point cur_po)
         {
             //Zキーを押してるとき、選択できるPointを切り替える
-            if (P_Input.GetKeybordData(KEYBOARDDATA.Z, true) == BUTTONSTATUS.LEFT)
+            if (P_Input.GetKeyboardData(KEYBOARDDATA.Z, true) == BUTTONSTATUS.LEFT)
             {
                 for (int i = 0; i < GAMEGLOBAL.MapPo.Count; i++)
                 {
@@ -126,19 +126,19 @@ namespace GALRENEX
             }
 
             //右左キーを押してるとき、拠点をカウントアップ・カウントダウンする
-            if (P_Input.GetKeybordData(KEYBOARDDATA.RIGHT, true) == BUTTONSTATUS.LEFT
+            if (P_Input.GetKeyboardData(KEYBOARDDATA.RIGHT, true) == BUTTONSTATUS.LEFT
                 && NumReviseData <= CL17D.GetDataNumExtend(FORMAT.KYOTEN, 0, 2) - 2)
             {
                 NumReviseData += 1;
             }
-            else if (P_Input.GetKeybordData(KEYBOARDDATA.LEFT, true) == BUTTONSTATUS.LEFT
+            else if (P_Input.GetKeyboardData(KEYBOARDDATA.LEFT, true) == BUTTONSTATUS.LEFT
                 && NumReviseData >= 1)
             {
                 NumReviseData -= 1;
             }
 
             //Xキーを押してるとき、隣接ポイントをセット
-            if (P_Input.GetKeybordData(KEYBOARDDATA.X, true) == BUTTONSTATUS.LEFT)
+            if (P_Input.GetKeyboardData(KEYBOARDDATA.X, true) == BUTTONSTATUS.LEFT)
             {
                 for (int i = 0; i < GAMEGLOBAL.MapPo.Count; i++)
                 {
@@ -151,7 +151,7 @@ namespace GALRENEX
             }
 
             //Vキーを押してるとき、地形を変更
-            if (P_Input.GetKeybordData(KEYBOARDDATA.V, true) == BUTTONSTATUS.LEFT)
+            if (P_Input.GetKeyboardData(KEYBOARDDATA.V, true) == BUTTONSTATUS.LEFT)
             {
                 for (int i = 0; i < GAMEGLOBAL.MapPo.Count; i++)
                 {
@@ -176,7 +176,7 @@ namespace GALRENEX
             }
 
             //Bキーを押してるとき、隣接をチェック
-            if (P_Input.GetKeybordData(KEYBOARDDATA.B, true) == BUTTONSTATUS.LEFT)
+            if (P_Input.GetKeyboardData(KEYBOARDDATA.B, true) == BUTTONSTATUS.LEFT)
             {
                 CheckRinsetuSet();
                 AnimRinsetuTimer = 0;
@@ -265,7 +265,7 @@ namespace GALRENEX
             TextDraw[1].Draw(str, 0, 0);
 
             TextDraw[1].Draw("Z:テクスチャをリロード", 0, 20);
-            if(P_Input.GetKeybordData(KEYBOARDDATA.Z, true) == BUTTONSTATUS.LEFT)
+            if(P_Input.GetKeyboardData(KEYBOARDDATA.Z, true) == BUTTONSTATUS.LEFT)
             {
                 G_Main.ReloadTexture();
             }
@@ -277,7 +277,7 @@ namespace GALRENEX
         {
             string str = "A:データを初期化";
             TextDraw[1].Draw(str, 0, 0);
-            if (P_Input.GetKeybordData(KEYBOARDDATA.A, true) == BUTTONSTATUS.LEFT)
+            if (P_Input.GetKeyboardData(KEYBOARDDATA.A, true) == BUTTONSTATUS.LEFT)
             {
                 for(int i = 0; i < CL17C.NUM_SAVEDATA; i++)
                 {

@@ -8,7 +8,7 @@ namespace JaldaFen
     public class DdString
     {
         //文字列を@で区切って文字列配列にして返す
-        static public string[] DevineString(string data)
+        static public string[] DivideString(string data)
         {
             char[] data_array = data.ToCharArray();
             for (int i = 0; i < data_array.Length; i++)

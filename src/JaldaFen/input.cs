@@ -379,7 +379,7 @@ namespace JaldaFen
         /// key must map to an index below 23, or the array access throws. With syousai true the
         /// edge states PUSH and LEFT are also reported.
         /// </summary>
-        public BUTTONSTATUS GetKeybordData(KEYBOARDDATA key, bool syousai )
+        public BUTTONSTATUS GetKeyboardData(KEYBOARDDATA key, bool syousai )
         {
             return KeyBoardData[(int)key].GetStatus(syousai);
         }

@@ -67,7 +67,7 @@ namespace JaldaFen_SECOND
             int v = 0;
             while (v < lines.Length)
             {
-                string[] words = DdString.DevineString(lines[v]);
+                string[] words = DdString.DivideString(lines[v]);
 
                 if (words.Length == 0)
                 {
